@@ -1,0 +1,75 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace AntennaLayout
+{
+	public sealed partial class ItemPickerWindow : Window
+	{
+		private ObservableCollection<ImageHolder> items;
+
+		private int selectedIndex;
+
+		public ItemPickerWindow()
+		{
+			this.InitializeComponent();
+		}
+
+		public void SetItems(ObservableCollection<ImageHolder> e)
+		{
+			this.items = e;
+		}
+
+		public ObservableCollection<ImageHolder> GetItems()
+		{
+			return this.items;
+		}
+
+		public void SetSelectedIndex(int e)
+		{
+			this.selectedIndex = e;
+		}
+
+		public int GetSelectedIndex()
+		{
+			return this.selectedIndex;
+		}
+
+		private void OnLoaded(object e, RoutedEventArgs by)
+		{
+			try
+			{
+				this.ItemList.ItemsSource = this.GetItems();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.ToString());
+			}
+		}
+
+		/// <summary>
+		/// SelectedIndex is -1 when nothing is picked, so callers must check for it even after OK.
+		/// </summary>
+		private void OnOkClicked(object e, RoutedEventArgs by)
+		{
+			this.SetSelectedIndex(this.ItemList.SelectedIndex);
+			base.DialogResult = new Boolean?(true);
+		}
+
+		private void OnCancelClicked(object e, RoutedEventArgs by)
+		{
+			base.DialogResult = new Boolean?(false);
+		}
+
+		/// <summary>
+		/// Pressing the left button anywhere on the window drags it, since DragMove runs for every
+		/// left-button press.
+		/// </summary>
+		private void OnDragWindow(object e, MouseButtonEventArgs by)
+		{
+			base.DragMove();
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System.Windows;
+using EasyWxDesign;
+using Xceed.Wpf.Toolkit;
+
+namespace AntennaLayout
+{
+    public sealed partial class TextViewerWindow : Window
+    {
+        /// <summary>
+        /// Read-only viewer whose parameter, despite its name, is shown as raw text in a TextBox,
+        /// so markup is not rendered.
+        /// </summary>
+        public TextViewerWindow(string html)
+        {
+            InitializeComponent();
+            this.ContentBox.Text = html;
+        }
+
+        private void TextViewerWindow_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            // The whole window surface acts as a drag handle; DragMove must run while the left
+            // button is down.
+            this.DragMove();
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}
