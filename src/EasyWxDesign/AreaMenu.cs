@@ -56,7 +56,7 @@ namespace EasyWxDesign
             subMI.Checked += SetSystem_Checked;
             subMI.Click += SubItem_Click;
             systemMI.Items.Add(subMI);
-            if (Common.ToolLanguage == Common.Language.CH)
+            if (Common.ToolLanguage == Common.Language.JP)
             {
                 subMI = new MenuItem();
                 subMI.Header = Common.GetWord("wID_1057");
@@ -172,7 +172,7 @@ namespace EasyWxDesign
             subMI.Click += SubItem_Click;
             systemMI.Items.Add(subMI);
 
-            if (Common.ToolLanguage == Common.Language.CH)
+            if (Common.ToolLanguage == Common.Language.JP)
             {
                 subMI = new MenuItem();
                 subMI.Header = Common.GetWord("wID_1057");

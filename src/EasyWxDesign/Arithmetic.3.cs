@@ -167,7 +167,7 @@ namespace EasyWxDesign
                     }
                     this.GetSR152ListAntennaBorder(listAnt, control, tag, item, new Common.PowerSR200?(power));
                 }
-                else if ((tag.MicLocation == Common.MicLocation.Top) || ((tag.MicLocation == Common.MicLocation.Bottom) || ((tag.MicLocation == Common.MicLocation.Unspecified) && (control.Width < control.Height))))
+                else if ((tag.MicLocation == Common.MicLocation.Top) || ((tag.MicLocation == Common.MicLocation.Bottom) || ((tag.MicLocation == Common.MicLocation.All) && (control.Width < control.Height))))
                 {
                     double dlim = control.Width * this._ex;
                     areas200.Add(control);
@@ -175,7 +175,7 @@ namespace EasyWxDesign
                     // If GetDlim returns false, the area is handled by Proc2 with a dlim stepped
                     // from the half short side, and the whole antenna loop is skipped. A Proc2
                     // failure marks the area BorderNG, but the area is still reported.
-                    if (!this.GetDlim(ref dlim, Common.GetDlim.Height, tag.AreaType != Common.AreaType.SR100))
+                    if (!this.GetDlim(ref dlim, Common.GetDlim.Default, tag.AreaType != Common.AreaType.SR100))
                     {
                         // The half short side is compared against the parameter ladder 5, 6, 7 and
                         // 7_2, and the first value not smaller than it becomes dlim. If it exceeds
@@ -295,7 +295,7 @@ namespace EasyWxDesign
                         areas200.Add(control);
                         item.AreaType = tag.AreaType;
                     }
-                    if (!this.GetDlim(ref dlim, Common.GetDlim.Height, tag.AreaType != Common.AreaType.SR100))
+                    if (!this.GetDlim(ref dlim, Common.GetDlim.Default, tag.AreaType != Common.AreaType.SR100))
                     {
                         double halfShortSide = ((control.Width < control.Height) ? control.Width : control.Height) * this._ex / 2.0;
                         dlim = this._parameter5;

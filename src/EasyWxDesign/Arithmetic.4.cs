@@ -4,8 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using EasyWxDesign.Properties;
-using Common.Expanded;
-using Common;
+using static EasyWxDesign.Common;
 
 namespace EasyWxDesign
 {
@@ -361,19 +360,19 @@ namespace EasyWxDesign
                     // Besides the plain level, the adjusted level (level-8 in TW, level-26.24672
                     // in EN) maps to the same power, because SetSR200Antenna may have lowered
                     // fieldIntensity by that amount. Any other value leaves PowerSR200 unset.
-                    if (fieldIntensity == _parameter5 || (Common.ToolLanguage == Language.TW && fieldIntensity == _parameter5 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter5 - 26.24672)))
+                    if (fieldIntensity == _parameter5 || (Common.ToolLanguage == Language.JP && fieldIntensity == _parameter5 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter5 - 26.24672)))
                     {
                         antModel.PowerSR200 = PowerSR200.Low;
                     }
-                    else if (fieldIntensity == _parameter6 || (Common.ToolLanguage == Language.TW && fieldIntensity == _parameter6 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter6 - 26.24672)))
+                    else if (fieldIntensity == _parameter6 || (Common.ToolLanguage == Language.JP && fieldIntensity == _parameter6 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter6 - 26.24672)))
                     {
                         antModel.PowerSR200 = PowerSR200.Middle;
                     }
-                    else if (fieldIntensity == _parameter7 || (Common.ToolLanguage == Language.TW && fieldIntensity == _parameter7 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter7 - 26.24672)))
+                    else if (fieldIntensity == _parameter7 || (Common.ToolLanguage == Language.JP && fieldIntensity == _parameter7 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter7 - 26.24672)))
                     {
                         antModel.PowerSR200 = PowerSR200.High;
                     }
-                    else if (fieldIntensity == _parameter7_2 || (Common.ToolLanguage == Language.TW && fieldIntensity == _parameter7_2 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter7_2 - 26.24672)))
+                    else if (fieldIntensity == _parameter7_2 || (Common.ToolLanguage == Language.JP && fieldIntensity == _parameter7_2 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter7_2 - 26.24672)))
                     {
                         antModel.PowerSR200 = PowerSR200.Max;
                     }
@@ -422,7 +421,7 @@ namespace EasyWxDesign
                 // TW goes through SR200AntennaForBorder, which may raise fieldIntensity and can
                 // fail. EN uses the plain count ceil(length*_ex/fieldIntensity) and never fails
                 // here.
-                if (Common.ToolLanguage == Language.TW)
+                if (Common.ToolLanguage == Language.JP)
                 {
                     if (!SetSR200AntennaForBorder(area, area.Height, ref fieldIntensity, ref i))
                     {
@@ -489,7 +488,7 @@ namespace EasyWxDesign
             {
                 double i = 0;
 
-                if (Common.ToolLanguage == Language.TW)
+                if (Common.ToolLanguage == Language.JP)
                 {
                     if (!SetSR200AntennaForBorder(area, area.Width, ref fieldIntensity, ref i))
                     {
@@ -1010,7 +1009,7 @@ namespace EasyWxDesign
                     distance = area.Height * _ex;
                 }
 
-                if (Common.ToolLanguage == Language.TW)
+                if (Common.ToolLanguage == Language.JP)
                 {
                     if (distance >= 35d && distance < 40d)
                         dlim = dlim - 8;
@@ -1031,7 +1030,7 @@ namespace EasyWxDesign
             int MAX = 8;
             // The limit is 8 antennas per area, or 4 for a TW SR200A area with more than 8
             // microphones.
-            if (Common.ToolLanguage == Language.TW && areaModel.AreaType == AreaType.SR200A && areaModel.MicCount > 8) MAX = 4;
+            if (Common.ToolLanguage == Language.JP && areaModel.AreaType == AreaType.SR200A && areaModel.MicCount > 8) MAX = 4;
 
             // When over the limit, dlim rises one level and the count is redone, until it fits or
             // the top level is reached. With isCreateAnttena set, each retry runs the distance

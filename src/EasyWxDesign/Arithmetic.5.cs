@@ -81,7 +81,7 @@ namespace EasyWxDesign
                     double parameter6 = 0;
                     // Mics on the top or bottom, or Auto in an area narrower than it is tall, take
                     // the limit from the width; all other cases use the height.
-                    if (areaModel.MicLocation == Common.MicLocation.Top || areaModel.MicLocation == Common.MicLocation.Bottom || (areaModel.MicLocation == Common.MicLocation.Auto && area.Width < area.Height))
+                    if (areaModel.MicLocation == Common.MicLocation.Top || areaModel.MicLocation == Common.MicLocation.Bottom || (areaModel.MicLocation == Common.MicLocation.All && area.Width < area.Height))
                     {
                         parameter6 = area.Width * _ex;
                     }
@@ -159,7 +159,7 @@ namespace EasyWxDesign
 
                         //判断自动调节引起的麦之间太近报错
                         //左方向
-                        if (areaModel.MicLocation == Common.MicLocation.Auto || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.Top)
+                        if (areaModel.MicLocation == Common.MicLocation.All || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.Top)
                         {
                             // An antenna more than dlim/2 from the left edge must have another
                             // antenna of the same area to its left within dlim, compared in canvas
@@ -187,7 +187,7 @@ namespace EasyWxDesign
                             }
                         }
                         //右方向
-                        if (areaModel.MicLocation == Common.MicLocation.Auto || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.Top)
+                        if (areaModel.MicLocation == Common.MicLocation.All || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.Top)
                         {
                             // The mirror of the left check applies here: the distance to the right
                             // edge is measured from the area width.
@@ -213,7 +213,7 @@ namespace EasyWxDesign
                         }
 
                         //下方向
-                        if (areaModel.MicLocation == Common.MicLocation.Auto || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Bottom)
+                        if (areaModel.MicLocation == Common.MicLocation.All || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Bottom)
                         {
                             // The same rule applies vertically, toward the bottom edge, using the
                             // area height.
@@ -238,7 +238,7 @@ namespace EasyWxDesign
                             }
                         }
                         //上方向
-                        if (areaModel.MicLocation == Common.MicLocation.Auto || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Top)
+                        if (areaModel.MicLocation == Common.MicLocation.All || areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Top)
                         {
                             // The same rule applies vertically, toward the top edge.
                             if (antModel.LocationY * _ex > dlim / 2)
@@ -273,7 +273,7 @@ namespace EasyWxDesign
                 AreaModel areaModel = area.Tag as AreaModel;
 
                 //左上
-                if (areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.Auto)
+                if (areaModel.MicLocation == Common.MicLocation.Left || areaModel.MicLocation == Common.MicLocation.All)
                 {
                     bool flag = false;
                     foreach (ContentControl ant in listAnt)
@@ -324,7 +324,7 @@ namespace EasyWxDesign
 
                 }
                 //右上
-                if (areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.Auto)
+                if (areaModel.MicLocation == Common.MicLocation.Right || areaModel.MicLocation == Common.MicLocation.All)
                 {
                     bool flag = false;
                     foreach (ContentControl ant in listAnt)
@@ -370,7 +370,7 @@ namespace EasyWxDesign
                     }
                 }
                 //上左
-                if (areaModel.MicLocation == Common.MicLocation.Top || areaModel.MicLocation == Common.MicLocation.Auto)
+                if (areaModel.MicLocation == Common.MicLocation.Top || areaModel.MicLocation == Common.MicLocation.All)
                 {
                     bool flag = false;
                     foreach (ContentControl ant in listAnt)
@@ -416,7 +416,7 @@ namespace EasyWxDesign
                     }
                 }
                 //下左
-                if (areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.Auto)
+                if (areaModel.MicLocation == Common.MicLocation.Bottom || areaModel.MicLocation == Common.MicLocation.All)
                 {
                     bool flag = false;
                     foreach (ContentControl ant in listAnt)

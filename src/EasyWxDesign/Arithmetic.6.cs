@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using Common;
+using static EasyWxDesign.Common;
 
 namespace EasyWxDesign
 {
@@ -25,7 +25,7 @@ namespace EasyWxDesign
                 {
                     if (model.PowerSR200 == PowerSR200.Low)
                     {
-                        if (Common.Common.ToolLanguage == Language.EN)
+                        if (Common.ToolLanguage == Language.EN)
                         {
                             val = IsImportPrj ? Properties.Settings.Default.PrjPtxLow : Properties.Settings.Default.AppPtxLowEN;
                         }
@@ -36,7 +36,7 @@ namespace EasyWxDesign
                     }
                     else if (model.PowerSR200 == PowerSR200.Middle)
                     {
-                        if (Common.Common.ToolLanguage == Language.EN)
+                        if (Common.ToolLanguage == Language.EN)
                         {
                             val = IsImportPrj ? Properties.Settings.Default.PrjPtxMiddle : Properties.Settings.Default.AppPtxMiddleEN;
                         }
@@ -86,7 +86,7 @@ namespace EasyWxDesign
                 {
                     if (model.PowerSR200 == PowerSR200.Low)
                     {
-                        if (Common.Common.ToolLanguage == Language.EN)
+                        if (Common.ToolLanguage == Language.EN)
                         {
                             val = IsImportPrj ? Properties.Settings.Default.PrjPtxLow : Properties.Settings.Default.AppPtxLowEN;
                         }
@@ -97,7 +97,7 @@ namespace EasyWxDesign
                     }
                     else if (model.PowerSR200 == PowerSR200.Middle)
                     {
-                        if (Common.Common.ToolLanguage == Language.EN)
+                        if (Common.ToolLanguage == Language.EN)
                         {
                             val = IsImportPrj ? Properties.Settings.Default.PrjPtxMiddle : Properties.Settings.Default.AppPtxMiddleEN;
                         }
@@ -198,7 +198,7 @@ namespace EasyWxDesign
 
                 // The per-area mic limit is 16, or 24 when the tool language is EN.
                 int person = 16;
-                if (Common.Common.ToolLanguage == Language.EN)
+                if (Common.ToolLanguage == Language.EN)
                 {
                     person = 24;
                 }
@@ -214,7 +214,7 @@ namespace EasyWxDesign
                 }
                 // For EN only, antenna slots plus mics above 30 fail the area, even if MicCount
                 // alone is within limit.
-                if (Common.Common.ToolLanguage == Language.EN && personalMicCount > 30)
+                if (Common.ToolLanguage == Language.EN && personalMicCount > 30)
                 {
                     area.MicErr = true;
                     flag = true;
@@ -225,7 +225,7 @@ namespace EasyWxDesign
 
             // For EN only, a project-wide total above 36 across non-SR100 areas fails the whole
             // check without marking any single area.
-            if (Common.Common.ToolLanguage == Language.EN && incTotalMicCount > 36)
+            if (Common.ToolLanguage == Language.EN && incTotalMicCount > 36)
             {
                 flag = true;
                 isMicOver = true;
@@ -254,7 +254,7 @@ namespace EasyWxDesign
                     }
                     else
                     {
-                        if (Common.Common.ToolLanguage == Language.EN)
+                        if (Common.ToolLanguage == Language.EN)
                         {
                             iSlim = IsImportPrj ? Properties.Settings.Default.PrjSlim2en : Properties.Settings.Default.AppSlim2en;
                         }
@@ -731,8 +731,8 @@ namespace EasyWxDesign
                 // just the first line.
                 if (area.Async > 0)
                 {
-                    tbk.Text = Common.Common.GetWord("wID_1054") + area.Number;
-                    tbk.Text += "\n" + Common.Common.GetWord("wID_1158") + area.Async;
+                    tbk.Text = Common.GetWord("wID_1054") + area.Number;
+                    tbk.Text += "\n" + Common.GetWord("wID_1158") + area.Async;
                     tbk.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
                     Size tbkSize = tbk.DesiredSize;
                     // Centres the label horizontally and anchors it to the bottom of the area.
@@ -742,7 +742,7 @@ namespace EasyWxDesign
             }
             #region 分析是否需要提示不能同步
             // The stand-alone interference check runs only when the tool language is JP.
-            if (Common.Common.ToolLanguage == Language.JP)
+            if (Common.ToolLanguage == Language.JP)
             {
                 for (int i = 1; i <= this._listAnt.Count; i++)
                 {

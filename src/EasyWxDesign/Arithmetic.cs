@@ -341,7 +341,7 @@ namespace EasyWxDesign
                 // list unchanged.
                 if (recModel.AreaType == Common.AreaType.SR200A)
                 {
-                    if (Common.ToolLanguage == Common.Language.CN && recModel.MicCount >= 9)
+                    if (Common.ToolLanguage == Common.Language.JP && recModel.MicCount >= 9)
                     {
                         foreach (var antModel in recModel.ListAntenna)
                         {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+
 namespace EasyWxDesign
 {
     /// <summary>
@@ -6,11 +9,11 @@ namespace EasyWxDesign
     public class AnalysisModel
     {
         public int FromN { get; set; }
-        public int ToAreaNumber { get; set; }
-        public double DistanceNm { get; set; }
-        public double LinkDistanceNm { get; set; }
-        public double WidthNm { get; set; }
-        public double? LengthNm { get; set; }
+        public int ToM { get; set; }
+        public double DNM { get; set; }
+        public double LdNM { get; set; }
+        public double LwNM { get; set; }
+        public double? LNM { get; set; }
     }
 
     /// <summary>
@@ -20,10 +23,10 @@ namespace EasyWxDesign
     {
         public int Number { get; set; }
         public int ID { get; set; }
-        public DesignState.AreaType? AreaType { get; set; }
+        public Common.AreaType? AreaType { get; set; }
         public bool IsSR200 { get; set; }
         public bool IsBorder { get; set; }
-        public DesignState.MicLocation MicLocation { get; set; }
+        public Common.MicLocation MicLocation { get; set; }
         public double LossTop { get; set; }
         public double LossBottom { get; set; }
         public double LossRight { get; set; }
@@ -32,5 +35,54 @@ namespace EasyWxDesign
         public int MicCount { get; set; }
         public int InputMicCount { get; set; }
         public int? Async { get; set; }
+    }
+
+    public class AntennaModel
+    {
+        public int Number { get; set; }
+        public int AreaNumber { get; set; }
+        public int AreaID { get; set; }
+        public Common.AntennaType AntennaType { get; set; }
+        public Common.PowerLvl Alvl { get; set; }
+        public Common.PowerSR100? PowerSR100 { get; set; }
+        public Common.PowerSR200? PowerSR200 { get; set; }
+        public bool AsDown { get; set; }
+        public bool AsUp { get; set; }
+        public double LocationX { get; set; }
+        public double LocationY { get; set; }
+        public double LocationXRec { get; set; }
+        public double LocationYRec { get; set; }
+        public double LocationByMainCanvasX { get; set; }
+        public double LocationByMainCanvasY { get; set; }
+    }
+
+    public class RecAreaModel
+    {
+        public int Number { get; set; }
+        public Common.AreaType? AreaType { get; set; }
+        public Common.MicLocation MicLocation { get; set; }
+        public int MicCount { get; set; }
+        public double AreaWidth { get; set; }
+        public double AreaHeight { get; set; }
+        public double DlimSR200 { get; set; }
+        public Common.RecommendationErr RecErr { get; set; }
+        public List<AntennaModel> ListAntenna { get; set; }
+    }
+
+    public class RevokeModel
+    {
+        public bool IsArea { get; set; }
+        public bool IsMove { get; set; }
+        public ContentControl RemovedControl { get; set; }
+        public double Left { get; set; }
+        public double Top { get; set; }
+        public int AreaNumber { get; set; }
+        public int AreaID { get; set; }
+    }
+
+    public class ScaleModel
+    {
+        public double OldScale { get; set; }
+        public double StandardLength { get; set; }
     }
 }

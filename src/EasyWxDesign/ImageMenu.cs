@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Interop;
 using System.Windows;
-using EasyWxDesign.WindowDialogs;
 using System.Drawing;
 
 namespace EasyWxDesign

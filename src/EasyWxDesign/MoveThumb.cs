@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using AntennaLayout;
 
 namespace EasyWxDesign
 {
@@ -113,7 +112,7 @@ namespace EasyWxDesign
                 {
                     // Relies on DragStarted having pushed the entry for this drag; an empty stack
                     // throws and is shown in the message box.
-                    RevokeModel item = DesignState.RevokeStack.Peek();
+                    RevokeModel item = Common.REVOKE_CONTROLS_STACK.Peek();
                     double left = Canvas.GetLeft(designerItem);
                     double top = double.IsNaN(Canvas.GetTop(designerItem)) ? VisualTreeHelper.GetOffset(designerItem).Y : Canvas.GetTop(designerItem);
 
@@ -121,23 +120,23 @@ namespace EasyWxDesign
                     // without movement leave nothing to undo and don't mark the design modified.
                     if (item.Left == left && item.Top == top)
                     {
-                        DesignState.RevokeStack.Pop();
+                        Common.REVOKE_CONTROLS_STACK.Pop();
                         return;
                     }
-                    MainWindow w = Window.GetWindow(designerItem) as MainWindow;
+                    MainWnd w = Window.GetWindow(designerItem) as MainWnd;
                     AntennaModel addAntennaModelItem = designerItem.Tag as AntennaModel;
                     if (addAntennaModelItem == null)
                     {
-                        w.SelectTab(0);
-                        w.AntennaTab.IsEnabled = false;
-                        w.AreaTab.IsEnabled = false;
-                        w.ExportTab.IsEnabled = false;
+                        w.SetTabItemHeaderAndNavigation(0);
+                        w.tiAnalysis.IsEnabled = false;
+                        w.tiAntenna.IsEnabled = false;
+                        w.tiReport.IsEnabled = false;
                     }
-                    else if (w.AreaTab.IsEnabled)//비활성화면 이동후 안내메시지 출력X
+                    else if (w.tiAntenna.IsEnabled)//비활성화면 이동후 안내메시지 출력X
                     {
-                        w.SelectTab(2);
-                        w.AntennaTab.IsEnabled = false;
-                        w.ExportTab.IsEnabled = false;
+                        w.SetTabItemHeaderAndNavigation(2);
+                        w.tiAnalysis.IsEnabled = false;
+                        w.tiReport.IsEnabled = false;
                     }
                     if (addAntennaModelItem != null)//안테나위치정보 저장
                     {
@@ -151,7 +150,7 @@ namespace EasyWxDesign
                         addAntennaModelItem.LocationByMainCanvasY = Canvas.GetTop(cc) + addAntennaModelItem.LocationY;
                     }
                 }
-                DesignState.IsModified = true;
+                Common.PROJECT_IS_CHANGED = true;
             }
             catch (Exception ex)
             {
@@ -191,7 +190,7 @@ namespace EasyWxDesign
                         item.AreaNumber = (designerItem.Tag as AntennaModel).AreaNumber;
                         item.AreaID = (designerItem.Tag as AntennaModel).AreaID;
                     }
-                    DesignState.RevokeStack.Push(item);
+                    Common.REVOKE_CONTROLS_STACK.Push(item);
                 }
             }
             catch (Exception ex)

@@ -1,11 +1,11 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace AntennaLayout
+namespace EasyWxDesign
 {
-    public partial class MessageDialog : Window
+    public partial class ConfirmDlg : Window
     {
-        public MessageDialog(string message)
+        public ConfirmDlg(string message)
         {
             InitializeComponent();
 
@@ -15,7 +15,7 @@ namespace AntennaLayout
         /// <summary>
         /// The two button captions replace the XAML content of OkButton and CancelButton.
         /// </summary>
-        public MessageDialog(string message, string leftButtonName, string rightButtonName)
+        public ConfirmDlg(string message, string leftButtonName, string rightButtonName)
         {
             InitializeComponent();
 

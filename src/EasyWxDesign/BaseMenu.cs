@@ -3,11 +3,15 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-public class MenuPanelController
+namespace EasyWxDesign;
+
+public class BaseMenu
 {
     private Canvas canvas;
     private ContentControl contentControl;
-    public MenuPanelController()
+    public Canvas CanvasDrawing { get { return this.canvas; } set { this.canvas = value; } }
+    public ContentControl SenderControl { get { return this.contentControl; } set { this.contentControl = value; } }
+    public BaseMenu()
     {
     }
 
@@ -30,11 +34,11 @@ public class MenuPanelController
     }
 
     // Header选择带checked
-    protected void OnMenuItemClick(object sender, RoutedEventArgs e)
+    protected void SubItem_Click(object sender, RoutedEventArgs e)
     {
         if (sender is MenuItem item)
         {
-            UncheckSiblings(item);
+            SetMenuChecked(item);
         }
     }
 
@@ -42,7 +46,7 @@ public class MenuPanelController
     /// 一组互斥菜单项，找到父级菜单的子菜单组
     /// </summary>
     /// <param name="item"></param>
-    protected void UncheckSiblings(MenuItem item)
+    protected void SetMenuChecked(MenuItem item)
     {
         // Top-level items, whose parent is the Menu itself, are skipped.
         if (item.Parent is MenuItem parentItem)
@@ -57,7 +61,7 @@ public class MenuPanelController
         }
     }
 
-    protected void OnClearClick(object sender, RoutedEventArgs e)
+    protected void BaseDelete_Click(object sender, RoutedEventArgs e)
     {
         // Remove does nothing when the element is not a child, but GetCanvas must have been set
         // first.

@@ -3,14 +3,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using EasyWxDesign;
-using AntennaLayout;
-using AreaType = DesignState.AreaType;
-using AntennaType = DesignState.AntennaType;
-using PowerSR100 = DesignState.PowerSR100;
-using PowerSR200 = DesignState.PowerSR200;
+using AreaType = EasyWxDesign.Common.AreaType;
+using AntennaType = EasyWxDesign.Common.AntennaType;
+using PowerSR100 = EasyWxDesign.Common.PowerSR100;
+using PowerSR200 = EasyWxDesign.Common.PowerSR200;
 
-public sealed class AntennaContextMenu : MenuPanelController
+namespace EasyWxDesign;
+
+public sealed class AntennaMenu : BaseMenu
 {
 	private ContentControl _areaControl;
 
@@ -28,7 +28,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 
 	private bool _isLocked;
 
-	public ContentControl AreaControl
+	public ContentControl ParentControl
 	{
 		get
 		{
@@ -40,7 +40,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public Button EditButton
+	public Button BtnAnttenaOK
 	{
 		get
 		{
@@ -52,7 +52,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public Button MoveButton
+	public Button btnShowHideCoverArea
 	{
 		get
 		{
@@ -64,7 +64,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public Button DeleteButton
+	public Button btnShowHideCoverArea1
 	{
 		get
 		{
@@ -76,7 +76,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public Canvas AreaCanvas
+	public Canvas CanvasAntenna
 	{
 		get
 		{
@@ -88,7 +88,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public MenuItem AntennaMenuItem
+	public MenuItem MainMenu
 	{
 		get
 		{
@@ -100,7 +100,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public bool SuppressRefresh
+	public bool IsCreateAntenna
 	{
 		get
 		{
@@ -112,7 +112,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public bool IsLocked
+	public bool IsCreateMenu
 	{
 		get
 		{
@@ -124,72 +124,72 @@ public sealed class AntennaContextMenu : MenuPanelController
 		}
 	}
 
-	public AntennaContextMenu()
+	public AntennaMenu()
 	{
 	}
 
-	public ContextMenu BuildContextMenu()
+	public ContextMenu CreateAntennaMenu()
 	{
 		ContextMenu contextMenu = new ContextMenu();
 		MenuItem item2 = new MenuItem();
 		MenuItem item = new MenuItem();
-		AreaModel areaModel = AreaControl.Tag as AreaModel;
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491298622));
+		AreaModel areaModel = ParentControl.Tag as AreaModel;
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491298622));
 		// SR200 and SR200A areas get the long mode list, while SR152 and SR100 each get three
 		// items. The item order must match the index mapping in ApplySelection case 0 and in
 		// ChangeAntennaType.
 		if (areaModel.AreaType != AreaType.SR100 && areaModel.AreaType != AreaType.SR152)
 		{
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298457)) : DesignState.LookupResource(StringResolver.Resolve(1491298607)));
+			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298446)) : DesignState.LookupResource(StringResolver.Resolve(1491298652)));
+			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298495)) : DesignState.LookupResource(StringResolver.Resolve(1491298637)));
+			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			// The Sync mode item exists only in languages other than English, which shifts later
 			// indices by one in English.
-			if (DesignState.GetLanguage() != DesignState.Language.English)
+			if (Common.ToolLanguage != Common.Language.EN)
 			{
 				item = new MenuItem();
-				item.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298476)) : DesignState.LookupResource(StringResolver.Resolve(1491298626)));
+				item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
 				item.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item);
 			}
 			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298525)) : DesignState.LookupResource(StringResolver.Resolve(1491298675)));
+			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			// The four A-variant modes, at indices 5 to 8, appear only for SR200A areas in
 			// languages other than English.
-			if (areaModel.AreaType == AreaType.SR200A && DesignState.GetLanguage() != DesignState.Language.English)
+			if (areaModel.AreaType == AreaType.SR200A && Common.ToolLanguage != Common.Language.EN)
 			{
 				item = new MenuItem();
-				item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298656));
+				item.Header = Common.GetWord(StringResolver.Resolve(1491298656));
 				item.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item);
 				item = new MenuItem();
-				item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298961));
+				item.Header = Common.GetWord(StringResolver.Resolve(1491298961));
 				item.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item);
 				item = new MenuItem();
-				item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298950));
+				item.Header = Common.GetWord(StringResolver.Resolve(1491298950));
 				item.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item);
 				item = new MenuItem();
-				item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298999));
+				item.Header = Common.GetWord(StringResolver.Resolve(1491298999));
 				item.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item);
@@ -198,17 +198,17 @@ public sealed class AntennaContextMenu : MenuPanelController
 		else if (areaModel.AreaType == AreaType.SR152)
 		{
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298529));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298529));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298326));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298326));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298311));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298311));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
@@ -216,17 +216,17 @@ public sealed class AntennaContextMenu : MenuPanelController
 		else
 		{
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298514));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298514));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298499));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298499));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
 			item = new MenuItem();
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298544));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298544));
 			item.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item);
@@ -240,27 +240,27 @@ public sealed class AntennaContextMenu : MenuPanelController
 		contextMenu.Items.Add(item2);
 		item2 = new MenuItem();
 		item = new MenuItem();
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491298980));
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298722));
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491298980));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298722));
 		item.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298733));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298733));
 		item.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item);
 		item2.Items.Add(new Separator());
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298752));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298752));
 		item.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298771));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298771));
 		item.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item);
 		contextMenu.Items.Add(item2);
 		item2 = new MenuItem();
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491299029));
-		item2.Click += new RoutedEventHandler(OnDeleteAntennaClicked);
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491299029));
+		item2.Click += new RoutedEventHandler(Delete_Click);
 		contextMenu.Items.Add(item2);
 		// Position 2 must be the AS submenu, because ApplySelection cases 5 and 6 read Items[2].
 		RefreshItemState(contextMenu.Items[2] as MenuItem);
@@ -268,63 +268,63 @@ public sealed class AntennaContextMenu : MenuPanelController
 	}
 
 	/// <summary>
-	/// This builds the same four submenus as BuildContextMenu, in the same order, under
-	/// AntennaMenuItem. The two copies are mirrored by index.
+	/// This builds the same four submenus as CreateAntennaMenu, in the same order, under
+	/// MainMenu. The two copies are mirrored by index.
 	/// </summary>
-	public void PopulateAreaSubmenu(MenuItem item)
+	public void CreateMainMenu(MenuItem item)
 	{
 		MenuItem item2 = new MenuItem();
 		MenuItem item3 = new MenuItem();
-		AreaModel areaModel = AreaControl.Tag as AreaModel;
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491298622));
+		AreaModel areaModel = ParentControl.Tag as AreaModel;
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491298622));
 		if (areaModel.AreaType != AreaType.SR100 && areaModel.AreaType != AreaType.SR152)
 		{
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298457)) : DesignState.LookupResource(StringResolver.Resolve(1491298607)));
+			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298446)) : DesignState.LookupResource(StringResolver.Resolve(1491298652)));
+			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298495)) : DesignState.LookupResource(StringResolver.Resolve(1491298637)));
+			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
-			if (DesignState.GetLanguage() != DesignState.Language.English)
+			if (Common.ToolLanguage != Common.Language.EN)
 			{
 				item3 = new MenuItem();
-				item3.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298476)) : DesignState.LookupResource(StringResolver.Resolve(1491298626)));
+				item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
 				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item3.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item3);
 			}
 			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491298525)) : DesignState.LookupResource(StringResolver.Resolve(1491298675)));
+			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
-			if (areaModel.AreaType == AreaType.SR200A && DesignState.GetLanguage() != DesignState.Language.English)
+			if (areaModel.AreaType == AreaType.SR200A && Common.ToolLanguage != Common.Language.EN)
 			{
 				item3 = new MenuItem();
-				item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298656));
+				item3.Header = Common.GetWord(StringResolver.Resolve(1491298656));
 				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item3.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item3);
 				item3 = new MenuItem();
-				item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298961));
+				item3.Header = Common.GetWord(StringResolver.Resolve(1491298961));
 				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item3.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item3);
 				item3 = new MenuItem();
-				item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298950));
+				item3.Header = Common.GetWord(StringResolver.Resolve(1491298950));
 				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item3.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item3);
 				item3 = new MenuItem();
-				item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298999));
+				item3.Header = Common.GetWord(StringResolver.Resolve(1491298999));
 				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 				item3.Click += new RoutedEventHandler(OnModeItemClick);
 				item2.Items.Add(item3);
@@ -333,17 +333,17 @@ public sealed class AntennaContextMenu : MenuPanelController
 		else if (areaModel.AreaType == AreaType.SR152)
 		{
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298529));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298529));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298326));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298326));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298311));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298311));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
@@ -351,17 +351,17 @@ public sealed class AntennaContextMenu : MenuPanelController
 		else
 		{
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298514));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298514));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298499));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298499));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
 			item3 = new MenuItem();
-			item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298544));
+			item3.Header = Common.GetWord(StringResolver.Resolve(1491298544));
 			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
 			item3.Click += new RoutedEventHandler(OnModeItemClick);
 			item2.Items.Add(item3);
@@ -373,27 +373,27 @@ public sealed class AntennaContextMenu : MenuPanelController
 		item.Items.Add(item2);
 		item2 = new MenuItem();
 		item3 = new MenuItem();
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491298980));
-		item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298722));
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491298980));
+		item3.Header = Common.GetWord(StringResolver.Resolve(1491298722));
 		item3.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item3);
 		item3 = new MenuItem();
-		item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298733));
+		item3.Header = Common.GetWord(StringResolver.Resolve(1491298733));
 		item3.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item3);
 		item2.Items.Add(new Separator());
 		item3 = new MenuItem();
-		item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298752));
+		item3.Header = Common.GetWord(StringResolver.Resolve(1491298752));
 		item3.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item3);
 		item3 = new MenuItem();
-		item3.Header = DesignState.LookupResource(StringResolver.Resolve(1491298771));
+		item3.Header = Common.GetWord(StringResolver.Resolve(1491298771));
 		item3.Click += new RoutedEventHandler(OnAsItemClick);
 		item2.Items.Add(item3);
 		item.Items.Add(item2);
 		item2 = new MenuItem();
-		item2.Header = DesignState.LookupResource(StringResolver.Resolve(1491299029));
-		item2.Click += new RoutedEventHandler(OnDeleteAntennaClicked);
+		item2.Header = Common.GetWord(StringResolver.Resolve(1491299029));
+		item2.Click += new RoutedEventHandler(Delete_Click);
 		item.Items.Add(item2);
 		RefreshItemState(item.Items[2] as MenuItem);
 	}
@@ -402,7 +402,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 	{
 		MenuItem powerMenu = new MenuItem
 		{
-			Header = DesignState.LookupResource(StringResolver.Resolve(1491299018))
+			Header = Common.GetWord(StringResolver.Resolve(1491299018))
 		};
 		AntennaModel model = GetContentControl().Tag as AntennaModel;
 		MenuItem item = new MenuItem();
@@ -410,11 +410,11 @@ public sealed class AntennaContextMenu : MenuPanelController
 		// because ApplyPower uses that count to recognise the SR200 menu.
 		if (model.AntennaType == AntennaType.Main200 || model.AntennaType == AntennaType.Sync200 || model.AntennaType == AntennaType.Main200A)
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491299067));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491299067));
 		}
 		else
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491299048));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491299048));
 		}
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
@@ -422,11 +422,11 @@ public sealed class AntennaContextMenu : MenuPanelController
 		item = new MenuItem();
 		if (model.AntennaType == AntennaType.Main200 || model.AntennaType == AntennaType.Sync200 || model.AntennaType == AntennaType.Main200A)
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298841));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298841));
 		}
 		else
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298830));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298830));
 		}
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
@@ -434,11 +434,11 @@ public sealed class AntennaContextMenu : MenuPanelController
 		item = new MenuItem();
 		if (model.AntennaType == AntennaType.Main200 || model.AntennaType == AntennaType.Sync200 || model.AntennaType == AntennaType.Main200A)
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298879));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298879));
 		}
 		else
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298860));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298860));
 		}
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
@@ -446,11 +446,11 @@ public sealed class AntennaContextMenu : MenuPanelController
 		item = new MenuItem();
 		if (model.AntennaType == AntennaType.Main200 || model.AntennaType == AntennaType.Sync200 || model.AntennaType == AntennaType.Main200A)
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298909));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298909));
 		}
 		else
 		{
-			item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298898));
+			item.Header = Common.GetWord(StringResolver.Resolve(1491298898));
 		}
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
@@ -466,30 +466,30 @@ public sealed class AntennaContextMenu : MenuPanelController
 	{
 		MenuItem powerMenu = new MenuItem
 		{
-			Header = DesignState.LookupResource(StringResolver.Resolve(1491299018))
+			Header = Common.GetWord(StringResolver.Resolve(1491299018))
 		};
 		MenuItem item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298883));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298883));
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
 		powerMenu.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298928));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298928));
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
 		powerMenu.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491298913));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491298913));
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
 		powerMenu.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491299222));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491299222));
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
 		powerMenu.Items.Add(item);
 		item = new MenuItem();
-		item.Header = DesignState.LookupResource(StringResolver.Resolve(1491299207));
+		item.Header = Common.GetWord(StringResolver.Resolve(1491299207));
 		item.Checked += new RoutedEventHandler(OnPowerItemChecked);
 		item.Click += new RoutedEventHandler(OnPowerItemClick);
 		powerMenu.Items.Add(item);
@@ -504,12 +504,12 @@ public sealed class AntennaContextMenu : MenuPanelController
 		{
 			sibling.IsChecked = sibling.Equals(clickedItem);
 		}
-		// A click inside the top-level context menu is mirrored into AntennaMenuItem, and a click
-		// inside AntennaMenuItem is mirrored into the context menu. Position 1 of each is the
+		// A click inside the top-level context menu is mirrored into MainMenu, and a click
+		// inside MainMenu is mirrored into the context menu. Position 1 of each is the
 		// power submenu.
 		if (!((clickedItem.Parent as MenuItem).Parent is MenuItem))
 		{
-			parentItem = AntennaMenuItem.Items[1] as MenuItem;
+			parentItem = MainMenu.Items[1] as MenuItem;
 		}
 		else
 		{
@@ -536,20 +536,20 @@ public sealed class AntennaContextMenu : MenuPanelController
 			MenuItem menuItem = sender as MenuItem;
 			// Only the four extended SR200A modes are checked against the area's antenna capacity.
 			// If adding one is refused, a message is shown and the type is left unchanged.
-			if (menuItem.Header.Equals(DesignState.LookupResource(StringResolver.Resolve(1491298656))) || menuItem.Header.Equals(DesignState.LookupResource(StringResolver.Resolve(1491298961))) || menuItem.Header.Equals(DesignState.LookupResource(StringResolver.Resolve(1491298950))) || menuItem.Header.Equals(DesignState.LookupResource(StringResolver.Resolve(1491298999))))
+			if (menuItem.Header.Equals(Common.GetWord(StringResolver.Resolve(1491298656))) || menuItem.Header.Equals(Common.GetWord(StringResolver.Resolve(1491298961))) || menuItem.Header.Equals(Common.GetWord(StringResolver.Resolve(1491298950))) || menuItem.Header.Equals(Common.GetWord(StringResolver.Resolve(1491298999))))
 			{
-				if (!DesignState.CanAddAntenna(AreaControl.Content as Canvas))
+				if (!Common.CheckPairModeAntennaCount(ParentControl.Content as Canvas))
 				{
-					new TextViewerWindow(DesignState.LookupResource(StringResolver.Resolve(1491299252)))
+					new ErrorDlg(Common.GetWord(StringResolver.Resolve(1491299252)))
 					{
-						Owner = (Window)DesignState.GetSelectedItem()
+						Owner = (Window)Common.MainWindow
 					}.ShowDialog();
 					return;
 				}
 			}
 			ApplySelection(sender, 1);
 			UpdateTabs();
-			DesignState.IsModified = true;
+			Common.PROJECT_IS_CHANGED = true;
 		}
 		catch (Exception ex)
 		{
@@ -561,24 +561,24 @@ public sealed class AntennaContextMenu : MenuPanelController
 	{
 		try
 		{
-			// While IsLocked is set, programmatic check changes do not alter the model or mark the
+			// While IsCreateMenu is set, programmatic check changes do not alter the model or mark the
 			// design modified.
-			if (IsLocked)
+			if (IsCreateMenu)
 			{
 				return;
 			}
 			ApplySelection(sender, 2);
-			// SuppressRefresh skips the range-circle redraw and tab update during bulk changes,
+			// IsCreateAntenna skips the range-circle redraw and tab update during bulk changes,
 			// but the design is still flagged as modified.
-			if (!SuppressRefresh)
+			if (!IsCreateAntenna)
 			{
-				if (MainWindow.HasEllipseShape && GetContentControl() != null && GetContentControl().Tag != null)
+				if (MainWnd._IsShowAreaCoverage && GetContentControl() != null && GetContentControl().Tag != null)
 				{
-					DesignState.DrawRangeCircle(GetContentControl());
+					Common.Draw_Antenna_RSSI_Valid_Range(GetContentControl());
 				}
 				UpdateTabs();
 			}
-			DesignState.IsModified = true;
+			Common.PROJECT_IS_CHANGED = true;
 		}
 		catch (Exception ex)
 		{
@@ -590,20 +590,20 @@ public sealed class AntennaContextMenu : MenuPanelController
 	{
 		try
 		{
-			if (IsLocked)
+			if (IsCreateMenu)
 			{
 				return;
 			}
 			ApplySelection(sender, 3);
-			if (!SuppressRefresh)
+			if (!IsCreateAntenna)
 			{
-				if (GetContentControl() != null && GetContentControl().Tag != null && MainWindow.HasEllipseShape)
+				if (GetContentControl() != null && GetContentControl().Tag != null && MainWnd._IsShowAreaCoverage)
 				{
-					DesignState.DrawRangeCircle(GetContentControl());
+					Common.Draw_Antenna_RSSI_Valid_Range(GetContentControl());
 				}
 				UpdateTabs();
 			}
-			DesignState.IsModified = true;
+			Common.PROJECT_IS_CHANGED = true;
 		}
 		catch (Exception ex)
 		{
@@ -622,7 +622,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		{
 			ApplySelection(sender, 5);
 			UpdateTabs();
-			DesignState.IsModified = true;
+			Common.PROJECT_IS_CHANGED = true;
 		}
 		catch (Exception ex)
 		{
@@ -660,7 +660,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 				// In English the "A" antenna types are folded back into their plain counterparts.
 				// The English mode menu has no A items, and indices 5 to 8 would be out of range
 				// there.
-				if (DesignState.GetLanguage() == DesignState.Language.English)
+				if (Common.ToolLanguage == Common.Language.EN)
 				{
 					if (antennaModel.AntennaType == AntennaType.Antenna200A)
 					{
@@ -699,7 +699,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 				{
 					// The English mode menu omits the Sync item, so StandAlone200 moves up from
 					// position 4 to position 3.
-					if (DesignState.GetLanguage() == DesignState.Language.English)
+					if (Common.ToolLanguage == Common.Language.EN)
 					{
 						num = 3;
 					}
@@ -788,11 +788,11 @@ public sealed class AntennaContextMenu : MenuPanelController
 				if (!((menuItem.Parent as MenuItem).Parent is MenuItem))
 				{
 					menuItem2 = GetContentControl().ContextMenu.Items[2] as MenuItem;
-					menuItem3 = AntennaMenuItem.Items[2] as MenuItem;
+					menuItem3 = MainMenu.Items[2] as MenuItem;
 				}
 				else
 				{
-					menuItem2 = AntennaMenuItem.Items[2] as MenuItem;
+					menuItem2 = MainMenu.Items[2] as MenuItem;
 					menuItem3 = GetContentControl().ContextMenu.Items[2] as MenuItem;
 				}
 				// The AS submenu layout is: 0 and 1 are the down pair, 2 is a Separator, and 3 and
@@ -819,16 +819,16 @@ public sealed class AntennaContextMenu : MenuPanelController
 				break;
 			}
 			case 6:
-				// If the context menu does not exist yet, or AntennaMenuItem has not been filled
+				// If the context menu does not exist yet, or MainMenu has not been filled
 				// with its four submenus, only the passed-in item is synced. Otherwise both copies
 				// of the AS submenu are synced.
-				if (GetContentControl().ContextMenu == null || AntennaMenuItem.Items.Count < 4)
+				if (GetContentControl().ContextMenu == null || MainMenu.Items.Count < 4)
 				{
 					SyncAsItems(antennaModel, menuItem);
 					break;
 				}
 				SyncAsItems(antennaModel, GetContentControl().ContextMenu.Items[2] as MenuItem);
-				SyncAsItems(antennaModel, AntennaMenuItem.Items[2] as MenuItem);
+				SyncAsItems(antennaModel, MainMenu.Items[2] as MenuItem);
 				break;
 			}
 		}
@@ -861,9 +861,9 @@ public sealed class AntennaContextMenu : MenuPanelController
 	private void ChangeAntennaType(MenuItem sender, AntennaModel model)
 	{
 		int index = (sender.Parent as MenuItem).Items.IndexOf(sender);
-		if (AreaControl != null && AreaControl.Tag != null)
+		if (ParentControl != null && ParentControl.Tag != null)
 		{
-			AreaModel model2 = AreaControl.Tag as AreaModel;
+			AreaModel model2 = ParentControl.Tag as AreaModel;
 			if (model2 != null)
 			{
 				switch (index)
@@ -913,7 +913,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 				case 3:
 					// In English, item 3 is Stand-alone because the Sync entry is left out of the
 					// menu.
-					model.AntennaType = ((DesignState.GetLanguage() == DesignState.Language.English) ? AntennaType.StandAlone200 : AntennaType.Sync200);
+					model.AntennaType = ((Common.ToolLanguage == Common.Language.EN) ? AntennaType.StandAlone200 : AntennaType.Sync200);
 					break;
 				case 4:
 					model.AntennaType = AntennaType.StandAlone200;
@@ -934,10 +934,10 @@ public sealed class AntennaContextMenu : MenuPanelController
 				if (model2.AreaType != AreaType.SR100 && model2.AreaType != AreaType.SR152)
 				{
 					// Only the SR200-family areas rebuild the power submenu here. Position 1 in
-					// both the context menu and AntennaMenuItem is the power submenu, so both
+					// both the context menu and MainMenu is the power submenu, so both
 					// copies are removed and reinserted together to keep the two menus in step.
 					GetContentControl().ContextMenu.Items.RemoveAt(1);
-					AntennaMenuItem.Items.RemoveAt(1);
+					MainMenu.Items.RemoveAt(1);
 					// This test sits inside a branch that already excludes SR100, so within it
 					// this condition is never true and the SR200 power menu is the one that gets
 					// built.
@@ -952,7 +952,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 						GetContentControl().ContextMenu.Items.Insert(1, menuItem2);
 						MenuItem menuItem3 = BuildPowerMenu100();
 						(menuItem3.Items[(int)model.PowerSR100.Value] as MenuItem).IsChecked = true;
-						AntennaMenuItem.Items.Insert(1, menuItem3);
+						MainMenu.Items.Insert(1, menuItem3);
 					}
 					else
 					{
@@ -968,17 +968,17 @@ public sealed class AntennaContextMenu : MenuPanelController
 						GetContentControl().ContextMenu.Items.Insert(1, menuItem4);
 						MenuItem menuItem5 = BuildPowerMenu200();
 						(menuItem5.Items[(int)model.PowerSR200.Value] as MenuItem).IsChecked = true;
-						AntennaMenuItem.Items.Insert(1, menuItem5);
+						MainMenu.Items.Insert(1, menuItem5);
 					}
 				}
 				// The clicked item's own siblings are unchecked first. The loop below then mirrors
 				// the same index onto the other menu copy, so both copies show a single checked
 				// mode.
-				UncheckSiblings(sender);
+				SetMenuChecked(sender);
 				MenuItem modeMenu;
 				if (!((sender.Parent as MenuItem).Parent is MenuItem))
 				{
-					modeMenu = AntennaMenuItem.Items[0] as MenuItem;
+					modeMenu = MainMenu.Items[0] as MenuItem;
 				}
 				else
 				{
@@ -1001,7 +1001,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		// The icon is always child 0 of the StackPanel and the type label is child 1. The old icon
 		// is removed before the switch, so an unknown type returns with no icon left in place.
 		StackPanel stackPanel = (GetContentControl().Content as Grid).Children[0] as StackPanel;
-		AreaModel areaModel = AreaControl.Tag as AreaModel;
+		AreaModel areaModel = ParentControl.Tag as AreaModel;
 		if (stackPanel == null)
 		{
 			return;
@@ -1015,78 +1015,78 @@ public sealed class AntennaContextMenu : MenuPanelController
 		case AntennaType.Antenna200:
 			// English shows no area label for the plain SR200-family types. Other languages label
 			// them by area type.
-			if (DesignState.GetLanguage() == DesignState.Language.English)
+			if (Common.ToolLanguage == Common.Language.EN)
 			{
 				textBlock.Text = null;
 			}
 			else
 			{
-				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491299290)) : DesignState.LookupResource(StringResolver.Resolve(1491299237)));
+				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491299290)) : Common.GetWord(StringResolver.Resolve(1491299237)));
 			}
 			stackPanel.Children.Insert(0, CreateEllipseIcon());
 			break;
 		case AntennaType.Sub200:
 		case AntennaType.Sync200:
 		case AntennaType.StandAlone200:
-			if (DesignState.GetLanguage() == DesignState.Language.English)
+			if (Common.ToolLanguage == Common.Language.EN)
 			{
 				textBlock.Text = null;
 			}
 			else
 			{
-				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491299290)) : DesignState.LookupResource(StringResolver.Resolve(1491299237)));
+				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491299290)) : Common.GetWord(StringResolver.Resolve(1491299237)));
 			}
 			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
 			break;
 		case AntennaType.Main200:
-			if (DesignState.GetLanguage() == DesignState.Language.English)
+			if (Common.ToolLanguage == Common.Language.EN)
 			{
 				textBlock.Text = null;
 			}
 			else
 			{
-				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? DesignState.LookupResource(StringResolver.Resolve(1491299290)) : DesignState.LookupResource(StringResolver.Resolve(1491299237)));
+				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491299290)) : Common.GetWord(StringResolver.Resolve(1491299237)));
 			}
 			stackPanel.Children.Insert(0, CreateRectangleIcon());
 			break;
 		case AntennaType.Antenna200A:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299237));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299237));
 			stackPanel.Children.Insert(0, CreateDoubleEllipseIcon());
 			break;
 		case AntennaType.Sub200A:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299237));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299237));
 			stackPanel.Children.Insert(0, CreateTriangleEllipseIcon());
 			break;
 		case AntennaType.Main200A:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299237));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299237));
 			stackPanel.Children.Insert(0, CreateRectangleEllipseIcon());
 			break;
 		case AntennaType.StandAlone200A:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299237));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299237));
 			stackPanel.Children.Insert(0, CreateDoubleDiamondIcon());
 			break;
 		case AntennaType.Sub100:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
 			break;
 		case AntennaType.Main100:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreateRectangleIcon());
 			break;
 		case AntennaType.StandAlone100:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
 			break;
 		case AntennaType.Sub152:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
 			break;
 		case AntennaType.Main152:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreateRectangleIcon());
 			break;
 		case AntennaType.StandAlone152:
-			textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299275));
+			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
 			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
 			break;
 		}
@@ -1293,16 +1293,16 @@ public sealed class AntennaContextMenu : MenuPanelController
 					default:
 						return;
 					case PowerSR200.Max:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299320));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299320));
 						break;
 					case PowerSR200.High:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299305));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299305));
 						break;
 					case PowerSR200.Middle:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299102));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299102));
 						break;
 					case PowerSR200.Low:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299087));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299087));
 						break;
 					}
 				}
@@ -1315,19 +1315,19 @@ public sealed class AntennaContextMenu : MenuPanelController
 					default:
 						return;
 					case PowerSR100.Two:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299132));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299132));
 						break;
 					case PowerSR100.One:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299117));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299117));
 						break;
 					case PowerSR100.Zero:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299106));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299106));
 						break;
 					case PowerSR100.MinusOne:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299155));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299155));
 						break;
 					case PowerSR100.MinusTwo:
-						textBlock.Text = DesignState.LookupResource(StringResolver.Resolve(1491299136));
+						textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299136));
 						break;
 					}
 				}
@@ -1358,7 +1358,7 @@ public sealed class AntennaContextMenu : MenuPanelController
 		return false;
 	}
 
-	public void OnDeleteAntennaClicked(object sender, RoutedEventArgs e)
+	public void Delete_Click(object sender, RoutedEventArgs e)
 	{
 		try
 		{
@@ -1378,12 +1378,12 @@ public sealed class AntennaContextMenu : MenuPanelController
 				Left = Canvas.GetLeft(GetContentControl()),
 				Top = double.IsNaN(Canvas.GetTop(GetContentControl())) ? VisualTreeHelper.GetOffset(GetContentControl()).Y : Canvas.GetTop(GetContentControl())
 			};
-			DesignState.RevokeStack.Push(value);
-			OnClearClick(sender, e);
+			Common.REVOKE_CONTROLS_STACK.Push(value);
+			BaseDelete_Click(sender, e);
 			num2 = 0;
-			for (num = 0; num < AreaCanvas.Children.Count; num++)
+			for (num = 0; num < CanvasAntenna.Children.Count; num++)
 			{
-				ContentControl contentControl = AreaCanvas.Children[num] as ContentControl;
+				ContentControl contentControl = CanvasAntenna.Children[num] as ContentControl;
 				if (contentControl == null || contentControl.Content == null)
 				{
 					continue;
@@ -1420,16 +1420,16 @@ public sealed class AntennaContextMenu : MenuPanelController
 			}
 			// The antenna submenu is cleared and disabled because it described the antenna that
 			// was just deleted.
-			AntennaMenuItem.IsEnabled = false;
-			AntennaMenuItem.Items.Clear();
+			MainMenu.IsEnabled = false;
+			MainMenu.Items.Clear();
 			if (num2 == 0)
 			{
-				EditButton.IsEnabled = false;
-				MoveButton.IsEnabled = false;
-				DeleteButton.IsEnabled = false;
+				BtnAnttenaOK.IsEnabled = false;
+				btnShowHideCoverArea.IsEnabled = false;
+				btnShowHideCoverArea1.IsEnabled = false;
 			}
 			UpdateTabs();
-			DesignState.IsModified = true;
+			Common.PROJECT_IS_CHANGED = true;
 		}
 		catch (Exception ex)
 		{
@@ -1439,14 +1439,14 @@ public sealed class AntennaContextMenu : MenuPanelController
 
 	private void UpdateTabs()
 	{
-		MainWindow mainWindow = Window.GetWindow(AntennaMenuItem) as MainWindow;
-		// Tabs change only while the area tab is enabled. Tab 2 is then selected, and the antenna
-		// and export tabs are disabled until editing finishes.
-		if (mainWindow.AreaTab.IsEnabled)
+		MainWnd mainWindow = Window.GetWindow(MainMenu) as MainWnd;
+		// Tabs change only while the antenna tab is enabled. Tab 2 is then selected, and the analysis
+		// and report tabs are disabled until editing finishes.
+		if (mainWindow.tiAntenna.IsEnabled)
 		{
-			mainWindow.SelectTab(2);
-			mainWindow.AntennaTab.IsEnabled = false;
-			mainWindow.ExportTab.IsEnabled = false;
+			mainWindow.SetTabItemHeaderAndNavigation(2);
+			mainWindow.tiAnalysis.IsEnabled = false;
+			mainWindow.tiReport.IsEnabled = false;
 		}
 	}
 }

@@ -6,13 +6,15 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.CodeDom.Compiler;
 
+namespace EasyWxDesign;
+
 /// <summary>
 /// Three-way confirmation: each button sets DialogResult, which closes the modal dialog and returns
 /// Yes, No or Cancel to the ShowDialog caller.
 /// </summary>
-public sealed class ConfirmDialog : Form
+public sealed class SavePrjDlg : Form
 {
-	public ConfirmDialog()
+	public SavePrjDlg()
 	{
 		this.InitializeComponent();
 	}
@@ -21,13 +23,13 @@ public sealed class ConfirmDialog : Form
 	/// Captions are set on Load rather than in InitializeComponent, so the localized text replaces
 	/// the designer defaults each time the form is shown.
 	/// </summary>
-	private void ConfirmDialog_Load(object sender, EventArgs e)
+	private void SavePrjDlg_Load(object sender, EventArgs e)
 	{
-		this.Text = DesignState.LookupResource(StringResolver.Resolve(1491291696));
-		this.messageLabel.Text = DesignState.LookupResource(StringResolver.Resolve(1491291681));
-		this.yesButton.Text = DesignState.LookupResource(StringResolver.Resolve(1491291734));
-		this.noButton.Text = DesignState.LookupResource(StringResolver.Resolve(1491291719));
-		this.cancelButton.Text = DesignState.LookupResource(StringResolver.Resolve(1491291764));
+		this.Text = Common.GetWord(StringResolver.Resolve(1491291696));
+		this.messageLabel.Text = Common.GetWord(StringResolver.Resolve(1491291681));
+		this.yesButton.Text = Common.GetWord(StringResolver.Resolve(1491291734));
+		this.noButton.Text = Common.GetWord(StringResolver.Resolve(1491291719));
+		this.cancelButton.Text = Common.GetWord(StringResolver.Resolve(1491291764));
 	}
 
 	private void YesButton_Click(object sender, EventArgs e)
@@ -59,7 +61,7 @@ public sealed class ConfirmDialog : Form
 
 	private void InitializeComponent()
 	{
-		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ConfirmDialog));
+		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(SavePrjDlg));
 		this.iconPictureBox = new PictureBox();
 		this.messageLabel = new Label();
 		this.yesButton = new Button();
@@ -112,7 +114,7 @@ public sealed class ConfirmDialog : Form
 		base.MinimizeBox = false;
 		base.Name = StringResolver.Resolve(1491292130);
 		base.StartPosition = FormStartPosition.CenterScreen;
-		base.Load += this.ConfirmDialog_Load;
+		base.Load += this.SavePrjDlg_Load;
 		((ISupportInitialize)this.iconPictureBox).EndInit();
 		base.ResumeLayout(false);
 		base.PerformLayout();

@@ -3,15 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using EasyWxDesign;
-using static DesignState;
+using static EasyWxDesign.Common;
 
-public sealed partial class AntennaLayoutPlanner
+namespace EasyWxDesign;
+
+public partial class Arithmetic
 {
     /// <summary>
     /// 推荐天线
     /// </summary>
-    private List<RecAreaModel> BuildRecommendations(List<AntennaModel> listAntenna)
+    private List<RecAreaModel> StandardMode(List<AntennaModel> listAntenna)
     {
         // Each drawn area gets one RecAreaModel. Every antenna placed is added both to that model
         // and to listAntenna, which the caller passes in and sees filled. The second half of the
@@ -25,9 +26,9 @@ public sealed partial class AntennaLayoutPlanner
         AntennaModel antennaModel;
 
         double dbl_X1 = 0; //天线的X最小值
-        double dbl_X2 = MainCanvas.Width; //天线的X最大值
+        double dbl_X2 = _canvas.Width; //天线的X最大值
         double dbl_Y1 = 0; //天线的Y最小值
-        double dbl_Y2 = MainCanvas.Height; //天线的Y最大值
+        double dbl_Y2 = _canvas.Height; //天线的Y最大值
 
         int int_SR100_SR200 = 0; //SR200区域数量
         int int_SR200_152 = 0; //SR152天线数量
@@ -61,7 +62,7 @@ public sealed partial class AntennaLayoutPlanner
         // Every early exit below adds its own RecAreaModel before "continue", because "continue"
         // skips the Add at the end of the loop. This keeps exactly one entry per area, including
         // the failed ones.
-        foreach (ContentControl item in areaControls)
+        foreach (ContentControl item in _listArea)
         {
             areaInfo = item.Tag as AreaModel;
             recAreaModel = new RecAreaModel
@@ -80,14 +81,14 @@ public sealed partial class AntennaLayoutPlanner
                 if (areaInfo.AreaType != AreaType.SR100 && areaInfo.AreaType != AreaType.SR152)
                 {
                     int_SR100_SR200++;
-                    dblDlim = MinimumSpacing;
+                    dblDlim = _parameter5;
                     dbl_Sub152 = 0;
                     dbl_5 = 0;
 
-                    // TryFitGrid receives the spacing by ref and may change it. It also returns
+                    // SetSR200Antenna receives the spacing by ref and may change it. It also returns
                     // the column count in dbl_Sub152 and the row count in dbl_5. On failure, the
                     // spacing it reached is kept in DlimSR200 so the result can report it.
-                    if (!TryFitGrid(item, ref dblDlim, ref dbl_Sub152, ref dbl_5, true))
+                    if (!SetSR200Antenna(item, ref dblDlim, ref dbl_Sub152, ref dbl_5, true))
                     {
                         recAreaModel.RecErr = RecommendationErr.AntennaNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -125,19 +126,19 @@ public sealed partial class AntennaLayoutPlanner
                             // limit, or that limit minus a fixed language-specific offset. Any
                             // arithmetic change to how the spacing is produced stops the match. If
                             // no branch matches, PowerSR200 is left unset.
-                            if (Equals(dblDlim, MinimumSpacing) || ((Equals(DesignState.GetLanguage(), Language.JP) && Equals(dblDlim, (MinimumSpacing - 8))) || (Equals(DesignState.GetLanguage(), Language.English) && Equals(dblDlim, (MinimumSpacing - 26.24672)))))
+                            if (Equals(dblDlim, _parameter5) || ((Equals(Common.ToolLanguage, Language.JP) && Equals(dblDlim, (_parameter5 - 8))) || (Equals(Common.ToolLanguage, Language.EN) && Equals(dblDlim, (_parameter5 - 26.24672)))))
                             {
                                 antennaModel.PowerSR200 = PowerSR200.Low;
                             }
-                            else if (Equals(dblDlim, Sr200MiddleLimit) || ((Equals(DesignState.GetLanguage(), Language.JP) && Equals(dblDlim, (Sr200MiddleLimit - 8))) || (Equals(DesignState.GetLanguage(), Language.English) && Equals(dblDlim, (Sr200MiddleLimit - 26.24672)))))
+                            else if (Equals(dblDlim, _parameter6) || ((Equals(Common.ToolLanguage, Language.JP) && Equals(dblDlim, (_parameter6 - 8))) || (Equals(Common.ToolLanguage, Language.EN) && Equals(dblDlim, (_parameter6 - 26.24672)))))
                             {
                                 antennaModel.PowerSR200 = PowerSR200.Middle;
                             }
-                            else if (Equals(dblDlim, Sr200HighLimit) || ((Equals(DesignState.GetLanguage(), Language.JP) && Equals(dblDlim, (Sr200HighLimit - 8))) || (Equals(DesignState.GetLanguage(), Language.English) && Equals(dblDlim, (Sr200HighLimit - 26.24672)))))
+                            else if (Equals(dblDlim, _parameter7) || ((Equals(Common.ToolLanguage, Language.JP) && Equals(dblDlim, (_parameter7 - 8))) || (Equals(Common.ToolLanguage, Language.EN) && Equals(dblDlim, (_parameter7 - 26.24672)))))
                             {
                                 antennaModel.PowerSR200 = PowerSR200.High;
                             }
-                            else if (Equals(dblDlim, Sr200MaxLimit) || ((Equals(DesignState.GetLanguage(), Language.JP) && Equals(dblDlim, (Sr200MaxLimit - 8))) || (Equals(DesignState.GetLanguage(), Language.English) && Equals(dblDlim, (Sr200MaxLimit - 26.24672)))))
+                            else if (Equals(dblDlim, _parameter7_2) || ((Equals(Common.ToolLanguage, Language.JP) && Equals(dblDlim, (_parameter7_2 - 8))) || (Equals(Common.ToolLanguage, Language.EN) && Equals(dblDlim, (_parameter7_2 - 26.24672)))))
                             {
                                 antennaModel.PowerSR200 = PowerSR200.Max;
                             }
@@ -154,7 +155,7 @@ public sealed partial class AntennaLayoutPlanner
                             // Each placed antenna widens the running bounds. The midpoint of those
                             // bounds becomes the centre point used to choose one sub antenna per
                             // area.
-                            UpdateBounds(antennaModel, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                            GetMaxAndMinLocation(antennaModel, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                         }
                     }
                 }
@@ -182,23 +183,23 @@ public sealed partial class AntennaLayoutPlanner
                     };
 
                     // This is half the area's diagonal in scaled units. For a 200 by 200 area it
-                    // is about 141.4 times Scale. It is compared with each SR200 limit divided by
+                    // is about 141.4 times _ex. It is compared with each SR200 limit divided by
                     // √2.
-                    ff = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * Scale;
+                    ff = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
 
-                    if (ff <= MinimumSpacing / Math.Sqrt(2))
+                    if (ff <= _parameter5 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Low;
                     }
-                    else if (ff > MinimumSpacing / Math.Sqrt(2) && ff <= Sr200MiddleLimit / Math.Sqrt(2))
+                    else if (ff > _parameter5 / Math.Sqrt(2) && ff <= _parameter6 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Middle;
                     }
-                    else if (ff > Sr200MiddleLimit / Math.Sqrt(2) && ff <= Sr200HighLimit / Math.Sqrt(2))
+                    else if (ff > _parameter6 / Math.Sqrt(2) && ff <= _parameter7 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.High;
                     }
-                    else if (ff > Sr200HighLimit / Math.Sqrt(2) && ff <= Sr200MaxLimit / Math.Sqrt(2))
+                    else if (ff > _parameter7 / Math.Sqrt(2) && ff <= _parameter7_2 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Max;
                     }
@@ -212,9 +213,9 @@ public sealed partial class AntennaLayoutPlanner
                         continue;
                     }
 
-                    // The antenna built above only carries the chosen power into PlaceSub100Row.
+                    // The antenna built above only carries the chosen power into GetSR152ListAntenna.
                     // That object itself is never added to any list.
-                    PlaceSub100Row(listAntenna, item, areaInfo, recAreaModel, antennaModel.PowerSR200);
+                    GetSR152ListAntenna(listAntenna, item, areaInfo, recAreaModel, antennaModel.PowerSR200);
                 }
                 else
                 {
@@ -236,25 +237,25 @@ public sealed partial class AntennaLayoutPlanner
 
                     // The same half-diagonal is used, but SR100 limits are compared directly with
                     // no √2 division.
-                    double dd = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * Scale;
+                    double dd = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
 
-                    if (dd <= Sr100MinusTwoLimit)
+                    if (dd <= _parameter18)
                     {
                         antennaModel.PowerSR100 = PowerSR100.MinusTwo;
                     }
-                    else if (dd > Sr100MinusTwoLimit && dd <= Sr100MinusOneLimit)
+                    else if (dd > _parameter18 && dd <= _parameter19)
                     {
                         antennaModel.PowerSR100 = PowerSR100.MinusOne;
                     }
-                    else if (dd > Sr100MinusOneLimit && dd <= Sr100ZeroLimit)
+                    else if (dd > _parameter19 && dd <= _parameter20)
                     {
                         antennaModel.PowerSR100 = PowerSR100.Zero;
                     }
-                    else if (dd > Sr100ZeroLimit && dd <= Sr100OneLimit)
+                    else if (dd > _parameter20 && dd <= _parameter21)
                     {
                         antennaModel.PowerSR100 = PowerSR100.One;
                     }
-                    else if (dd > Sr100OneLimit && dd <= Sr100TwoLimit)
+                    else if (dd > _parameter21 && dd <= _parameter22)
                     {
                         antennaModel.PowerSR100 = PowerSR100.Two;
                     }
@@ -268,7 +269,7 @@ public sealed partial class AntennaLayoutPlanner
                         continue;
                     }
 
-                    PlaceSub100Row(listAntenna, item, areaInfo, recAreaModel, antennaModel.PowerSR100);
+                    GetSR100ListAntenna(listAntenna, item, areaInfo, recAreaModel, antennaModel.PowerSR100);
                 }
             }
             else if (areaInfo.AreaType == AreaType.SR152)
@@ -276,27 +277,27 @@ public sealed partial class AntennaLayoutPlanner
                 if (areaInfo.MicCount > 2) isSupport43 = true;
 
                 // A border SR152 area measures from the middle of its long side across the full
-                // short side. So the distance is √((long / 2)² + short²) times Scale.
+                // short side. So the distance is √((long / 2)² + short²) times _ex.
                 double dbl_Long = item.Width > item.Height ? item.Width : item.Height;
                 double dbl_Short = item.Width > item.Height ? item.Height : item.Width;
 
-                ff = Math.Sqrt(Math.Pow(dbl_Long / 2, 2) + Math.Pow(dbl_Short, 2)) * Scale;
+                ff = Math.Sqrt(Math.Pow(dbl_Long / 2, 2) + Math.Pow(dbl_Short, 2)) * _ex;
 
                 PowerSR200? powerSR200;
 
-                if (ff <= MinimumSpacing / Math.Sqrt(2))
+                if (ff <= _parameter5 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Low;
                 }
-                else if (ff > MinimumSpacing / Math.Sqrt(2) && ff <= Sr200MiddleLimit / Math.Sqrt(2))
+                else if (ff > _parameter5 / Math.Sqrt(2) && ff <= _parameter6 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Middle;
                 }
-                else if (ff > Sr200MiddleLimit / Math.Sqrt(2) && ff <= Sr200HighLimit / Math.Sqrt(2))
+                else if (ff > _parameter6 / Math.Sqrt(2) && ff <= _parameter7 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.High;
                 }
-                else if (ff > Sr200HighLimit / Math.Sqrt(2) && ff <= Sr200MaxLimit / Math.Sqrt(2))
+                else if (ff > _parameter7 / Math.Sqrt(2) && ff <= _parameter7_2 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Max;
                 }
@@ -308,18 +309,18 @@ public sealed partial class AntennaLayoutPlanner
                     continue;
                 }
 
-                // The power is passed as nullable, and PlaceMicAntennas positions the antennas
+                // The power is passed as nullable, and GetSR152ListAntennaBorder positions the antennas
                 // from the microphone location.
-                PlaceMicAntennas(listAntenna, item, areaInfo, recAreaModel, powerSR200);
+                GetSR152ListAntennaBorder(listAntenna, item, areaInfo, recAreaModel, powerSR200);
             }
             else if (areaInfo.MicLocation == MicLocation.Top
                 || areaInfo.MicLocation == MicLocation.Bottom
-                || (areaInfo.MicLocation == MicLocation.None && item.Width < item.Height))
+                || (areaInfo.MicLocation == MicLocation.All && item.Width < item.Height))
             {
                 // This branch handles vertical strips. Antennas are placed in pairs on the left (X
                 // = 0) and right (X = Width) edges, one pair per row. The starting spacing is the
                 // area width in scaled units.
-                dblDlim = item.Width * Scale;
+                dblDlim = item.Width * _ex;
 
                 if (areaInfo.AreaType != AreaType.SR100 && areaInfo.AreaType != AreaType.SR152)
                 {
@@ -328,12 +329,12 @@ public sealed partial class AntennaLayoutPlanner
 
                 dbl_5 = 0;
 
-                // JP layouts let CheckBorderFit give the row count. Other languages snap the
-                // spacing with AdjustDlimToStep, then take rows = ceiling(height × Scale /
+                // JP layouts let SetSR200AntennaForBorder give the row count. Other languages snap the
+                // spacing with GetDlim, then take rows = ceiling(height × _ex /
                 // spacing). For example, 25 / 10 gives 3 rows.
-                if (DesignState.GetLanguage() == Language.JP)
+                if (Common.ToolLanguage == Language.JP)
                 {
-                    if (!CheckBorderFit(item, item.Height, ref dblDlim, ref dbl_5))
+                    if (!SetSR200AntennaForBorder(item, item.Height, ref dblDlim, ref dbl_5))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -343,14 +344,14 @@ public sealed partial class AntennaLayoutPlanner
                 }
                 else
                 {
-                    if (!AdjustDlimToStep(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
+                    if (!GetDlim(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         listRec.Add(recAreaModel);
                         continue;
                     }
 
-                    dbl_5 = Math.Ceiling((item.Height * Scale) / dblDlim);
+                    dbl_5 = Math.Ceiling((item.Height * _ex) / dblDlim);
 
                     // An SR200A area with 9 or more microphones is held to at most 2 rows.
                     if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_5 > 2)
@@ -396,7 +397,7 @@ public sealed partial class AntennaLayoutPlanner
                     recAreaModel.ListAntenna.Add(antennaModel1);
                     listAntenna.Add(antennaModel1);
 
-                    UpdateBounds(antennaModel1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                    GetMaxAndMinLocation(antennaModel1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
 
                     antennaModel2 = new AntennaModel
                     {
@@ -428,7 +429,7 @@ public sealed partial class AntennaLayoutPlanner
                     recAreaModel.ListAntenna.Add(antennaModel2);
                     listAntenna.Add(antennaModel2);
 
-                    UpdateBounds(antennaModel2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                    GetMaxAndMinLocation(antennaModel2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                 }
             }
             else
@@ -437,7 +438,7 @@ public sealed partial class AntennaLayoutPlanner
                 // bottom (Y = Height) and top (Y = 0) edges, one pair per column. The starting
                 // spacing is the area height in scaled units. Unlike the vertical case, SR152 is
                 // counted here as an SR200 area too.
-                dblDlim = item.Height * Scale;
+                dblDlim = item.Height * _ex;
 
                 if (areaInfo.AreaType != AreaType.SR100)
                 {
@@ -446,9 +447,9 @@ public sealed partial class AntennaLayoutPlanner
 
                 dbl_Sub152 = 0;
 
-                if (DesignState.GetLanguage() == Language.JP)
+                if (Common.ToolLanguage == Language.JP)
                 {
-                    if (!CheckBorderFit(item, item.Width, ref dblDlim, ref dbl_Sub152))
+                    if (!SetSR200AntennaForBorder(item, item.Width, ref dblDlim, ref dbl_Sub152))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -458,16 +459,16 @@ public sealed partial class AntennaLayoutPlanner
                 }
                 else
                 {
-                    if (!AdjustDlimToStep(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
+                    if (!GetDlim(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         listRec.Add(recAreaModel);
                         continue;
                     }
 
-                    // Columns = ceiling(width × Scale / spacing). SR200A areas with 9 or more
+                    // Columns = ceiling(width × _ex / spacing). SR200A areas with 9 or more
                     // microphones are held to 2 columns.
-                    dbl_Sub152 = Math.Ceiling((item.Width * Scale) / dblDlim);
+                    dbl_Sub152 = Math.Ceiling((item.Width * _ex) / dblDlim);
 
                     if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_Sub152 > 2)
                     {
@@ -509,7 +510,7 @@ public sealed partial class AntennaLayoutPlanner
                     recAreaModel.ListAntenna.Add(antennaModel1);
                     listAntenna.Add(antennaModel1);
 
-                    UpdateBounds(antennaModel1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                    GetMaxAndMinLocation(antennaModel1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
 
                     antennaModel2 = new AntennaModel
                     {
@@ -539,7 +540,7 @@ public sealed partial class AntennaLayoutPlanner
                     recAreaModel.ListAntenna.Add(antennaModel2);
                     listAntenna.Add(antennaModel2);
 
-                    UpdateBounds(antennaModel2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                    GetMaxAndMinLocation(antennaModel2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                 }
             }
 
@@ -560,7 +561,7 @@ public sealed partial class AntennaLayoutPlanner
         {
             // The search starts at the canvas diagonal, so any antenna on the canvas is nearer
             // than the starting value.
-            double dbl_distanceMin = Math.Sqrt(Math.Pow(MainCanvas.Width, 2) + Math.Pow(MainCanvas.Height, 2));
+            double dbl_distanceMin = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
 
             foreach (AntennaModel antennaInfo in recArea.ListAntenna)
             {
@@ -599,14 +600,14 @@ public sealed partial class AntennaLayoutPlanner
                 // The centre is recomputed from the sub antennas only, so the main antenna is
                 // chosen relative to them rather than to every placed antenna.
                 dbl_X1 = 0;
-                dbl_X2 = MainCanvas.Width;
+                dbl_X2 = _canvas.Width;
                 dbl_Y1 = 0;
-                dbl_Y2 = MainCanvas.Height;
+                dbl_Y2 = _canvas.Height;
                 foreach (AntennaModel item1 in listAntenna)
                 {
                     if (item1.AntennaType == AntennaType.Sub100 || item1.AntennaType == AntennaType.Sub152 || item1.AntennaType == AntennaType.Sub200)
                     {
-                        UpdateBounds(item1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                        GetMaxAndMinLocation(item1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                     }
                 }
                 point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
@@ -614,7 +615,7 @@ public sealed partial class AntennaLayoutPlanner
                 // The Sub100 nearest this centre becomes the main antenna. If there is no Sub100,
                 // int_main stays -1 and no main antenna is chosen.
                 int int_main = -1; //中心に近いアンテナ
-                double dbl_distanceMain = Math.Sqrt(Math.Pow(MainCanvas.Width, 2) + Math.Pow(MainCanvas.Height, 2));
+                double dbl_distanceMain = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
 
                 for (int i = 0; i < listAntenna.Count; i++)
                 {
@@ -646,14 +647,14 @@ public sealed partial class AntennaLayoutPlanner
                         {
                             //主天線と副天線の距離
                             double dbl_distanceSub = Math.Sqrt(Math.Pow(listAntenna[int_main].LocationByMainCanvasX - antennaInfo.LocationByMainCanvasX, 2)
-                                                  + Math.Pow(listAntenna[int_main].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * Scale;
+                                                  + Math.Pow(listAntenna[int_main].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * _ex;
 
                             if (dbl_distanceSub > dbl_maxDistance)
                             {
                                 dbl_maxDistance = dbl_distanceSub;
                                 // JP uses bands of 20, 25, 30 and 40 scaled units. Other languages
                                 // use their own matching set of bounds, in the same order, below.
-                                if (DesignState.GetLanguage() == Language.JP)
+                                if (Common.ToolLanguage == Language.JP)
                                 {
                                     //副天線からの距離が20m内
                                     if (dbl_distanceSub <= 20)
@@ -754,20 +755,20 @@ public sealed partial class AntennaLayoutPlanner
             else
             {
                 dbl_X1 = 0;
-                dbl_X2 = MainCanvas.Width;
+                dbl_X2 = _canvas.Width;
                 dbl_Y1 = 0;
-                dbl_Y2 = MainCanvas.Height;
+                dbl_Y2 = _canvas.Height;
                 foreach (AntennaModel item2 in listAntenna)
                 {
                     if (item2.AntennaType == AntennaType.Sub200)
                     {
-                        UpdateBounds(item2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                        GetMaxAndMinLocation(item2, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                     }
                 }
 
                 point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
 
-                double dbl_distanceMain = Math.Sqrt(Math.Pow(MainCanvas.Width, 2) + Math.Pow(MainCanvas.Height, 2));
+                double dbl_distanceMain = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
                 int int_main = -1;
 
                 for (int i = 0; i < listAntenna.Count; i++)
@@ -813,11 +814,11 @@ public sealed partial class AntennaLayoutPlanner
                 // Every area other than the main antenna's area re-picks its Sub200 as its antenna
                 // nearest the main antenna. This replaces the earlier choice, which was based on
                 // the centre.
-                foreach (ContentControl areaControl in areaControls)
+                foreach (ContentControl areaControl in _listArea)
                 {
                     // The nearest distance is reset for each area, so each area keeps one Sub200
                     // of its own.
-                    double dbl_distanceArea = Math.Sqrt(Math.Pow(MainCanvas.Width, 2) + Math.Pow(MainCanvas.Height, 2));
+                    double dbl_distanceArea = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
                     AreaModel areaModel = areaControl.Tag as AreaModel;
                     if (areaModel.Number != areaNum)
                     {
@@ -857,12 +858,12 @@ public sealed partial class AntennaLayoutPlanner
                         {
                             //中心アンテナから他のアンテナの距離
                             double dbl_DistantMainToSub = Math.Sqrt(Math.Pow(listAntenna[int_main].LocationByMainCanvasX - antennaInfo.LocationByMainCanvasX, 2)
-                                                                   + Math.Pow(listAntenna[int_main].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * Scale;
+                                                                   + Math.Pow(listAntenna[int_main].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * _ex;
 
                             if (dbl_DistantMainToSub > dbl_maxDistance)
                             {
                                 dbl_maxDistance = dbl_DistantMainToSub;
-                                if (DesignState.GetLanguage() == Language.JP)
+                                if (Common.ToolLanguage == Language.JP)
                                 {
                                     if (dbl_DistantMainToSub <= 30)
                                     {
@@ -926,21 +927,21 @@ public sealed partial class AntennaLayoutPlanner
             else
             {
                 dbl_X1 = 0;
-                dbl_X2 = MainCanvas.Width;
+                dbl_X2 = _canvas.Width;
                 dbl_Y1 = 0;
-                dbl_Y2 = MainCanvas.Height;
+                dbl_Y2 = _canvas.Height;
                 foreach (AntennaModel item1 in listAntenna)
                 {
                     if (item1.AntennaType == AntennaType.Sub152)
                     {
-                        UpdateBounds(item1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
+                        GetMaxAndMinLocation(item1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                     }
                 }
 
                 point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
                 // x is the index of the Main152, or -1 if there is no Sub152.
                 x = -1;
-                double dbl_distanceMain = Math.Sqrt(Math.Pow(MainCanvas.Width, 2) + Math.Pow(MainCanvas.Height, 2));
+                double dbl_distanceMain = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
                 for (int k = 0; k < listAntenna.Count; k++)
                 {
                     if (listAntenna[k].AntennaType == AntennaType.Sub152)
@@ -966,14 +967,14 @@ public sealed partial class AntennaLayoutPlanner
                             // to a sub antenna in scaled units. Within 8 units the main antenna's
                             // power is left unchanged.
                             dbl_Sub152 = Math.Sqrt(Math.Pow(listAntenna[x].LocationByMainCanvasX - antennaInfo.LocationByMainCanvasX, 2)
-                                                 + Math.Pow(listAntenna[x].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * Scale;
+                                                 + Math.Pow(listAntenna[x].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * _ex;
 
                             if (dbl_Sub152 > dbl_maxDistance)
                             {
                                 dbl_maxDistance = dbl_Sub152;
                                 // Only JP layouts revise the Main152 power. In other languages it
                                 // keeps the power given at placement.
-                                if (DesignState.GetLanguage() == Language.JP)
+                                if (Common.ToolLanguage == Language.JP)
                                 {
                                     // Here the main antenna is raised to the band's level only
                                     // when the sub antenna is below that level. A sub antenna

@@ -2,18 +2,18 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace AntennaLayout
+namespace EasyWxDesign
 {
     /// <summary>
-    /// ToggleSwitch.xaml 的交互逻辑
+    /// ToggleSwitchButton.xaml 的交互逻辑
     /// </summary>
-    public sealed partial class ToggleSwitch : UserControl
+    public sealed partial class ToggleSwitchButton : UserControl
     {
         /// <summary>
         /// Switch whose visual state follows IsChecked; the thumb sits right and the check mark
         /// shows when on.
         /// </summary>
-        public ToggleSwitch()
+        public ToggleSwitchButton()
         {
             InitializeComponent();
         }
@@ -54,11 +54,11 @@ namespace AntennaLayout
         }
 
         public static readonly DependencyProperty IsCheckedProperty =
-            DependencyProperty.Register("IsChecked", typeof(bool), typeof(ToggleSwitch), new PropertyMetadata(false, (s, e) =>
+            DependencyProperty.Register("IsChecked", typeof(bool), typeof(ToggleSwitchButton), new PropertyMetadata(false, (s, e) =>
             {
                 // The callback runs only when the value actually changes, so setting the same
                 // value raises neither Checked nor Unchecked.
-                if (s is ToggleSwitch toggle) toggle.OnIsCheckedChanged(e);
+                if (s is ToggleSwitchButton toggle) toggle.OnIsCheckedChanged(e);
 
             }));
 

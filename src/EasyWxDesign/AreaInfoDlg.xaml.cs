@@ -9,19 +9,19 @@ using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using Microsoft.Win32;
 using EasyWxDesign;
-namespace AntennaLayout
+namespace EasyWxDesign
 {
     /// <summary>
-    /// AreaDetailsWindow.xaml 的交互逻辑
+    /// AreaInfoDlg.xaml 的交互逻辑
     /// </summary>
-    public sealed partial class AreaDetailsWindow : Window
+    public sealed partial class AreaInfoDlg : Window
     {
         private ContentControl selectedItem;
 
         /// <summary>
-	    /// 初始化 <see cref="AreaDetailsWindow"/> 的实例。 
+	    /// 初始化 <see cref="AreaInfoDlg"/> 的实例。 
 	    /// </summary>
-	    public AreaDetailsWindow()
+	    public AreaInfoDlg()
         {
             InitializeComponent();
         }
@@ -35,6 +35,8 @@ namespace AntennaLayout
         {
             selectedItem = value;
         }
+
+        public ContentControl SenderControl { get => GetSelectedItem(); set => SetSelectedItem(value); }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -50,50 +52,50 @@ namespace AntennaLayout
                         var areaType = areaModel.AreaType;
                         // SR200A, SR200 and SR152 each get their own label; any other area type
                         // falls back to one shared label.
-                        if (areaType == DesignState.AreaType.SR200A)
+                        if (areaType == Common.AreaType.SR200A)
                         {
-                            areaTypeText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299331));
+                            areaTypeText.Text = Common.GetWord(StringResolver.Resolve(1491299331));
                         }
-                        else if (areaType == DesignState.AreaType.SR200)
+                        else if (areaType == Common.AreaType.SR200)
                         {
-                            areaTypeText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299376));
+                            areaTypeText.Text = Common.GetWord(StringResolver.Resolve(1491299376));
                         }
-                        else if (areaType == DesignState.AreaType.SR152)
+                        else if (areaType == Common.AreaType.SR152)
                         {
-                            areaTypeText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299361));
+                            areaTypeText.Text = Common.GetWord(StringResolver.Resolve(1491299361));
                         }
                         else
                         {
-                            areaTypeText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299414));
+                            areaTypeText.Text = Common.GetWord(StringResolver.Resolve(1491299414));
                         }
 
-                        borderText.Text = areaModel.IsBorder ? DesignState.LookupResource(StringResolver.Resolve(1491299444)) : DesignState.LookupResource(StringResolver.Resolve(1491299399));
+                        borderText.Text = areaModel.IsBorder ? Common.GetWord(StringResolver.Resolve(1491299444)) : Common.GetWord(StringResolver.Resolve(1491299399));
 
                         // A MicLocation outside these five values leaves micLocationText empty.
                         switch (areaModel.MicLocation)
                         {
-                            case DesignState.MicLocation.All:
-                                micLocationText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299429));
+                            case Common.MicLocation.All:
+                                micLocationText.Text = Common.GetWord(StringResolver.Resolve(1491299429));
                                 break;
-                            case DesignState.MicLocation.Top:
-                                micLocationText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299738));
+                            case Common.MicLocation.Top:
+                                micLocationText.Text = Common.GetWord(StringResolver.Resolve(1491299738));
                                 break;
-                            case DesignState.MicLocation.Bottom:
-                                micLocationText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299723));
+                            case Common.MicLocation.Bottom:
+                                micLocationText.Text = Common.GetWord(StringResolver.Resolve(1491299723));
                                 break;
-                            case DesignState.MicLocation.Right:
-                                micLocationText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299768));
+                            case Common.MicLocation.Right:
+                                micLocationText.Text = Common.GetWord(StringResolver.Resolve(1491299768));
                                 break;
-                            case DesignState.MicLocation.Left:
-                                micLocationText.Text = DesignState.LookupResource(StringResolver.Resolve(1491299753));
+                            case Common.MicLocation.Left:
+                                micLocationText.Text = Common.GetWord(StringResolver.Resolve(1491299753));
                                 break;
                         }
 
                         // Each loss value gets the same unit suffix appended.
-                        lossTopText.Text = areaModel.LossTop + DesignState.LookupResource(StringResolver.Resolve(1491299806));
-                        lossBottomText.Text = areaModel.LossBottom + DesignState.LookupResource(StringResolver.Resolve(1491299806));
-                        lossRightText.Text = areaModel.LossRight + DesignState.LookupResource(StringResolver.Resolve(1491299806));
-                        lossLeftText.Text = areaModel.LossLeft + DesignState.LookupResource(StringResolver.Resolve(1491299806));
+                        lossTopText.Text = areaModel.LossTop + Common.GetWord(StringResolver.Resolve(1491299806));
+                        lossBottomText.Text = areaModel.LossBottom + Common.GetWord(StringResolver.Resolve(1491299806));
+                        lossRightText.Text = areaModel.LossRight + Common.GetWord(StringResolver.Resolve(1491299806));
+                        lossLeftText.Text = areaModel.LossLeft + Common.GetWord(StringResolver.Resolve(1491299806));
                     }
                 }
             }

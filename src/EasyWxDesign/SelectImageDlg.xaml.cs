@@ -4,25 +4,25 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-namespace AntennaLayout
+namespace EasyWxDesign
 {
-	public sealed partial class ItemPickerWindow : Window
+	public sealed partial class SelectImageDlg : Window
 	{
-		private ObservableCollection<ImageHolder> items;
+		private ObservableCollection<LVData> items;
 
 		private int selectedIndex;
 
-		public ItemPickerWindow()
+		public SelectImageDlg()
 		{
 			this.InitializeComponent();
 		}
 
-		public void SetItems(ObservableCollection<ImageHolder> e)
+		public void SetItems(ObservableCollection<LVData> e)
 		{
 			this.items = e;
 		}
 
-		public ObservableCollection<ImageHolder> GetItems()
+		public ObservableCollection<LVData> GetItems()
 		{
 			return this.items;
 		}
@@ -36,6 +36,10 @@ namespace AntennaLayout
 		{
 			return this.selectedIndex;
 		}
+
+		public ObservableCollection<LVData> SourceImage { get => this.GetItems(); set => this.SetItems(value); }
+
+		public int SelectIndex => this.GetSelectedIndex();
 
 		private void OnLoaded(object e, RoutedEventArgs by)
 		{

@@ -1,4 +1,3 @@
-using Spire.Pdf;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using System;
@@ -8,21 +7,21 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Threading.Tasks;
 
-namespace AntennaLayout
+namespace EasyWxDesign
 {
     /// <summary>
-    /// SplitterWindow.xaml の相互作用ロジック
+    /// GetImageDlg.xaml の相互作用ロジック
     /// </summary>
     /// <remarks>
     /// 主に出力プログレスバー画面
     /// </remarks>
-    public partial class SplitterWindow : Window
+    public partial class GetImageDlg : Window
     {
         private string inputPath;
         private string fileName;
         private string workingDirectory;
 
-        public SplitterWindow()
+        public GetImageDlg()
         {
             InitializeComponent();
         }
@@ -56,6 +55,12 @@ namespace AntennaLayout
         {
             workingDirectory = value;
         }
+
+        public string ImageFileName { get => GetInputPath(); set => SetInputPath(value); }
+
+        public string ImageSafeFileName { get => GetFileName(); set => SetFileName(value); }
+
+        public string FilePath => GetWorkingDirectory();
 
         /// <summary>
         /// 処理開始
@@ -114,6 +119,8 @@ namespace AntennaLayout
                     // receives the 1-based page number, e.g. Page1.pdf.
                     string pdfDirectoryFullPath = GetWorkingDirectory() + @"\PDF\" + GetFileName().Substring(0, GetFileName().Length - 4) + @"\Page{0}.pdf";
                     string pngDirectoryFullPath = GetWorkingDirectory() + @"\PNG\" + GetFileName().Substring(0, GetFileName().Length - 4) + @"\Page{0}.png";
+                    Directory.CreateDirectory(Path.GetDirectoryName(pdfDirectoryFullPath));
+                    Directory.CreateDirectory(Path.GetDirectoryName(pngDirectoryFullPath));
 
                     ExportConversion(pdfDirectoryFullPath, pngDirectoryFullPath);
                 }

@@ -1,4 +1,3 @@
-using EasyWxDesign;
 using EasyWxDesign.Properties;
 using System;
 using System.Collections.Generic;
@@ -6,15 +5,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
+namespace EasyWxDesign;
+
 /// <summary>
-/// Implémente la classe AntennaLayoutPlanner
+/// Implémente la classe Arithmetic
 /// </summary>
-public sealed partial class AntennaLayoutPlanner
+public partial class Arithmetic
 {
     /// <summary>
     /// Fonction pour afficher la puissance de l'antenne
     /// </summary>
-    private void DisplayAntennaPower(ContentControl cc)
+    private void SetAntennaLvl(ContentControl cc)
     {
         // This colours the first shape of the antenna icon by power level: High is LimeGreen,
         // Middle is Orange, Low is Red. It expects cc.Content to be a Grid whose first child is a
@@ -22,21 +23,21 @@ public sealed partial class AntennaLayoutPlanner
         // types other than the four sub types, and any other power level, leave the fill
         // unchanged.
         var antenna = cc.Tag as AntennaModel;
-        if (antenna.AntennaType == DesignState.AntennaType.Sub100)
+        if (antenna.AntennaType == Common.AntennaType.Sub100)
         {
-            if(antenna.Alvl == DesignState.PowerLvl.High)
+            if(antenna.Alvl == Common.PowerLvl.High)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.LimeGreen;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Middle)
+            if (antenna.Alvl == Common.PowerLvl.Middle)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Orange;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Low)
+            if (antenna.Alvl == Common.PowerLvl.Low)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Red;
                 return;
@@ -45,21 +46,21 @@ public sealed partial class AntennaLayoutPlanner
             return;
         }
 
-        if (antenna.AntennaType == DesignState.AntennaType.Sub200)
+        if (antenna.AntennaType == Common.AntennaType.Sub200)
         {
-            if (antenna.Alvl == DesignState.PowerLvl.High)
+            if (antenna.Alvl == Common.PowerLvl.High)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.LimeGreen;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Middle)
+            if (antenna.Alvl == Common.PowerLvl.Middle)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Orange;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Low)
+            if (antenna.Alvl == Common.PowerLvl.Low)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Red;
                 return;
@@ -70,21 +71,21 @@ public sealed partial class AntennaLayoutPlanner
 
         // The Sub200A icon is drawn as a Path, not a Polygon, so the cast here must stay Path.
         // Casting to Polygon would yield null and the Fill assignment would throw.
-        if (antenna.AntennaType == DesignState.AntennaType.Sub200A)
+        if (antenna.AntennaType == Common.AntennaType.Sub200A)
         {
-            if (antenna.Alvl == DesignState.PowerLvl.High)
+            if (antenna.Alvl == Common.PowerLvl.High)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Path)).Fill = Brushes.LimeGreen;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Middle)
+            if (antenna.Alvl == Common.PowerLvl.Middle)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Path)).Fill = Brushes.Orange;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Low)
+            if (antenna.Alvl == Common.PowerLvl.Low)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Path)).Fill = Brushes.Red;
                 return;
@@ -93,21 +94,21 @@ public sealed partial class AntennaLayoutPlanner
             return;
         }
 
-        if (antenna.AntennaType == DesignState.AntennaType.Sub152)
+        if (antenna.AntennaType == Common.AntennaType.Sub152)
         {
-            if (antenna.Alvl == DesignState.PowerLvl.High)
+            if (antenna.Alvl == Common.PowerLvl.High)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.LimeGreen;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Middle)
+            if (antenna.Alvl == Common.PowerLvl.Middle)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Orange;
                 return;
             }
 
-            if (antenna.Alvl == DesignState.PowerLvl.Low)
+            if (antenna.Alvl == Common.PowerLvl.Low)
             {
                 ((((cc.Content as Grid).Children[0] as StackPanel).Children[0] as System.Windows.Shapes.Polygon)).Fill = Brushes.Red;
                 return;
@@ -118,19 +119,29 @@ public sealed partial class AntennaLayoutPlanner
     }
 
     /// <summary>
+    /// DNP (alternate) price flag read by the price sums below; nothing in MainWnd sets it, so it
+    /// stays false.
+    /// </summary>
+    private bool useAltSettings;
+    public bool GetUseAltSettings()
+    {
+        return this.useAltSettings;
+    }
+
+    /// <summary>
     /// Fonction pour vérifier si l'antenne est fonctionnelle avec la solution SR200A
     /// </summary>
     private bool IsAntennaSR200A(AntennaModel am)
     {
         // These are the SR200A-capable antenna types. In SR200A zones, each of them counts two
         // SA250DNP instead of one.
-        return am.AntennaType == DesignState.AntennaType.Antenna200A || am.AntennaType == DesignState.AntennaType.StandAlone200A || am.AntennaType == DesignState.AntennaType.Main200A || am.AntennaType == DesignState.AntennaType.Sub200A;
+        return am.AntennaType == Common.AntennaType.Antenna200A || am.AntennaType == Common.AntennaType.StandAlone200A || am.AntennaType == Common.AntennaType.Main200A || am.AntennaType == Common.AntennaType.Sub200A;
     }
 
     /// <summary>
     /// Fonction pour calculer les quantités de matériel et le prix total
     /// </summary>
-    public Dictionary<string, double> ComputeQuantities()
+    public Dictionary<string, double> CalculationOutputDisplay()
     {
         // This walks the antennas first, then the zones, accumulating device counts. It then
         // prices them using project or default prices and DNP mode. It returns each count plus the
@@ -161,10 +172,10 @@ public sealed partial class AntennaLayoutPlanner
         double totalValue = 0;
 
         // Récupération des différents matériels
-        eh = CollectAllAntennas();
-        // eh is refilled from CollectAllAntennas just above. eg, the zone list, is not refreshed
-        // here and is read as it stands.
-        foreach (ContentControl cc in eh)
+        _listAnt = GetAllAntennaList();
+        // _listAnt is refilled from GetAllAntennaList just above. _listArea, the zone list, is not
+        // refreshed here and is read as it stands.
+        foreach (ContentControl cc in _listAnt)
         {
             // cc.Tag is expected to be an AntennaModel; otherwise antenna is null and the type
             // checks throw.
@@ -173,7 +184,7 @@ public sealed partial class AntennaLayoutPlanner
             // The SR200A zone test runs first, then SR200, then SR152. An antenna matching more
             // than one is counted only under the first. An antenna in none of them counts as one
             // SR102A.
-            if (IsSr200AArea(cc))
+            if (IsSR200A(cc))
             {
                 // Each antenna in an SR200A zone adds one SA250DNP, or two for an SR200A-capable
                 // antenna.
@@ -187,24 +198,24 @@ public sealed partial class AntennaLayoutPlanner
                 }
                 // Main200 antennas are counted in both SR200A and SR200 zones, but Sync200 only in
                 // SR200 zones. Both counts feed DA001 below.
-                if (antenna.AntennaType == DesignState.AntennaType.Main200)
+                if (antenna.AntennaType == Common.AntennaType.Main200)
                 {
                     cntMain200++;
                 }
             }
-            else if (IsSr200Area(cc))
+            else if (IsSR200WithoutA(cc))
             {
                 cntSA250++;
-                if (antenna.AntennaType == DesignState.AntennaType.Main200)
+                if (antenna.AntennaType == Common.AntennaType.Main200)
                 {
                     cntMain200++;
                 }
-                else if (antenna.AntennaType == DesignState.AntennaType.Sync200)
+                else if (antenna.AntennaType == Common.AntennaType.Sync200)
                 {
                     cntSync200++;
                 }
             }
-            else if (IsSr152Area(cc))
+            else if (IsSR152(cc))
             {
                 cntSR152++;
             }
@@ -215,18 +226,18 @@ public sealed partial class AntennaLayoutPlanner
         }
 
         // Récupération des différentes zones
-        foreach (ContentControl cc in eg)
+        foreach (ContentControl cc in _listArea)
         {
             // cc.Tag is expected to be an AreaModel; otherwise ar is null and the AreaType check
             // throws.
             var ar = cc.Tag as AreaModel;
 
             // Zone en mode SR200A
-            if (ar.AreaType == DesignState.AreaType.SR200A)
+            if (ar.AreaType == Common.AreaType.SR200A)
             {
-                if (DesignState.Language.Fr == DesignState.GetLanguage())
+                if (Common.Language.JP == Common.ToolLanguage)
                 {
-                    // In the French table, the base unit alternates by microphone pair: DR202 for
+                    // In the JP table, the base unit alternates by microphone pair: DR202 for
                     // 1–2 and DR204 for 3–4. One DE200DNP is added per further group of four. For
                     // example, 10 mics gives DR202 + 2 DE200DNP. A MicCount of 0 still gets a
                     // DR202. Above 16 no DR or DE200DNP unit is added, though ST200DNP and SZ600
@@ -240,11 +251,11 @@ public sealed partial class AntennaLayoutPlanner
                     else if (ar.MicCount <= 14 && ar.MicCount > 12) { cntDR202++; cntDE200DNP += 3; }
                     else if (ar.MicCount <= 16 && ar.MicCount > 14) { cntDR204++; cntDE200DNP += 3; }
                 }
-                else if (DesignState.GetLanguage() == DesignState.Language.English)
+                else if (Common.ToolLanguage == Common.Language.EN)
                 {
                     // The English table goes up to 24 microphones and mixes DR202 and DR204 units;
                     // for example, 10 mics gives DR202 + DR204 + one DE200DNP. Above 24 it adds
-                    // nothing. If the language is neither Fr nor English, SR200A zones get no DR
+                    // nothing. If the language is neither JP nor English, SR200A zones get no DR
                     // or DE200DNP units at all.
                     if (ar.MicCount <= 2) { cntDR202++; }
                     else if (ar.MicCount <= 4 && ar.MicCount > 2) { cntDR204++; }
@@ -273,9 +284,9 @@ public sealed partial class AntennaLayoutPlanner
             }
 
             // Zone en mode SR200
-            if (ar.AreaType == DesignState.AreaType.SR200)
+            if (ar.AreaType == Common.AreaType.SR200)
             {
-                // This uses the same pair and extension table as the French SR200A one, for every
+                // This uses the same pair and extension table as the JP SR200A one, for every
                 // language, and covers up to 16 microphones. A count of 0 still gets an SR202.
                 if (ar.MicCount <= 2) { cntSR202++; }
                 else if (ar.MicCount <= 4 && ar.MicCount > 2) { cntSR204++; }
@@ -297,7 +308,7 @@ public sealed partial class AntennaLayoutPlanner
             }
 
             // Zone en mode SR152
-            if (ar.AreaType == DesignState.AreaType.SR152)
+            if (ar.AreaType == Common.AreaType.SR152)
             {
                 // Ceiling, so every started group of four microphones needs an SP104. For example,
                 // 5 mics gives 2.
@@ -319,14 +330,14 @@ public sealed partial class AntennaLayoutPlanner
                 cntSZ200SR152++;
             }
         }
-        // DA001 is only counted for French: one per Main200 or Sync200 antenna.
-        if (DesignState.GetLanguage() == DesignState.Language.Fr)
+        // DA001 is only counted for JP: one per Main200 or Sync200 antenna.
+        if (Common.ToolLanguage == Common.Language.JP)
         {
             cntDA001 += cntMain200 + cntSync200;
         }
 
         // Calcul du prix total
-        if (GetUseProjectSettings())
+        if (IsImportPrj)
         {
             // A project SR152 price of zero is treated as unset and falls back to the default
             // SR152 price. Other project prices are used as they are.
@@ -352,7 +363,7 @@ public sealed partial class AntennaLayoutPlanner
         {
             // With no project prices, the default price set is chosen by language: English uses
             // the EN set, and every other language uses the base set.
-            if (DesignState.GetLanguage() == DesignState.Language.English)
+            if (Common.ToolLanguage == Common.Language.EN)
             {
                 totalValue = (double)cntSR202 * Settings.Default.AppSR202EN + (double)cntSR204 * Settings.Default.AppSR204EN + (double)cntDE200 * Settings.Default.AppSE200EN + (double)cntSA250 * Settings.Default.AppSA250EN + (double)cntST200 * Settings.Default.AppST200EN + (double)cntSZ200 * Settings.Default.AppSZ200EN + (double)cntDA001 * Settings.Default.AppSA001EN + (double)cntSA250DNP * Settings.Default.AppSA250EN + (double)cntST200DNP * Settings.Default.AppST200EN + (double)cntSZ200DNP * Settings.Default.AppSZ200EN + (double)cntSZ600 * Settings.Default.AppSZ600EN + (double)cntDP104 * Settings.Default.AppSP104EN + (double)cntSR102A * Settings.Default.AppSR102AEN + (double)cntST200SR152 * Settings.Default.AppST200EN + (double)cntST400 * Settings.Default.AppST400EN + (double)cntSZ200SR152 * Settings.Default.AppSZ200EN;
 
@@ -424,7 +435,7 @@ public sealed partial class AntennaLayoutPlanner
     /// Fonction pour vérifier le nombre de micros et recalculer le prix total
     /// </summary>
     public bool
-TryApplyTotalPrice(Dictionary<string, double> dico, int cnt)
+CalculationEstimateAmount(Dictionary<string, double> dico, int cnt)
     {
         // Precondition: dico must hold every key read in this method, including the total key that
         // ComputeQuantities fills last. A missing key makes the indexer throw
@@ -438,7 +449,7 @@ TryApplyTotalPrice(Dictionary<string, double> dico, int cnt)
         }
 
         // Prix propres au projet
-        if (GetUseProjectSettings())
+        if (IsImportPrj)
         {
             // This overwrites the total instead of adding to it, so calling again on the same dico
             // yields the same price. The three DNP-capable entries are added separately just
@@ -449,9 +460,9 @@ TryApplyTotalPrice(Dictionary<string, double> dico, int cnt)
                 // A project DNP price of zero is treated as unset and falls back to the default
                 // DNP price for the current language. A project with no DNP prices still prices
                 // these units.
-                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300039)] * (Settings.Default.PrjSR202DNP != 0 ? Settings.Default.PrjSR202DNP : (DesignState.GetLanguage() == DesignState.Language.English ? Settings.Default.AppSR202DNPEN : Settings.Default.AppSR202DNP));
-                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300090)] * (Settings.Default.PrjSR204DNP != 0 ? Settings.Default.PrjSR204DNP : (DesignState.GetLanguage() == DesignState.Language.English ? Settings.Default.AppSR204DNPEN : Settings.Default.AppSR204DNP));
-                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300073)] * (Settings.Default.PrjSE200DNP != 0 ? Settings.Default.PrjSE200DNP : (DesignState.GetLanguage() == DesignState.Language.English ? Settings.Default.AppSE200DNPEN : Settings.Default.AppSE200DNP));
+                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300039)] * (Settings.Default.PrjSR202DNP != 0 ? Settings.Default.PrjSR202DNP : (Common.ToolLanguage == Common.Language.EN ? Settings.Default.AppSR202DNPEN : Settings.Default.AppSR202DNP));
+                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300090)] * (Settings.Default.PrjSR204DNP != 0 ? Settings.Default.PrjSR204DNP : (Common.ToolLanguage == Common.Language.EN ? Settings.Default.AppSR204DNPEN : Settings.Default.AppSR204DNP));
+                dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300073)] * (Settings.Default.PrjSE200DNP != 0 ? Settings.Default.PrjSE200DNP : (Common.ToolLanguage == Common.Language.EN ? Settings.Default.AppSE200DNPEN : Settings.Default.AppSE200DNP));
             }
             else
             {
@@ -462,7 +473,7 @@ TryApplyTotalPrice(Dictionary<string, double> dico, int cnt)
                 dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300073)] * Settings.Default.PrjSE200;
             }
         }
-        else if (DesignState.GetLanguage() == DesignState.Language.English)
+        else if (Common.ToolLanguage == Common.Language.EN)
         {
             // With no project prices, English uses the EN defaults; every other language uses the
             // base defaults in the next branch.

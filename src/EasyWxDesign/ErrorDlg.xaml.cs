@@ -2,15 +2,15 @@ using System.Windows;
 using EasyWxDesign;
 using Xceed.Wpf.Toolkit;
 
-namespace AntennaLayout
+namespace EasyWxDesign
 {
-    public sealed partial class TextViewerWindow : Window
+    public sealed partial class ErrorDlg : Window
     {
         /// <summary>
         /// Read-only viewer whose parameter, despite its name, is shown as raw text in a TextBox,
         /// so markup is not rendered.
         /// </summary>
-        public TextViewerWindow(string html)
+        public ErrorDlg(string html)
         {
             InitializeComponent();
             this.ContentBox.Text = html;

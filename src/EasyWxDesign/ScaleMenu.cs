@@ -3,11 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-public sealed class RotateMenu
+namespace EasyWxDesign;
+
+public sealed class ScaleMenu
 {
-	public RotateMenu()
+	public ScaleMenu()
 	{
 	}
+
+	public ContentControl ScaleControl { get { return this.targetControl; } set { this.targetControl = value; } }
 
 	public ContentControl GetTargetControl()
 	{
@@ -19,15 +23,15 @@ public sealed class RotateMenu
 		this.targetControl = value;
 	}
 
-	public ContextMenu CreateRotateMenu()
+	public ContextMenu CreateScaleMenu()
 	{
 		ContextMenu contextMenu = new ContextMenu();
 		MenuItem menuItem = new MenuItem();
-		menuItem.Header = DesignState.LookupResource(StringResolver.Resolve(1491291917));
+		menuItem.Header = Common.GetWord(StringResolver.Resolve(1491291917));
 		menuItem.Click += this.OnRotate0Click;
 		contextMenu.Items.Add(menuItem);
 		menuItem = new MenuItem();
-		menuItem.Header = DesignState.LookupResource(StringResolver.Resolve(1491291906));
+		menuItem.Header = Common.GetWord(StringResolver.Resolve(1491291906));
 		menuItem.Click += this.OnRotate90Click;
 		contextMenu.Items.Add(menuItem);
 		return contextMenu;

@@ -1,23 +1,24 @@
 using System;
 using System.Linq;
 using System.Windows.Media;
-using EasyWxDesign;
 
-public sealed partial class AntennaLayoutPlanner
+namespace EasyWxDesign;
+
+public partial class Arithmetic
 {
     /// <summary>
     /// Returns the signal reach for one antenna and sets color to Green when the -62 reach exceeds
     /// threshold scaled by the coefficient, else Black; the returned value is divided by the same
     /// coefficient.
     /// </summary>
-    public double CalculateSignal(AntennaModel antennaModel, double threshold, ref SolidColorBrush color)
+    public double GetRSSIValidRadius(AntennaModel antennaModel, double threshold, ref SolidColorBrush color)
     {
-        var coefficient = Scale;
+        var coefficient = _ex;
         // Dividing Scale by 3.28084 (feet per metre) makes the coefficient per metre in the
         // English build, so Scale 100 gives about 30.48.
-        if (DesignState.GetLanguage() == DesignState.Language.English)//英文版转换为米
-            coefficient = Scale / 3.28084;
-        var d = GetAntennaPower(antennaModel);
+        if (Common.ToolLanguage == Common.Language.EN)//英文版转换为米
+            coefficient = _ex / 3.28084;
+        var d = GetPtx1(antennaModel);
         var dBm = ComputePathLoss(d, -62, antennaModel);
 
         color = Brushes.Black;
@@ -33,18 +34,18 @@ public sealed partial class AntennaLayoutPlanner
     /// 根据当前距离,衰减值。获取目标衰减值的距离
     /// </summary>
     /// <returns></returns>
-    private static double ComputePathLoss(double currentDis, double threshold, AntennaModel antennaModel)
+    private double ComputePathLoss(double currentDis, double threshold, AntennaModel antennaModel)
     {
         // Divisor defaults to 20; 200 or 152 series antennas use 23 at Low, Middle or High power
         // and 26 at Max.
         var value = 20;
-        if (Is200SeriesAntenna(antennaModel) || Is152SeriesAntenna(antennaModel))
+        if (IsSR200(antennaModel) || IsSR152(antennaModel))
         {
-            if (antennaModel.PowerSR200 == DesignState.PowerSR200.Low ||
-            antennaModel.PowerSR200 == DesignState.PowerSR200.Middle ||
-            antennaModel.PowerSR200 == DesignState.PowerSR200.High)
+            if (antennaModel.PowerSR200 == Common.PowerSR200.Low ||
+            antennaModel.PowerSR200 == Common.PowerSR200.Middle ||
+            antennaModel.PowerSR200 == Common.PowerSR200.High)
                 value = 23;
-            else if (antennaModel.PowerSR200 == DesignState.PowerSR200.Max)
+            else if (antennaModel.PowerSR200 == Common.PowerSR200.Max)
                 value = 26;
         }
 
