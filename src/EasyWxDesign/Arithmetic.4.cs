@@ -357,7 +357,7 @@ namespace EasyWxDesign
                         AreaID = areaModel.ID,
                         AntennaType = AntennaType.Antenna200
                     };
-                    // Besides the plain level, the adjusted level (level-8 in TW, level-26.24672
+                    // Besides the plain level, the adjusted level (level-8 in JP, level-26.24672
                     // in EN) maps to the same power, because SetSR200Antenna may have lowered
                     // fieldIntensity by that amount. Any other value leaves PowerSR200 unset.
                     if (fieldIntensity == _parameter5 || (Common.ToolLanguage == Language.JP && fieldIntensity == _parameter5 - 8) || (Common.ToolLanguage == Language.EN && fieldIntensity == (_parameter5 - 26.24672)))
@@ -418,7 +418,7 @@ namespace EasyWxDesign
             {
                 double i = 0;
 
-                // TW goes through SR200AntennaForBorder, which may raise fieldIntensity and can
+                // JP goes through SR200AntennaForBorder, which may raise fieldIntensity and can
                 // fail. EN uses the plain count ceil(length*_ex/fieldIntensity) and never fails
                 // here.
                 if (Common.ToolLanguage == Language.JP)
@@ -995,8 +995,8 @@ namespace EasyWxDesign
         /// <returns></returns>
         private bool SetSR200Antenna(ContentControl area, ref double dlim, ref double i, ref double j, bool isCreateAnttena = true)
         {
-            // The longer side sets the distance. If it falls in the band, dlim drops by 8 in TW or
-            // by 26.24672 in EN. The EN figures are the TW ones times 3.28084.
+            // The longer side sets the distance. If it falls in the band, dlim drops by 8 in JP or
+            // by 26.24672 in EN. The EN figures are the JP ones times 3.28084.
             if (isCreateAnttena)
             {
                 double distance;
@@ -1028,7 +1028,7 @@ namespace EasyWxDesign
 
             AreaModel areaModel = area.Tag as AreaModel;
             int MAX = 8;
-            // The limit is 8 antennas per area, or 4 for a TW SR200A area with more than 8
+            // The limit is 8 antennas per area, or 4 for a JP SR200A area with more than 8
             // microphones.
             if (Common.ToolLanguage == Language.JP && areaModel.AreaType == AreaType.SR200A && areaModel.MicCount > 8) MAX = 4;
 

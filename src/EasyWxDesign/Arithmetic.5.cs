@@ -79,7 +79,7 @@ namespace EasyWxDesign
                 else
                 {
                     double parameter6 = 0;
-                    // Mics on the top or bottom, or Auto in an area narrower than it is tall, take
+                    // Mics on the top or bottom, or All in an area narrower than it is tall, take
                     // the limit from the width; all other cases use the height.
                     if (areaModel.MicLocation == Common.MicLocation.Top || areaModel.MicLocation == Common.MicLocation.Bottom || (areaModel.MicLocation == Common.MicLocation.All && area.Width < area.Height))
                     {

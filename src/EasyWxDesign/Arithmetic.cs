@@ -335,7 +335,7 @@ namespace EasyWxDesign
             // Special processing for SR200A
             foreach (var recModel in list)
             {
-                // This post-processing applies only to SR200A areas. The CN language with 9 or
+                // This post-processing applies only to SR200A areas. The JP language with 9 or
                 // more mics upgrades the types in place to their A variants. The EN language
                 // regenerates the list through SetSR200AntennaEN. Any other combination leaves the
                 // list unchanged.

@@ -10,7 +10,6 @@ using System.Xml;
 using System.Xml.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
-using Spire.Pdf;
 using Xceed.Wpf.Toolkit;
 
 namespace EasyWxDesign

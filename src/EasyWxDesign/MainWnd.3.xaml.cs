@@ -470,13 +470,13 @@ namespace EasyWxDesign
                 //Canvas情境大小改變時同時改變背景、Scale、地圖
                 if (canvasArea.Children.OfType<ContentControl>().Count() == 1 && canvasArea.Children.OfType<Image>().First().Source != null)
                 {
-                    SetScaleLocation(canvasArea, canvasArea.Children.OfType<ContentControl>().First(), SetImageBackground(canvasArea), true);
+                    SetScaleLocation(canvasArea, canvasArea.Children.OfType<ContentControl>().First(), SetImageBackground(canvasArea, null), true);
                 }
                 // First() throws if the canvas has no Image child, so the background Image must
                 // always be present in canvasArea.
                 if (canvasArea.Children.OfType<Image>().First().Source == null)
                 {
-                    SetImageBackground(canvasArea);
+                    SetImageBackground(canvasArea, null);
                 }
                 // The border follows the window size minus fixed margins of 278 and 230 pixels,
                 // plus 2 for the border line. For example, a 1280×800 window gives a 1004×572

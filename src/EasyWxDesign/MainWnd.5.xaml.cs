@@ -12,8 +12,6 @@ using System.Windows.Threading;
 using Xceed.Wpf.Toolkit;
 using PdfSharp.Drawing;
 using System.Windows.Markup;
-using Spire.Pdf.Graphics;
-using Spire.Pdf;
 using System.Windows.Media.Effects;
 using System.Printing;
 using System.Windows.Xps.Packaging;

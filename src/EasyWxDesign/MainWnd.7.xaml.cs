@@ -1,8 +1,4 @@
-using ObbeTec;
 using Microsoft.Win32;
-using Spire.Pdf;
-using Spire.Pdf.General.Find;
-using Spire.Pdf.Graphics;
 using System;
 using System.IO;
 using System.Linq;

@@ -147,7 +147,7 @@ namespace EasyWxDesign
             scaleControl.Tag = new ScaleModel
             {
                 OldScale = scale,
-                StandardLength = Common.ToolLanguage == LanguageState.Chinese ?
+                StandardLength = Common.ToolLanguage == Common.Language.JP ?
                     Properties.Settings.Default.DefaultScale : Properties.Settings.Default.DefaultScaleEN
             };
 
@@ -158,7 +158,7 @@ namespace EasyWxDesign
 
             // The language-dependent default length is also written as the project scale and saved
             // at once, so the next settings file records it.
-            Properties.Settings.Default.PrjScale = Common.ToolLanguage == LanguageState.Chinese ? Properties.Settings.Default.DefaultScale : Properties.Settings.Default.DefaultScaleEN;
+            Properties.Settings.Default.PrjScale = Common.ToolLanguage == Common.Language.JP ? Properties.Settings.Default.DefaultScale : Properties.Settings.Default.DefaultScaleEN;
             Properties.Settings.Default.Save();
         }
         #endregion

@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using EasyWxDesign.Model;
 using EasyWxDesign.Properties;
-using EasyWxDesign.Control;
 
 using Microsoft.Win32;
 using System.IO;
