@@ -861,7 +861,7 @@ namespace EasyWxDesign
             {
                 //ディレクトリからpngを検索、作成日時の古い順に表示する
                 foreach (var image in
-                    from f in new System.IO.DirectoryInfo(filePath + "\\image\\").GetFiles("*.png") orderby f.CreationTime select f)
+                    from f in new System.IO.DirectoryInfo(filePath + "\\PNG\\").GetFiles("*.png", System.IO.SearchOption.AllDirectories) orderby f.CreationTime select f)
                 {
                     BitmapImage bmp = new BitmapImage();
                     bmp.BeginInit();

@@ -691,8 +691,9 @@ namespace EasyWxDesign
             this.DragMove();
         }
         /// <summary>
-        /// The switch is flipped here in the preview handler. How the control itself reacts to the
-        /// same click is decided inside ToggleSwitchButton.
+        /// The switch is flipped here in the preview handler. The press then bubbles to
+        /// Window_MouseLeftButtonDown, whose DragMove takes the mouse-up, so the switch's own
+        /// mouse-up flip does not follow.
         /// </summary>
         private void chkRecModel_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {

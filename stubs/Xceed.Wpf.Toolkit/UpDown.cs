@@ -41,6 +41,7 @@ namespace Xceed.Wpf.Toolkit
 
         private readonly TextBox _textBox = new TextBox { VerticalContentAlignment = VerticalAlignment.Center };
         private readonly Grid _spinner = new Grid { Width = 16 };
+        private bool _typing;
 
         protected NumericUpDown()
         {
@@ -59,6 +60,16 @@ namespace Xceed.Wpf.Toolkit
             panel.Children.Add(_textBox);
             Content = panel;
             _textBox.LostFocus += (s, e) => CommitText();
+            // As in the toolkit, Value follows the text while it is typed, so ValueChanged is raised per keystroke.
+            _textBox.TextChanged += (s, e) =>
+            {
+                if (!_textBox.IsKeyboardFocused) return;
+                string text = _textBox.Text.Trim();
+                _typing = true;
+                if (text.Length == 0) Value = DefaultValue;
+                else if (TryParse(text, out T parsed)) Value = parsed;
+                _typing = false;
+            };
             _textBox.KeyDown += (s, e) => { if (e.Key == Key.Enter) CommitText(); };
             _textBox.PreviewKeyDown += (s, e) =>
             {
@@ -100,7 +111,7 @@ namespace Xceed.Wpf.Toolkit
 
         private void OnValueChanged(object oldValue, object newValue)
         {
-            _textBox.Text = newValue == null ? string.Empty : Convert.ToString(newValue, CultureInfo.CurrentCulture);
+            if (!_typing) _textBox.Text = newValue == null ? string.Empty : Convert.ToString(newValue, CultureInfo.CurrentCulture);
             RaiseEvent(new RoutedPropertyChangedEventArgs<object>(oldValue, newValue, ValueChangedEvent));
         }
 
