@@ -79,7 +79,7 @@ namespace EasyWxDesign
                 {
                     bool isAlarm = false;
                     bool? isInteract = null;
-                    // MicPlace returns true when the entered counts fit the layout. It reports
+                    // MicPlace returns true when an area fails (MicErr is set). It reports
                     // extra conditions through isAlarm and isInteract. isInteract stays null when
                     // there is nothing to report on it.
                     if (new Arithmetic(canvasArea) { IsImportPrj = this._isImportPrj }.MicPlace(ref isAlarm, ref isInteract))
