@@ -634,6 +634,8 @@ namespace EasyWxDesign
 
                     RadioButtonUnchecked();
                     Common.PROJECT_IS_CHANGED = true;
+                    // The press that places an antenna does not also start the area's MoveThumb drag.
+                    e.Handled = true;
                 }
                 else
                 {

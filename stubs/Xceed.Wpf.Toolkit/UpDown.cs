@@ -1,12 +1,14 @@
 // Stand-in for the Extended WPF Toolkit (Xceed.Wpf.Toolkit), which NuGet does not serve here.
 // It holds only the numeric up/down boxes that the planner uses, with the members its code and XAML
 // call: a text box whose typed text becomes Value (kept within Minimum..Maximum), up/down buttons that
-// step Value by Increment, and ValueChanged raised whenever Value changes.
+// step Value by Increment, and ValueChanged raised whenever Value changes. Its Background and Foreground
+// colour the text box.
 using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 
@@ -43,8 +45,16 @@ namespace Xceed.Wpf.Toolkit
         private readonly Grid _spinner = new Grid { Width = 16 };
         private bool _typing;
 
+        static NumericUpDown()
+        {
+            // The box starts with a text box's own background; a Background or Foreground set on it colours the text box.
+            BackgroundProperty.OverrideMetadata(typeof(NumericUpDown<T>), new FrameworkPropertyMetadata(SystemColors.WindowBrush));
+        }
+
         protected NumericUpDown()
         {
+            _textBox.SetBinding(BackgroundProperty, new Binding("Background") { Source = this });
+            _textBox.SetBinding(ForegroundProperty, new Binding("Foreground") { Source = this });
             _spinner.RowDefinitions.Add(new RowDefinition());
             _spinner.RowDefinitions.Add(new RowDefinition());
             RepeatButton up = new RepeatButton { Content = "\u25B2", FontSize = 6, Padding = new Thickness(0) };
