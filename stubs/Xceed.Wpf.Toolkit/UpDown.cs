@@ -74,10 +74,8 @@ namespace Xceed.Wpf.Toolkit
             _textBox.TextChanged += (s, e) =>
             {
                 if (!_textBox.IsKeyboardFocused) return;
-                string text = _textBox.Text.Trim();
                 _typing = true;
-                if (text.Length == 0) Value = DefaultValue;
-                else if (TryParse(text, out T parsed)) Value = parsed;
+                ReadText();
                 _typing = false;
             };
             _textBox.KeyDown += (s, e) => { if (e.Key == Key.Enter) CommitText(); };
@@ -125,11 +123,17 @@ namespace Xceed.Wpf.Toolkit
             RaiseEvent(new RoutedPropertyChangedEventArgs<object>(oldValue, newValue, ValueChangedEvent));
         }
 
-        private void CommitText()
+        /// <summary>Empty text gives DefaultValue, a number gives Value; other text leaves Value as it is.</summary>
+        private void ReadText()
         {
             string text = _textBox.Text.Trim();
             if (text.Length == 0) Value = DefaultValue;
             else if (TryParse(text, out T parsed)) Value = parsed;
+        }
+
+        private void CommitText()
+        {
+            ReadText();
             // Text that is no number, or a value the limits clipped, shows the kept Value again.
             _textBox.Text = Value.HasValue ? Convert.ToString(Value.Value, CultureInfo.CurrentCulture) : string.Empty;
         }
