@@ -29,9 +29,9 @@ namespace AntennaLayout
                 cultureStr = EasyWxDesign.Properties.Settings.Default.Language;
             }
 
-            // Only the exact strings "en-US" and "jp-JP" take the else branch; any other culture,
-            // including "ja-JP", is treated as English here.
-            if (!cultureStr.Equals("en-US") && !cultureStr.Equals("jp-JP"))
+            // Only the exact strings "ja-JP" and "jp-JP" take the else branch; any other culture,
+            // including "en-US", is treated as English here.
+            if (!cultureStr.Equals("ja-JP") && !cultureStr.Equals("jp-JP"))
             {
                 srcFileName = "Source_En.xaml";
                 joinFileName = "src_En.xaml";
@@ -68,7 +68,7 @@ namespace AntennaLayout
             // applied.
             if (resourceDictionary != null)
             {
-                // The en-US and jp-JP branch reads the plain wID settings; the other branch reads
+                // The ja-JP and jp-JP branch reads the plain wID settings; the other branch reads
                 // the _en variants, but both write the same keys.
                 if (srcFileName == "src_En.xaml")
                 {
