@@ -416,6 +416,7 @@ namespace AntennaLayout
                         antennaGrid = new Grid(){Children = { panel }};
                         moveThumb = new EasyWxDesign.MoveThumb() { Cursor = Cursors.SizeAll, Template = FindResource(StringResolver.Resolve(1491302820)) as ControlTemplate, DataContext = antenna };
                         antennaGrid.Children.Add(moveThumb);
+                        antenna.Content = antennaGrid;
                     }
                     else
                     {
