@@ -342,6 +342,7 @@ namespace AntennaLayout
         // 窗口关闭事件
         private void ConfirmClose(object sender, CancelEventArgs e)
         {
+            bool saving = false;
             try
             {
                 // This folder under the application base is deleted on every close attempt, before
@@ -367,6 +368,7 @@ namespace AntennaLayout
                             bool? savFileDialogResult = sav1FilePathSaveFileDialog.ShowDialog();
                             if (savFileDialogResult == true)
                             {
+                                saving = true;
                                 SaveProject(sav1FilePathSaveFileDialog.FileName);
                                 // Environment.Exit ends the process right after saving, so no
                                 // other Closing handlers or window cleanup run.
@@ -381,6 +383,7 @@ namespace AntennaLayout
                         }
                         else
                         {
+                            saving = true;
                             SaveProject(currentFilePath);
                             System.Environment.Exit(0);
                         }
@@ -400,8 +403,9 @@ namespace AntennaLayout
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
-                // If an error occurs the process still exits, unless the close was already
-                // cancelled.
+                // A failed save cancels the close so unsaved work is kept. Any other error still
+                // exits the process, unless the close was already cancelled.
+                if (saving) e.Cancel = true;
                 if (!e.Cancel) System.Environment.Exit(0);
             }
         }
