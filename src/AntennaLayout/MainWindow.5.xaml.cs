@@ -491,7 +491,7 @@ namespace AntennaLayout
                 // over the fit, and the canvas is sized to the image at that scale.
                 if (gridVisible)
                 {
-                    ContentControl cc = tc.Children.OfType<ContentControl>().First();
+                    ContentControl cc = tc.Children.OfType<ContentControl>().FirstOrDefault();
                     if (cc != null && cc.Tag is ScaleModel)
                     {
                         rt = (cc.Tag as ScaleModel).OldScale;
