@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -778,6 +779,10 @@ namespace AntennaLayout
             Settings.Default.Save();
         }
 
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// 旋转图像 并重新计算缩放比例
         /// </summary>
@@ -804,7 +809,17 @@ namespace AntennaLayout
             }
             bitmap.RotateFlip(rtf);
             //image获取加载
-            BitmapSource bitmapSourcei = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            BitmapSource bitmapSourcei;
+            try
+            {
+                bitmapSourcei = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+                bitmap.Dispose();
+            }
             image.Source = bitmapSourcei;
             // Rotation can swap width and height, so the canvas fit is recomputed and the marker
             // is placed again for the new scale.
