@@ -211,10 +211,10 @@ namespace EasyWxDesign
                 }
             }
 
-            // Runs again only when pages exist but none had a nonzero width and height.
+            // Nothing more is done when pages exist but none had a nonzero width and height.
             if (convertFlg == false)
             {
-                ExportConversion(pdfPath, imageDirectoryFullPath);
+                return;
             }
 
         }
