@@ -358,11 +358,10 @@ public sealed class AreaEditor : MenuPanelController
 					{
 						menuItem2 = (this.GetAreaMenu().Items[3] as MenuItem);
 						this.UpdateAreaMenuItem((this.GetAreaMenu().Items[2] as MenuItem).Items[0] as MenuItem, 12);
-						this.UpdateAreaMenuItem((this.GetAreaMenu().Items[2] as MenuItem).Items[1] as MenuItem, 3);
-						// Items 2 and 3 of the type submenu exist only in the CN layout; this test
-						// compares against English, not CN.
-						if (DesignState.GetLanguage() != DesignState.Language.English)
+						// Items 1 to 3 of the type submenu exist only in the CN layout.
+						if (DesignState.GetLanguage() == DesignState.Language.CN)
 						{
+							this.UpdateAreaMenuItem((this.GetAreaMenu().Items[2] as MenuItem).Items[1] as MenuItem, 3);
 							this.UpdateAreaMenuItem((this.GetAreaMenu().Items[2] as MenuItem).Items[2] as MenuItem, 13);
 							this.UpdateAreaMenuItem((this.GetAreaMenu().Items[2] as MenuItem).Items[3] as MenuItem, 4);
 						}
@@ -371,9 +370,9 @@ public sealed class AreaEditor : MenuPanelController
 					{
 						menuItem2 = (base.GetContentControl().ContextMenu.Items[1] as MenuItem);
 						this.UpdateAreaMenuItem((base.GetContentControl().ContextMenu.Items[0] as MenuItem).Items[0] as MenuItem, 12);
-						this.UpdateAreaMenuItem((base.GetContentControl().ContextMenu.Items[0] as MenuItem).Items[1] as MenuItem, 3);
-						if (DesignState.GetLanguage() != DesignState.Language.English)
+						if (DesignState.GetLanguage() == DesignState.Language.CN)
 						{
+							this.UpdateAreaMenuItem((base.GetContentControl().ContextMenu.Items[0] as MenuItem).Items[1] as MenuItem, 3);
 							this.UpdateAreaMenuItem((base.GetContentControl().ContextMenu.Items[0] as MenuItem).Items[2] as MenuItem, 13);
 							this.UpdateAreaMenuItem((base.GetContentControl().ContextMenu.Items[0] as MenuItem).Items[3] as MenuItem, 4);
 						}
