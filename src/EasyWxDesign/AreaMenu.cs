@@ -365,9 +365,9 @@ namespace EasyWxDesign
                                     // refreshed to mirror the model.
                                     nextMenuItem = (MainMenu.Items[3] as MenuItem);
                                     MenuCommon(((MainMenu.Items[2] as MenuItem).Items[0] as MenuItem), 12);
-                                    MenuCommon(((MainMenu.Items[2] as MenuItem).Items[1] as MenuItem), 3);
                                     if (Common.ToolLanguage != Common.Language.EN)
                                     {
+                                        MenuCommon(((MainMenu.Items[2] as MenuItem).Items[1] as MenuItem), 3);
                                         MenuCommon(((MainMenu.Items[2] as MenuItem).Items[2] as MenuItem), 13);
                                         MenuCommon(((MainMenu.Items[2] as MenuItem).Items[3] as MenuItem), 4);
                                     }
@@ -378,9 +378,9 @@ namespace EasyWxDesign
                                     // context menu is refreshed instead.
                                     nextMenuItem = (SenderControl.ContextMenu.Items[1] as MenuItem);
                                     MenuCommon(((SenderControl.ContextMenu.Items[0] as MenuItem).Items[0] as MenuItem), 12);
-                                    MenuCommon(((SenderControl.ContextMenu.Items[0] as MenuItem).Items[1] as MenuItem), 3);
                                     if (Common.ToolLanguage != Common.Language.EN)
                                     {
+                                        MenuCommon(((SenderControl.ContextMenu.Items[0] as MenuItem).Items[1] as MenuItem), 3);
                                         MenuCommon(((SenderControl.ContextMenu.Items[0] as MenuItem).Items[2] as MenuItem), 13);
                                         MenuCommon(((SenderControl.ContextMenu.Items[0] as MenuItem).Items[3] as MenuItem), 4);
                                     }
