@@ -75,7 +75,7 @@ namespace EasyWxDesign
                     }
                     else
                     {
-                        val = IsImportPrj ? Properties.Settings.Default.PrjPtxTwo : Properties.Settings.Default.AppPtxTwo;
+                        val = IsImportPrj ? Properties.Settings.Default.PrjPtxTwo : Properties.Settings.Default.AppPtxTwo + 3;
                     }
                 }
 
