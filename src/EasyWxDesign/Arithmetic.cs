@@ -107,7 +107,20 @@ namespace EasyWxDesign
         /// <summary>
         /// Is import project
         /// </summary>
-        public bool IsImportPrj { get; set; }
+        public bool IsImportPrj
+        {
+            get { return _isImportPrj; }
+            set
+            {
+                _isImportPrj = value;
+                LoadDlimParameters();
+            }
+        }
+
+        /// <summary>
+        /// Is import project
+        /// </summary>
+        private bool _isImportPrj;
 
         #endregion
 
@@ -122,36 +135,7 @@ namespace EasyWxDesign
         {
             #region " Reduction Mode "
 
-            // IsImportPrj is a property that can only be set after construction, so it is always
-            // false here. The constructor therefore always loads the App* settings, never the Prj*
-            // ones.
-            _parameter5 = IsImportPrj ? Properties.Settings.Default.PrjDlimLow : Properties.Settings.Default.AppDlimLow;
-            _parameter6 = IsImportPrj ? Properties.Settings.Default.PrjDlimMiddle : Properties.Settings.Default.AppDlimMiddle;
-            _parameter7 = IsImportPrj ? Properties.Settings.Default.PrjDlimHigh : Properties.Settings.Default.AppDlimHigh;
-            _parameter7_2 = IsImportPrj ? Properties.Settings.Default.PrjDlimMax : Properties.Settings.Default.AppDlimMax;
-            if (Common.ToolLanguage == Common.Language.EN)
-            {
-                // In the EN language the App* limits are replaced by their EN variants. The
-                // ternary still falls back to the Prj* values when IsImportPrj is true.
-                _parameter5 = IsImportPrj ? Properties.Settings.Default.PrjDlimLow : Properties.Settings.Default.AppDlimLowEN;
-                _parameter6 = IsImportPrj ? Properties.Settings.Default.PrjDlimMiddle : Properties.Settings.Default.AppDlimMiddleEN;
-                _parameter7 = IsImportPrj ? Properties.Settings.Default.PrjDlimHigh : Properties.Settings.Default.AppDlimHighEN;
-                _parameter7_2 = IsImportPrj ? Properties.Settings.Default.PrjDlimMax : Properties.Settings.Default.AppDlimMaxEN;
-            }
-
-            _parameter18 = IsImportPrj ? Properties.Settings.Default.PrjDlimMinusTwo : Properties.Settings.Default.AppDlimMinusTwo;
-            _parameter19 = IsImportPrj ? Properties.Settings.Default.PrjDlimMinusOne : Properties.Settings.Default.AppDlimMinusOne;
-            _parameter20 = IsImportPrj ? Properties.Settings.Default.PrjDlimZero : Properties.Settings.Default.AppDlimZero;
-            _parameter21 = IsImportPrj ? Properties.Settings.Default.PrjDlimOne : Properties.Settings.Default.AppDlimOne;
-            _parameter22 = IsImportPrj ? Properties.Settings.Default.PrjDlimTwo : Properties.Settings.Default.AppDlimTwo;
-
-            // The low, middle, high and max limits are multiplied by the square root of 2, roughly
-            // 1.414. A configured 10 becomes about 14.14. The minus-two to two limits
-            // (_parameter18 to _parameter22) are not scaled.
-            _parameter5 = _parameter5 * Math.Sqrt(2); // 実用上の天井高さ
-            _parameter6 = _parameter6 * Math.Sqrt(2); // 危険率１％／年以下
-            _parameter7 = _parameter7 * Math.Sqrt(2); //　危険率１０％／年以下
-            _parameter7_2 = _parameter7_2 * Math.Sqrt(2); // 危険率5%/年
+            LoadDlimParameters();
 
             #endregion
 
@@ -186,6 +170,42 @@ namespace EasyWxDesign
         }
 
         #endregion
+
+        /// <summary>
+        /// Load Dlim parameters
+        /// </summary>
+        private void LoadDlimParameters()
+        {
+            // IsImportPrj can only be set after construction, so the constructor loads the App*
+            // settings; setting IsImportPrj loads these limits again for the chosen source.
+            _parameter5 = IsImportPrj ? Properties.Settings.Default.PrjDlimLow : Properties.Settings.Default.AppDlimLow;
+            _parameter6 = IsImportPrj ? Properties.Settings.Default.PrjDlimMiddle : Properties.Settings.Default.AppDlimMiddle;
+            _parameter7 = IsImportPrj ? Properties.Settings.Default.PrjDlimHigh : Properties.Settings.Default.AppDlimHigh;
+            _parameter7_2 = IsImportPrj ? Properties.Settings.Default.PrjDlimMax : Properties.Settings.Default.AppDlimMax;
+            if (Common.ToolLanguage == Common.Language.EN)
+            {
+                // In the EN language the App* limits are replaced by their EN variants. The
+                // ternary still falls back to the Prj* values when IsImportPrj is true.
+                _parameter5 = IsImportPrj ? Properties.Settings.Default.PrjDlimLow : Properties.Settings.Default.AppDlimLowEN;
+                _parameter6 = IsImportPrj ? Properties.Settings.Default.PrjDlimMiddle : Properties.Settings.Default.AppDlimMiddleEN;
+                _parameter7 = IsImportPrj ? Properties.Settings.Default.PrjDlimHigh : Properties.Settings.Default.AppDlimHighEN;
+                _parameter7_2 = IsImportPrj ? Properties.Settings.Default.PrjDlimMax : Properties.Settings.Default.AppDlimMaxEN;
+            }
+
+            _parameter18 = IsImportPrj ? Properties.Settings.Default.PrjDlimMinusTwo : Properties.Settings.Default.AppDlimMinusTwo;
+            _parameter19 = IsImportPrj ? Properties.Settings.Default.PrjDlimMinusOne : Properties.Settings.Default.AppDlimMinusOne;
+            _parameter20 = IsImportPrj ? Properties.Settings.Default.PrjDlimZero : Properties.Settings.Default.AppDlimZero;
+            _parameter21 = IsImportPrj ? Properties.Settings.Default.PrjDlimOne : Properties.Settings.Default.AppDlimOne;
+            _parameter22 = IsImportPrj ? Properties.Settings.Default.PrjDlimTwo : Properties.Settings.Default.AppDlimTwo;
+
+            // The low, middle, high and max limits are multiplied by the square root of 2, roughly
+            // 1.414. A configured 10 becomes about 14.14. The minus-two to two limits
+            // (_parameter18 to _parameter22) are not scaled.
+            _parameter5 = _parameter5 * Math.Sqrt(2); // 実用上の天井高さ
+            _parameter6 = _parameter6 * Math.Sqrt(2); // 危険率１％／年以下
+            _parameter7 = _parameter7 * Math.Sqrt(2); //　危険率１０％／年以下
+            _parameter7_2 = _parameter7_2 * Math.Sqrt(2); // 危険率5%/年
+        }
 
         /// <summary>
         /// Is ant SR200
