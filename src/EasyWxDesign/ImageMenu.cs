@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Interop;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Drawing;
 
@@ -82,6 +83,9 @@ namespace EasyWxDesign
             }
         }
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private void Rotate(System.Drawing.RotateFlipType rotateType)
         {
             // The canvas is assumed to hold two base children that are not areas. Only when there
@@ -118,7 +122,7 @@ namespace EasyWxDesign
 
             var bitmapSource = (BitmapSource)ImageControl.Source;
             // A premultiplied 32-bit format matches the 4-byte stride that CopyPixels writes into.
-            // The source is expected to be 32 bits per pixel.
+            // The source is converted to that format first.
             var bmp = new System.Drawing.Bitmap(bitmapSource.PixelWidth, bitmapSource.PixelHeight,
                                                 System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             var data = bmp.LockBits(
@@ -127,7 +131,7 @@ namespace EasyWxDesign
                            System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             // Int32Rect.Empty copies the whole image. The buffer size is the locked height times
             // the stride.
-            bitmapSource.CopyPixels(
+            new FormatConvertedBitmap(bitmapSource, System.Windows.Media.PixelFormats.Pbgra32, null, 0).CopyPixels(
                 Int32Rect.Empty,
                 data.Scan0,
                 data.Height * data.Stride,
@@ -138,11 +142,14 @@ namespace EasyWxDesign
             // afterward.
             bmp.RotateFlip(rotateType);
 
+            var hBitmap = bmp.GetHbitmap();
             var rotatedBitmapSource = Imaging.CreateBitmapSourceFromHBitmap(
-                bmp.GetHbitmap(),
+                hBitmap,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
                 System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
+            bmp.Dispose();
             ImageControl.Source = rotatedBitmapSource;
 
             // The background fit is recomputed from the rotated size, and its ratio repositions
