@@ -331,6 +331,7 @@ namespace EasyWxDesign
         #region 關閉
         private void Window_Closing(object sender, CancelEventArgs e)
         {
+            bool isSaving = false;
             try
             {
                 //刪除temp目錄
@@ -346,6 +347,7 @@ namespace EasyWxDesign
                     //儲存建案後關閉
                     if (result == System.Windows.Forms.DialogResult.Yes)
                     {
+                        isSaving = true;
                         // The save dialog opens only when no file name is set yet. Otherwise the
                         // project is saved back to _prjFileName.
                         if (string.IsNullOrEmpty(_prjFileName) && !System.IO.File.Exists(_prjFileName))
@@ -389,7 +391,11 @@ namespace EasyWxDesign
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
-                if (!e.Cancel)
+                if (isSaving)
+                {
+                    e.Cancel = true;
+                }
+                else if (!e.Cancel)
                 {
                     Environment.Exit(0);
                 }
