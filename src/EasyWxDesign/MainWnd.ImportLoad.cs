@@ -522,6 +522,7 @@ namespace EasyWxDesign
                         move.DataContext = control;
                         g.Children.Add(move);
                         grid = g;
+                        control.Content = g;
                     }
                     else
                     {
