@@ -179,23 +179,29 @@ namespace EasyWxDesign
             System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, bitmap.Size),
                 System.Drawing.Imaging.ImageLockMode.WriteOnly,
                 System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-            bitmapSourc.CopyPixels(System.Windows.Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
+            new FormatConvertedBitmap(bitmapSourc, PixelFormats.Pbgra32, null, 0).CopyPixels(System.Windows.Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
             bitmap.UnlockBits(data);
             // RotateFlip is applied to the GDI+ copy, and the result replaces the image source;
             // the background and scale are then set again because 90-degree turns swap width and
             // height.
             bitmap.RotateFlip(rotateType);
+            IntPtr hBitmap = bitmap.GetHbitmap();
             var result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                bitmap.GetHbitmap(),
+                hBitmap,
                 IntPtr.Zero,
                 System.Windows.Int32Rect.Empty,
                 System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
+            bitmap.Dispose();
             image.Source = result;
 
             // The scale control is placed again with the value returned by SetImageBackground for
             // the rotated image.
             InitScaleLocation(SetImageBackground(canvasArea, image, result));
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         #endregion
 
         #region プロジェクトを保存
