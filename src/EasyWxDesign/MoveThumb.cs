@@ -185,10 +185,12 @@ namespace EasyWxDesign
                     else
                     {
                         item.IsArea = false;
-                        // Any Tag that is not an AreaModel is taken to be an AntennaModel;
-                        // anything else throws here.
-                        item.AreaNumber = (designerItem.Tag as AntennaModel).AreaNumber;
-                        item.AreaID = (designerItem.Tag as AntennaModel).AreaID;
+                        // Area number and ID are copied only when the Tag is an AntennaModel.
+                        if (designerItem.Tag is AntennaModel antenna)
+                        {
+                            item.AreaNumber = antenna.AreaNumber;
+                            item.AreaID = antenna.AreaID;
+                        }
                     }
                     Common.REVOKE_CONTROLS_STACK.Push(item);
                 }
