@@ -280,14 +280,17 @@ namespace EasyWxDesign
                         Settings.Default.AppSlim2 = Convert.ToInt32(txtSlim2.Value);
                     }
                     Settings.Default.AppSlim1 = Convert.ToInt32(txtSlim1.Value);
-                    Settings.Default.AppManual1 = txtManual1.Text;
-                    Settings.Default.AppManual2 = txtManual2.Text;
-                    // The shared manual keys are always written above. In English mode, the EN
-                    // keys are also written with the same file names.
+                    // In English mode only the EN manual keys are written. Otherwise the shared
+                    // manual keys are written.
                     if (Common.ToolLanguage == Common.Language.EN)
                     {
                         Settings.Default.AppManual1EN = txtManual1.Text;
                         Settings.Default.AppManual2EN = txtManual2.Text;
+                    }
+                    else
+                    {
+                        Settings.Default.AppManual1 = txtManual1.Text;
+                        Settings.Default.AppManual2 = txtManual2.Text;
                     }
                     Settings.Default.AppReduceMode = chkRecModel.IsChecked;
 
