@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Interop;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using EasyWxDesign;
 using AntennaLayout;
 using System.Printing;
@@ -24,6 +25,9 @@ public sealed class ImageRotator : MenuPanelController
     private MainWindow mainWindow;
 
     private Button clearButton;
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     #region ctor
 
@@ -189,7 +193,7 @@ public sealed class ImageRotator : MenuPanelController
         // on them; buffer size is Height times Stride.
         var src = new System.Drawing.Bitmap(bitmapSource.PixelWidth, bitmapSource.PixelHeight, PixelFormat.Format32bppPArgb);
         var data = src.LockBits(new Rectangle(System.Drawing.Point.Empty, src.Size), ImageLockMode.WriteOnly, PixelFormat.Format32bppPArgb);
-        bitmapSource.CopyPixels(System.Windows.Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
+        new FormatConvertedBitmap(bitmapSource, System.Windows.Media.PixelFormats.Pbgra32, null, 0).CopyPixels(System.Windows.Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
         src.UnlockBits(data);
 
         src.RotateFlip(type);
@@ -197,10 +201,19 @@ public sealed class ImageRotator : MenuPanelController
 
         // Converts the rotated GDI+ bitmap back to a WPF source; a 90 or 270 turn swaps width and
         // height, hence the rescale below.
-        var bitmapDestination = Imaging.CreateBitmapSourceFromHBitmap(src.GetHbitmap(),
-            IntPtr.Zero,
-            System.Windows.Int32Rect.Empty,
-            BitmapSizeOptions.FromEmptyOptions());
+        var hBitmap = src.GetHbitmap();
+        BitmapSource bitmapDestination;
+        try
+        {
+            bitmapDestination = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                IntPtr.Zero,
+                System.Windows.Int32Rect.Empty,
+                BitmapSizeOptions.FromEmptyOptions());
+        }
+        finally
+        {
+            DeleteObject(hBitmap);
+        }
         GetPreview().Source = bitmapDestination;
 
         var scale = calcScale(bitmapDestination);
