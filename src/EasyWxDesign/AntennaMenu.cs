@@ -14,11 +14,11 @@ public sealed class AntennaMenu : BaseMenu
 {
 	private ContentControl _areaControl;
 
-	private Button _editButton;
+	private Button _antennaOkButton;
 
-	private Button _moveButton;
+	private Button _showHideCoverAreaButton;
 
-	private Button _deleteButton;
+	private Button _showHideCoverAreaButton1;
 
 	private Canvas _areaCanvas;
 
@@ -26,7 +26,7 @@ public sealed class AntennaMenu : BaseMenu
 
 	private bool _suppressRefresh;
 
-	private bool _isLocked;
+	private bool _isCreatingMenu;
 
 	public ContentControl ParentControl
 	{
@@ -44,11 +44,11 @@ public sealed class AntennaMenu : BaseMenu
 	{
 		get
 		{
-			return _editButton;
+			return _antennaOkButton;
 		}
 		set
 		{
-			_editButton = value;
+			_antennaOkButton = value;
 		}
 	}
 
@@ -56,11 +56,11 @@ public sealed class AntennaMenu : BaseMenu
 	{
 		get
 		{
-			return _moveButton;
+			return _showHideCoverAreaButton;
 		}
 		set
 		{
-			_moveButton = value;
+			_showHideCoverAreaButton = value;
 		}
 	}
 
@@ -68,11 +68,11 @@ public sealed class AntennaMenu : BaseMenu
 	{
 		get
 		{
-			return _deleteButton;
+			return _showHideCoverAreaButton1;
 		}
 		set
 		{
-			_deleteButton = value;
+			_showHideCoverAreaButton1 = value;
 		}
 	}
 
@@ -116,11 +116,11 @@ public sealed class AntennaMenu : BaseMenu
 	{
 		get
 		{
-			return _isLocked;
+			return _isCreatingMenu;
 		}
 		set
 		{
-			_isLocked = value;
+			_isCreatingMenu = value;
 		}
 	}
 
@@ -131,137 +131,137 @@ public sealed class AntennaMenu : BaseMenu
 	public ContextMenu CreateAntennaMenu()
 	{
 		ContextMenu contextMenu = new ContextMenu();
-		MenuItem item2 = new MenuItem();
-		MenuItem item = new MenuItem();
+		MenuItem groupMI = new MenuItem();
+		MenuItem subMI = new MenuItem();
 		AreaModel areaModel = ParentControl.Tag as AreaModel;
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491298622));
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491298622));
 		// SR200 and SR200A areas get the long mode list, while SR152 and SR100 each get three
 		// items. The item order must match the index mapping in ApplySelection case 0 and in
 		// ChangeAntennaType.
 		if (areaModel.AreaType != AreaType.SR100 && areaModel.AreaType != AreaType.SR152)
 		{
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 			// The Sync mode item exists only in languages other than English, which shifts later
 			// indices by one in English.
 			if (Common.ToolLanguage != Common.Language.EN)
 			{
-				item = new MenuItem();
-				item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
-				item.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item);
+				subMI = new MenuItem();
+				subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
 			}
-			item = new MenuItem();
-			item.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 			// The four A-variant modes, at indices 5 to 8, appear only for SR200A areas in
 			// languages other than English.
 			if (areaModel.AreaType == AreaType.SR200A && Common.ToolLanguage != Common.Language.EN)
 			{
-				item = new MenuItem();
-				item.Header = Common.GetWord(StringResolver.Resolve(1491298656));
-				item.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item);
-				item = new MenuItem();
-				item.Header = Common.GetWord(StringResolver.Resolve(1491298961));
-				item.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item);
-				item = new MenuItem();
-				item.Header = Common.GetWord(StringResolver.Resolve(1491298950));
-				item.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item);
-				item = new MenuItem();
-				item.Header = Common.GetWord(StringResolver.Resolve(1491298999));
-				item.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298656));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298961));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298950));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298999));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
 			}
 		}
 		else if (areaModel.AreaType == AreaType.SR152)
 		{
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298529));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298326));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298311));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298529));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298326));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298311));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 		}
 		else
 		{
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298514));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298499));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
-			item = new MenuItem();
-			item.Header = Common.GetWord(StringResolver.Resolve(1491298544));
-			item.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298514));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298499));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298544));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 		}
-		SelectModeItem(item2);
-		contextMenu.Items.Add(item2);
+		SelectModeItem(groupMI);
+		contextMenu.Items.Add(groupMI);
 		// Position 1 must be the power submenu, because ChangeAntennaType replaces it with
 		// RemoveAt(1) and Insert(1).
-		item2 = ((IsSr200Antenna() || IsSr152Antenna()) ? BuildPowerMenu200() : BuildPowerMenu100());
-		SelectPowerItem(item2);
-		contextMenu.Items.Add(item2);
-		item2 = new MenuItem();
-		item = new MenuItem();
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491298980));
-		item.Header = Common.GetWord(StringResolver.Resolve(1491298722));
-		item.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item);
-		item = new MenuItem();
-		item.Header = Common.GetWord(StringResolver.Resolve(1491298733));
-		item.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item);
-		item2.Items.Add(new Separator());
-		item = new MenuItem();
-		item.Header = Common.GetWord(StringResolver.Resolve(1491298752));
-		item.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item);
-		item = new MenuItem();
-		item.Header = Common.GetWord(StringResolver.Resolve(1491298771));
-		item.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item);
-		contextMenu.Items.Add(item2);
-		item2 = new MenuItem();
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491299029));
-		item2.Click += new RoutedEventHandler(Delete_Click);
-		contextMenu.Items.Add(item2);
+		groupMI = ((IsSr200Antenna() || IsSr152Antenna()) ? BuildPowerMenu200() : BuildPowerMenu100());
+		SelectPowerItem(groupMI);
+		contextMenu.Items.Add(groupMI);
+		groupMI = new MenuItem();
+		subMI = new MenuItem();
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491298980));
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298722));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298733));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		groupMI.Items.Add(new Separator());
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298752));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298771));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		contextMenu.Items.Add(groupMI);
+		groupMI = new MenuItem();
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491299029));
+		groupMI.Click += new RoutedEventHandler(Delete_Click);
+		contextMenu.Items.Add(groupMI);
 		// Position 2 must be the AS submenu, because ApplySelection cases 5 and 6 read Items[2].
 		RefreshItemState(contextMenu.Items[2] as MenuItem);
 		return contextMenu;
@@ -271,131 +271,131 @@ public sealed class AntennaMenu : BaseMenu
 	/// This builds the same four submenus as CreateAntennaMenu, in the same order, under
 	/// MainMenu. The two copies are mirrored by index.
 	/// </summary>
-	public void CreateMainMenu(MenuItem item)
+	public void CreateMainMenu(MenuItem menu)
 	{
-		MenuItem item2 = new MenuItem();
-		MenuItem item3 = new MenuItem();
+		MenuItem groupMI = new MenuItem();
+		MenuItem subMI = new MenuItem();
 		AreaModel areaModel = ParentControl.Tag as AreaModel;
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491298622));
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491298622));
 		if (areaModel.AreaType != AreaType.SR100 && areaModel.AreaType != AreaType.SR152)
 		{
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298457)) : Common.GetWord(StringResolver.Resolve(1491298607)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298446)) : Common.GetWord(StringResolver.Resolve(1491298652)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298495)) : Common.GetWord(StringResolver.Resolve(1491298637)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 			if (Common.ToolLanguage != Common.Language.EN)
 			{
-				item3 = new MenuItem();
-				item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
-				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item3.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item3);
+				subMI = new MenuItem();
+				subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298476)) : Common.GetWord(StringResolver.Resolve(1491298626)));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
 			}
-			item3 = new MenuItem();
-			item3.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
+			subMI = new MenuItem();
+			subMI.Header = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491298525)) : Common.GetWord(StringResolver.Resolve(1491298675)));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 			if (areaModel.AreaType == AreaType.SR200A && Common.ToolLanguage != Common.Language.EN)
 			{
-				item3 = new MenuItem();
-				item3.Header = Common.GetWord(StringResolver.Resolve(1491298656));
-				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item3.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item3);
-				item3 = new MenuItem();
-				item3.Header = Common.GetWord(StringResolver.Resolve(1491298961));
-				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item3.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item3);
-				item3 = new MenuItem();
-				item3.Header = Common.GetWord(StringResolver.Resolve(1491298950));
-				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item3.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item3);
-				item3 = new MenuItem();
-				item3.Header = Common.GetWord(StringResolver.Resolve(1491298999));
-				item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-				item3.Click += new RoutedEventHandler(OnModeItemClick);
-				item2.Items.Add(item3);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298656));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298961));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298950));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
+				subMI = new MenuItem();
+				subMI.Header = Common.GetWord(StringResolver.Resolve(1491298999));
+				subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+				subMI.Click += new RoutedEventHandler(OnModeItemClick);
+				groupMI.Items.Add(subMI);
 			}
 		}
 		else if (areaModel.AreaType == AreaType.SR152)
 		{
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298529));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298326));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298311));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298529));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298326));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298311));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 		}
 		else
 		{
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298514));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298499));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
-			item3 = new MenuItem();
-			item3.Header = Common.GetWord(StringResolver.Resolve(1491298544));
-			item3.Checked += new RoutedEventHandler(OnModeItemChecked);
-			item3.Click += new RoutedEventHandler(OnModeItemClick);
-			item2.Items.Add(item3);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298514));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298499));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
+			subMI = new MenuItem();
+			subMI.Header = Common.GetWord(StringResolver.Resolve(1491298544));
+			subMI.Checked += new RoutedEventHandler(OnModeItemChecked);
+			subMI.Click += new RoutedEventHandler(OnModeItemClick);
+			groupMI.Items.Add(subMI);
 		}
-		SelectModeItem(item2);
-		item.Items.Add(item2);
-		item2 = ((IsSr200Antenna() || IsSr152Antenna()) ? BuildPowerMenu200() : BuildPowerMenu100());
-		SelectPowerItem(item2);
-		item.Items.Add(item2);
-		item2 = new MenuItem();
-		item3 = new MenuItem();
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491298980));
-		item3.Header = Common.GetWord(StringResolver.Resolve(1491298722));
-		item3.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item3);
-		item3 = new MenuItem();
-		item3.Header = Common.GetWord(StringResolver.Resolve(1491298733));
-		item3.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item3);
-		item2.Items.Add(new Separator());
-		item3 = new MenuItem();
-		item3.Header = Common.GetWord(StringResolver.Resolve(1491298752));
-		item3.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item3);
-		item3 = new MenuItem();
-		item3.Header = Common.GetWord(StringResolver.Resolve(1491298771));
-		item3.Click += new RoutedEventHandler(OnAsItemClick);
-		item2.Items.Add(item3);
-		item.Items.Add(item2);
-		item2 = new MenuItem();
-		item2.Header = Common.GetWord(StringResolver.Resolve(1491299029));
-		item2.Click += new RoutedEventHandler(Delete_Click);
-		item.Items.Add(item2);
-		RefreshItemState(item.Items[2] as MenuItem);
+		SelectModeItem(groupMI);
+		menu.Items.Add(groupMI);
+		groupMI = ((IsSr200Antenna() || IsSr152Antenna()) ? BuildPowerMenu200() : BuildPowerMenu100());
+		SelectPowerItem(groupMI);
+		menu.Items.Add(groupMI);
+		groupMI = new MenuItem();
+		subMI = new MenuItem();
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491298980));
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298722));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298733));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		groupMI.Items.Add(new Separator());
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298752));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		subMI = new MenuItem();
+		subMI.Header = Common.GetWord(StringResolver.Resolve(1491298771));
+		subMI.Click += new RoutedEventHandler(OnAsItemClick);
+		groupMI.Items.Add(subMI);
+		menu.Items.Add(groupMI);
+		groupMI = new MenuItem();
+		groupMI.Header = Common.GetWord(StringResolver.Resolve(1491299029));
+		groupMI.Click += new RoutedEventHandler(Delete_Click);
+		menu.Items.Add(groupMI);
+		RefreshItemState(menu.Items[2] as MenuItem);
 	}
 
 	private MenuItem BuildPowerMenu200()
@@ -499,7 +499,7 @@ public sealed class AntennaMenu : BaseMenu
 	private void OnPowerItemClick(object sender, RoutedEventArgs e)
 	{
 		MenuItem clickedItem = sender as MenuItem;
-		MenuItem parentItem;
+		MenuItem powerMenu;
 		foreach (MenuItem sibling in (clickedItem.Parent as MenuItem).Items)
 		{
 			sibling.IsChecked = sibling.Equals(clickedItem);
@@ -509,24 +509,24 @@ public sealed class AntennaMenu : BaseMenu
 		// power submenu.
 		if (!((clickedItem.Parent as MenuItem).Parent is MenuItem))
 		{
-			parentItem = MainMenu.Items[1] as MenuItem;
+			powerMenu = MainMenu.Items[1] as MenuItem;
 		}
 		else
 		{
-			parentItem = GetContentControl().ContextMenu.Items[1] as MenuItem;
+			powerMenu = GetContentControl().ContextMenu.Items[1] as MenuItem;
 		}
 		// The same index is checked in the mirror, because both copies are built from the same
 		// builder and so have matching item order.
 		int index = (clickedItem.Parent as MenuItem).Items.IndexOf(clickedItem);
-		for (int num = 0; num < parentItem.Items.Count; num++)
+		for (int i = 0; i < powerMenu.Items.Count; i++)
 		{
-			(parentItem.Items[num] as MenuItem).IsChecked = num == index;
+			(powerMenu.Items[i] as MenuItem).IsChecked = i == index;
 		}
 	}
 
-	public void SelectModeItem(MenuItem sender)
+	public void SelectModeItem(MenuItem modeMenu)
 	{
-		ApplySelection(sender, 0);
+		ApplySelection(modeMenu, 0);
 	}
 
 	private void OnModeItemClick(object sender, RoutedEventArgs e)
@@ -542,7 +542,7 @@ public sealed class AntennaMenu : BaseMenu
 				{
 					new ErrorDlg(Common.GetWord(StringResolver.Resolve(1491299252)))
 					{
-						Owner = (Window)Common.MainWindow
+						Owner = Common.MainWindow
 					}.ShowDialog();
 					return;
 				}
@@ -611,9 +611,9 @@ public sealed class AntennaMenu : BaseMenu
 		}
 	}
 
-	public void SelectPowerItem(MenuItem sender)
+	public void SelectPowerItem(MenuItem powerMenu)
 	{
-		ApplySelection(sender, 4);
+		ApplySelection(powerMenu, 4);
 	}
 
 	private void OnAsItemClick(object sender, RoutedEventArgs e)
@@ -630,17 +630,17 @@ public sealed class AntennaMenu : BaseMenu
 		}
 	}
 
-	public void RefreshItemState(MenuItem sender)
+	public void RefreshItemState(MenuItem asMenu)
 	{
-		ApplySelection(sender, 6);
+		ApplySelection(asMenu, 6);
 	}
 
 	/// <summary>
-	/// This is a shared dispatcher keyed by index. 0 checks the current mode, 1 changes the type, 2
+	/// This is a shared dispatcher keyed by action. 0 checks the current mode, 1 changes the type, 2
 	/// redraws the icon, 3 applies power, 4 checks the current power, 5 handles AS clicks and 6
 	/// syncs the AS checks. It does nothing unless the content control carries an AntennaModel.
 	/// </summary>
-	private void ApplySelection(object sender, int index)
+	private void ApplySelection(object sender, int action)
 	{
 		if (GetContentControl() != null && GetContentControl().Tag != null)
 		{
@@ -650,13 +650,13 @@ public sealed class AntennaMenu : BaseMenu
 				return;
 			}
 			MenuItem menuItem = sender as MenuItem;
-			switch (index)
+			switch (action)
 			{
 			default:
 				return;
 			case 0:
 			{
-				int num;
+				int modeIndex;
 				// In English the "A" antenna types are folded back into their plain counterparts.
 				// The English mode menu has no A items, and indices 5 to 8 would be out of range
 				// there.
@@ -681,19 +681,19 @@ public sealed class AntennaMenu : BaseMenu
 				}
 				if (antennaModel.AntennaType == AntennaType.Antenna200)
 				{
-					num = 0;
+					modeIndex = 0;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Sub200)
 				{
-					num = 1;
+					modeIndex = 1;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Main200)
 				{
-					num = 2;
+					modeIndex = 2;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Sync200)
 				{
-					num = 3;
+					modeIndex = 3;
 				}
 				else if (antennaModel.AntennaType == AntennaType.StandAlone200)
 				{
@@ -701,60 +701,60 @@ public sealed class AntennaMenu : BaseMenu
 					// position 4 to position 3.
 					if (Common.ToolLanguage == Common.Language.EN)
 					{
-						num = 3;
+						modeIndex = 3;
 					}
 					else
 					{
-						num = 4;
+						modeIndex = 4;
 					}
 				}
 				else if (antennaModel.AntennaType == AntennaType.Antenna200A)
 				{
-					num = 5;
+					modeIndex = 5;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Sub200A)
 				{
-					num = 6;
+					modeIndex = 6;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Main200A)
 				{
-					num = 7;
+					modeIndex = 7;
 				}
 				else if (antennaModel.AntennaType == AntennaType.StandAlone200A)
 				{
-					num = 8;
+					modeIndex = 8;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Sub100)
 				{
-					num = 0;
+					modeIndex = 0;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Main100)
 				{
-					num = 1;
+					modeIndex = 1;
 				}
 				else if (antennaModel.AntennaType == AntennaType.StandAlone100)
 				{
-					num = 2;
+					modeIndex = 2;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Sub152)
 				{
-					num = 0;
+					modeIndex = 0;
 				}
 				else if (antennaModel.AntennaType == AntennaType.Main152)
 				{
-					num = 1;
+					modeIndex = 1;
 				}
 				else if (antennaModel.AntennaType == AntennaType.StandAlone152)
 				{
-					num = 2;
+					modeIndex = 2;
 				}
 				else
 				{
 					// Unknown types fall back to the first mode item, so the lookup below always
 					// has a valid index.
-					num = 0;
+					modeIndex = 0;
 				}
-				(menuItem.Items[num] as MenuItem).IsChecked = true;
+				(menuItem.Items[modeIndex] as MenuItem).IsChecked = true;
 				break;
 			}
 			case 1:
@@ -781,40 +781,40 @@ public sealed class AntennaMenu : BaseMenu
 				break;
 			case 5:
 			{
-				MenuItem menuItem2;
-				MenuItem menuItem3;
+				MenuItem clickedAsMenu;
+				MenuItem mirrorAsMenu;
 				// A click can come from either menu copy. Both AS submenus are fetched explicitly
 				// so that each one is updated, whichever copy was clicked.
 				if (!((menuItem.Parent as MenuItem).Parent is MenuItem))
 				{
-					menuItem2 = GetContentControl().ContextMenu.Items[2] as MenuItem;
-					menuItem3 = MainMenu.Items[2] as MenuItem;
+					clickedAsMenu = GetContentControl().ContextMenu.Items[2] as MenuItem;
+					mirrorAsMenu = MainMenu.Items[2] as MenuItem;
 				}
 				else
 				{
-					menuItem2 = MainMenu.Items[2] as MenuItem;
-					menuItem3 = GetContentControl().ContextMenu.Items[2] as MenuItem;
+					clickedAsMenu = MainMenu.Items[2] as MenuItem;
+					mirrorAsMenu = GetContentControl().ContextMenu.Items[2] as MenuItem;
 				}
 				// The AS submenu layout is: 0 and 1 are the down pair, 2 is a Separator, and 3 and
 				// 4 are the up pair. An index below 2 therefore sets AsDown, and any other index
 				// sets AsUp. Example: clicking index 3 sets AsUp to true and checks items 3 in
 				// both copies.
-				int num2 = (menuItem.Parent as MenuItem).Items.IndexOf(menuItem);
-				if (num2 < 2)
+				int clickedIndex = (menuItem.Parent as MenuItem).Items.IndexOf(menuItem);
+				if (clickedIndex < 2)
 				{
-					antennaModel.AsDown = num2 == 0;
-					(menuItem2.Items[0] as MenuItem).IsChecked = num2 == 0;
-					(menuItem2.Items[1] as MenuItem).IsChecked = 1 == num2;
-					(menuItem3.Items[0] as MenuItem).IsChecked = num2 == 0;
-					(menuItem3.Items[1] as MenuItem).IsChecked = 1 == num2;
+					antennaModel.AsDown = clickedIndex == 0;
+					(clickedAsMenu.Items[0] as MenuItem).IsChecked = clickedIndex == 0;
+					(clickedAsMenu.Items[1] as MenuItem).IsChecked = 1 == clickedIndex;
+					(mirrorAsMenu.Items[0] as MenuItem).IsChecked = clickedIndex == 0;
+					(mirrorAsMenu.Items[1] as MenuItem).IsChecked = 1 == clickedIndex;
 				}
 				else
 				{
-					antennaModel.AsUp = num2 == 3;
-					(menuItem2.Items[3] as MenuItem).IsChecked = 3 == num2;
-					(menuItem2.Items[4] as MenuItem).IsChecked = 4 == num2;
-					(menuItem3.Items[3] as MenuItem).IsChecked = 3 == num2;
-					(menuItem3.Items[4] as MenuItem).IsChecked = 4 == num2;
+					antennaModel.AsUp = clickedIndex == 3;
+					(clickedAsMenu.Items[3] as MenuItem).IsChecked = 3 == clickedIndex;
+					(clickedAsMenu.Items[4] as MenuItem).IsChecked = 4 == clickedIndex;
+					(mirrorAsMenu.Items[3] as MenuItem).IsChecked = 3 == clickedIndex;
+					(mirrorAsMenu.Items[4] as MenuItem).IsChecked = 4 == clickedIndex;
 				}
 				break;
 			}
@@ -863,17 +863,17 @@ public sealed class AntennaMenu : BaseMenu
 		int index = (sender.Parent as MenuItem).Items.IndexOf(sender);
 		if (ParentControl != null && ParentControl.Tag != null)
 		{
-			AreaModel model2 = ParentControl.Tag as AreaModel;
-			if (model2 != null)
+			AreaModel areaModel = ParentControl.Tag as AreaModel;
+			if (areaModel != null)
 			{
 				switch (index)
 				{
 				case 0:
-					if (model2.AreaType == AreaType.SR100)
+					if (areaModel.AreaType == AreaType.SR100)
 					{
 						model.AntennaType = AntennaType.Sub100;
 					}
-					else if (model2.AreaType == AreaType.SR152)
+					else if (areaModel.AreaType == AreaType.SR152)
 					{
 						model.AntennaType = AntennaType.Sub152;
 					}
@@ -883,11 +883,11 @@ public sealed class AntennaMenu : BaseMenu
 					}
 					break;
 				case 1:
-					if (model2.AreaType == AreaType.SR100)
+					if (areaModel.AreaType == AreaType.SR100)
 					{
 						model.AntennaType = AntennaType.Main100;
 					}
-					else if (model2.AreaType == AreaType.SR152)
+					else if (areaModel.AreaType == AreaType.SR152)
 					{
 						model.AntennaType = AntennaType.Main152;
 					}
@@ -897,11 +897,11 @@ public sealed class AntennaMenu : BaseMenu
 					}
 					break;
 				case 2:
-					if (model2.AreaType == AreaType.SR100)
+					if (areaModel.AreaType == AreaType.SR100)
 					{
 						model.AntennaType = AntennaType.StandAlone100;
 					}
-					else if (model2.AreaType == AreaType.SR152)
+					else if (areaModel.AreaType == AreaType.SR152)
 					{
 						model.AntennaType = AntennaType.StandAlone152;
 					}
@@ -931,7 +931,7 @@ public sealed class AntennaMenu : BaseMenu
 					model.AntennaType = AntennaType.StandAlone200A;
 					break;
 				}
-				if (model2.AreaType != AreaType.SR100 && model2.AreaType != AreaType.SR152)
+				if (areaModel.AreaType != AreaType.SR100 && areaModel.AreaType != AreaType.SR152)
 				{
 					// Only the SR200-family areas rebuild the power submenu here. Position 1 in
 					// both the context menu and MainMenu is the power submenu, so both
@@ -941,22 +941,22 @@ public sealed class AntennaMenu : BaseMenu
 					// This test sits inside a branch that already excludes SR100, so within it
 					// this condition is never true and the SR200 power menu is the one that gets
 					// built.
-					if (model2.AreaType == AreaType.SR100 && model.AntennaType != AntennaType.Sync200)
+					if (areaModel.AreaType == AreaType.SR100 && model.AntennaType != AntennaType.Sync200)
 					{
-						MenuItem menuItem2 = BuildPowerMenu100();
+						MenuItem contextPowerMenu = BuildPowerMenu100();
 						if (!model.PowerSR100.HasValue)
 						{
 							model.PowerSR100 = PowerSR100.MinusOne;
 						}
-						(menuItem2.Items[(int)model.PowerSR100.Value] as MenuItem).IsChecked = true;
-						GetContentControl().ContextMenu.Items.Insert(1, menuItem2);
-						MenuItem menuItem3 = BuildPowerMenu100();
-						(menuItem3.Items[(int)model.PowerSR100.Value] as MenuItem).IsChecked = true;
-						MainMenu.Items.Insert(1, menuItem3);
+						(contextPowerMenu.Items[(int)model.PowerSR100.Value] as MenuItem).IsChecked = true;
+						GetContentControl().ContextMenu.Items.Insert(1, contextPowerMenu);
+						MenuItem mainPowerMenu = BuildPowerMenu100();
+						(mainPowerMenu.Items[(int)model.PowerSR100.Value] as MenuItem).IsChecked = true;
+						MainMenu.Items.Insert(1, mainPowerMenu);
 					}
 					else
 					{
-						MenuItem menuItem4 = BuildPowerMenu200();
+						MenuItem contextPowerMenu = BuildPowerMenu200();
 						if (!model.PowerSR200.HasValue)
 						{
 							// A missing SR200 power defaults to Middle before it is used as an
@@ -964,11 +964,11 @@ public sealed class AntennaMenu : BaseMenu
 							// would throw.
 							model.PowerSR200 = PowerSR200.Middle;
 						}
-						(menuItem4.Items[(int)model.PowerSR200.Value] as MenuItem).IsChecked = true;
-						GetContentControl().ContextMenu.Items.Insert(1, menuItem4);
-						MenuItem menuItem5 = BuildPowerMenu200();
-						(menuItem5.Items[(int)model.PowerSR200.Value] as MenuItem).IsChecked = true;
-						MainMenu.Items.Insert(1, menuItem5);
+						(contextPowerMenu.Items[(int)model.PowerSR200.Value] as MenuItem).IsChecked = true;
+						GetContentControl().ContextMenu.Items.Insert(1, contextPowerMenu);
+						MenuItem mainPowerMenu = BuildPowerMenu200();
+						(mainPowerMenu.Items[(int)model.PowerSR200.Value] as MenuItem).IsChecked = true;
+						MainMenu.Items.Insert(1, mainPowerMenu);
 					}
 				}
 				// The clicked item's own siblings are unchecked first. The loop below then mirrors
@@ -984,15 +984,15 @@ public sealed class AntennaMenu : BaseMenu
 				{
 					modeMenu = GetContentControl().ContextMenu.Items[0] as MenuItem;
 				}
-				for (int num = 0; num < modeMenu.Items.Count; num++)
+				for (int i = 0; i < modeMenu.Items.Count; i++)
 				{
-					(modeMenu.Items[num] as MenuItem).IsChecked = num == index;
+					(modeMenu.Items[i] as MenuItem).IsChecked = i == index;
 				}
 			}
 		}
 	}
 
-	private void UpdateAntennaIcon(AntennaModel sender)
+	private void UpdateAntennaIcon(AntennaModel model)
 	{
 		if (GetContentControl().Content == null)
 		{
@@ -1008,7 +1008,7 @@ public sealed class AntennaMenu : BaseMenu
 		}
 		TextBlock textBlock = stackPanel.Children[1] as TextBlock;
 		stackPanel.Children.RemoveAt(0);
-		switch (sender.AntennaType)
+		switch (model.AntennaType)
 		{
 		default:
 			return;
@@ -1036,7 +1036,7 @@ public sealed class AntennaMenu : BaseMenu
 			{
 				textBlock.Text = ((areaModel.AreaType == AreaType.SR200) ? Common.GetWord(StringResolver.Resolve(1491299290)) : Common.GetWord(StringResolver.Resolve(1491299237)));
 			}
-			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
+			stackPanel.Children.Insert(0, CreatePolygonIcon(model.AntennaType));
 			break;
 		case AntennaType.Main200:
 			if (Common.ToolLanguage == Common.Language.EN)
@@ -1067,7 +1067,7 @@ public sealed class AntennaMenu : BaseMenu
 			break;
 		case AntennaType.Sub100:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
-			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
+			stackPanel.Children.Insert(0, CreatePolygonIcon(model.AntennaType));
 			break;
 		case AntennaType.Main100:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
@@ -1075,11 +1075,11 @@ public sealed class AntennaMenu : BaseMenu
 			break;
 		case AntennaType.StandAlone100:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
-			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
+			stackPanel.Children.Insert(0, CreatePolygonIcon(model.AntennaType));
 			break;
 		case AntennaType.Sub152:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
-			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
+			stackPanel.Children.Insert(0, CreatePolygonIcon(model.AntennaType));
 			break;
 		case AntennaType.Main152:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
@@ -1087,7 +1087,7 @@ public sealed class AntennaMenu : BaseMenu
 			break;
 		case AntennaType.StandAlone152:
 			textBlock.Text = Common.GetWord(StringResolver.Resolve(1491299275));
-			stackPanel.Children.Insert(0, CreatePolygonIcon(sender.AntennaType));
+			stackPanel.Children.Insert(0, CreatePolygonIcon(model.AntennaType));
 			break;
 		}
 	}
@@ -1115,34 +1115,33 @@ public sealed class AntennaMenu : BaseMenu
 		polygon.StrokeThickness = 1.0;
 		polygon.Stroke = Brushes.Black;
 		polygon.Fill = Brushes.DeepSkyBlue;
-		Polygon result = polygon;
 		switch (kind)
 		{
 		case AntennaType.Sub200:
 		case AntennaType.Sub100:
 		case AntennaType.Sub152:
-			result.Points.Add(new Point(5.0, 1.0));
-			result.Points.Add(new Point(0.0, 9.0));
-			result.Points.Add(new Point(9.0, 9.0));
+			polygon.Points.Add(new Point(5.0, 1.0));
+			polygon.Points.Add(new Point(0.0, 9.0));
+			polygon.Points.Add(new Point(9.0, 9.0));
 			break;
 		default:
 			if (kind == AntennaType.Sync200)
 			{
-				result.Points.Add(new Point(1.0, 1.0));
-				result.Points.Add(new Point(1.0, 10.0));
-				result.Points.Add(new Point(9.0, 1.0));
-				result.Points.Add(new Point(9.0, 10.0));
+				polygon.Points.Add(new Point(1.0, 1.0));
+				polygon.Points.Add(new Point(1.0, 10.0));
+				polygon.Points.Add(new Point(9.0, 1.0));
+				polygon.Points.Add(new Point(9.0, 10.0));
 			}
 			else
 			{
-				result.Points.Add(new Point(5.0, 0.0));
-				result.Points.Add(new Point(0.0, 5.0));
-				result.Points.Add(new Point(5.0, 10.0));
-				result.Points.Add(new Point(10.0, 5.0));
+				polygon.Points.Add(new Point(5.0, 0.0));
+				polygon.Points.Add(new Point(0.0, 5.0));
+				polygon.Points.Add(new Point(5.0, 10.0));
+				polygon.Points.Add(new Point(10.0, 5.0));
 			}
 			break;
 		}
-		return result;
+		return polygon;
 	}
 
 	private Rectangle CreateRectangleIcon()
@@ -1164,7 +1163,6 @@ public sealed class AntennaMenu : BaseMenu
 		path.Stroke = Brushes.Black;
 		path.StrokeThickness = 1.0;
 		path.Fill = Brushes.DeepSkyBlue;
-		Path result = path;
 		// The second circle is offset by 5,5, so the icon draws beyond its 10-unit box. There is
 		// no explicit size or Margin-based clip.
 		EllipseGeometry geom = new EllipseGeometry(new Point(5.0, 5.0), 5.0, 5.0);
@@ -1173,9 +1171,9 @@ public sealed class AntennaMenu : BaseMenu
 		geometryGroup.FillRule = FillRule.Nonzero;
 		geometryGroup.Children.Add(geom);
 		geometryGroup.Children.Add(geom2);
-		result.Data = geometryGroup;
-		result.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
-		return result;
+		path.Data = geometryGroup;
+		path.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
+		return path;
 	}
 
 	private Path CreateTriangleEllipseIcon()
@@ -1184,35 +1182,34 @@ public sealed class AntennaMenu : BaseMenu
 		path.Stroke = Brushes.Black;
 		path.StrokeThickness = 1.0;
 		path.Fill = Brushes.DeepSkyBlue;
-		Path result = path;
 		PathFigure figure;
-		LineSegment item;
+		LineSegment lineSegment;
 		GeometryGroup geometryGroup;
 		PathGeometry pathGeometry = new PathGeometry();
 		figure = new PathFigure();
 		figure.StartPoint = new Point(5.0, 0.0);
 		figure.IsClosed = true;
-		item = new LineSegment(new Point(0.0, 10.0), true);
-		figure.Segments.Add(item);
-		item = new LineSegment(new Point(10.0, 10.0), true);
-		figure.Segments.Add(item);
+		lineSegment = new LineSegment(new Point(0.0, 10.0), true);
+		figure.Segments.Add(lineSegment);
+		lineSegment = new LineSegment(new Point(10.0, 10.0), true);
+		figure.Segments.Add(lineSegment);
 		pathGeometry.Figures.Add(figure);
 		figure = new PathFigure();
 		figure.StartPoint = new Point(5.0, 0.0);
 		figure.IsClosed = true;
-		item = new LineSegment(new Point(0.0, 10.0), true);
-		figure.Segments.Add(item);
-		item = new LineSegment(new Point(10.0, 10.0), true);
-		figure.Segments.Add(item);
+		lineSegment = new LineSegment(new Point(0.0, 10.0), true);
+		figure.Segments.Add(lineSegment);
+		lineSegment = new LineSegment(new Point(10.0, 10.0), true);
+		figure.Segments.Add(lineSegment);
 		pathGeometry.Figures.Add(figure);
 		EllipseGeometry geom = new EllipseGeometry(new Point(10.0, 10.0), 5.0, 5.0);
 		geometryGroup = new GeometryGroup();
 		geometryGroup.FillRule = FillRule.Nonzero;
 		geometryGroup.Children.Add(pathGeometry);
 		geometryGroup.Children.Add(geom);
-		result.Data = geometryGroup;
-		result.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
-		return result;
+		path.Data = geometryGroup;
+		path.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
+		return path;
 	}
 
 	private Path CreateRectangleEllipseIcon()
@@ -1221,16 +1218,15 @@ public sealed class AntennaMenu : BaseMenu
 		path.Stroke = Brushes.Black;
 		path.StrokeThickness = 1.0;
 		path.Fill = Brushes.DeepSkyBlue;
-		Path result = path;
 		RectangleGeometry geom = new RectangleGeometry(new Rect(new Point(0.0, 0.0), new Point(10.0, 10.0)));
 		EllipseGeometry geom2 = new EllipseGeometry(new Point(10.0, 10.0), 5.0, 5.0);
 		GeometryGroup geometryGroup = new GeometryGroup();
 		geometryGroup.FillRule = FillRule.Nonzero;
 		geometryGroup.Children.Add(geom);
 		geometryGroup.Children.Add(geom2);
-		result.Data = geometryGroup;
-		result.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
-		return result;
+		path.Data = geometryGroup;
+		path.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
+		return path;
 	}
 
 	private Path CreateDoubleDiamondIcon()
@@ -1239,7 +1235,6 @@ public sealed class AntennaMenu : BaseMenu
 		path.Stroke = Brushes.Black;
 		path.StrokeThickness = 1.0;
 		path.Fill = Brushes.DeepSkyBlue;
-		Path result = path;
 		PathGeometry pathGeometry = new PathGeometry();
 		PathFigure pathFigure = new PathFigure();
 		pathFigure.StartPoint = new Point(5.0, 0.0);
@@ -1265,9 +1260,9 @@ public sealed class AntennaMenu : BaseMenu
 		GeometryGroup geometryGroup = new GeometryGroup();
 		geometryGroup.FillRule = FillRule.Nonzero;
 		geometryGroup.Children.Add(pathGeometry);
-		result.Data = geometryGroup;
-		result.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
-		return result;
+		path.Data = geometryGroup;
+		path.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
+		return path;
 	}
 
 	private void ApplyPower(MenuItem sender)
@@ -1362,13 +1357,13 @@ public sealed class AntennaMenu : BaseMenu
 	{
 		try
 		{
-			int num;
-			int num2;
+			int i;
+			int antennaCount;
 			AntennaModel antennaModel = GetContentControl().Tag as AntennaModel;
 			// The undo record is pushed before the clear so the removed control and its position
 			// can be restored. Canvas.GetTop returns NaN when it was never set, so the rendered
 			// offset is used instead.
-			RevokeModel value = new RevokeModel
+			RevokeModel revokeModel = new RevokeModel
 			{
 				IsArea = false,
 				IsMove = false,
@@ -1378,43 +1373,43 @@ public sealed class AntennaMenu : BaseMenu
 				Left = Canvas.GetLeft(GetContentControl()),
 				Top = double.IsNaN(Canvas.GetTop(GetContentControl())) ? VisualTreeHelper.GetOffset(GetContentControl()).Y : Canvas.GetTop(GetContentControl())
 			};
-			Common.REVOKE_CONTROLS_STACK.Push(value);
+			Common.REVOKE_CONTROLS_STACK.Push(revokeModel);
 			BaseDelete_Click(sender, e);
-			num2 = 0;
-			for (num = 0; num < CanvasAntenna.Children.Count; num++)
+			antennaCount = 0;
+			for (i = 0; i < CanvasAntenna.Children.Count; i++)
 			{
-				ContentControl contentControl = CanvasAntenna.Children[num] as ContentControl;
-				if (contentControl == null || contentControl.Content == null)
+				ContentControl areaControl = CanvasAntenna.Children[i] as ContentControl;
+				if (areaControl == null || areaControl.Content == null)
 				{
 					continue;
 				}
-				Canvas canvas = contentControl.Content as Canvas;
-				if (canvas == null)
+				Canvas areaCanvas = areaControl.Content as Canvas;
+				if (areaCanvas == null)
 				{
 					continue;
 				}
 				// Each area canvas is taken to hold one child that is not an antenna. Summing
-				// Count - 1 over all areas counts the antennas left, and zero disables the edit,
-				// move and delete buttons.
-				num2 += canvas.Children.Count - 1;
-				if ((contentControl.Tag as AreaModel).Number != value.AreaNumber)
+				// Count - 1 over all areas counts the antennas left, and zero disables the antenna
+				// check button and the two coverage show/hide buttons.
+				antennaCount += areaCanvas.Children.Count - 1;
+				if ((areaControl.Tag as AreaModel).Number != revokeModel.AreaNumber)
 				{
 					continue;
 				}
-				for (int num3 = 0; num3 < canvas.Children.Count; num3++)
+				for (int j = 0; j < areaCanvas.Children.Count; j++)
 				{
-					ContentControl contentControl2 = canvas.Children[num3] as ContentControl;
-					if (contentControl2 == null)
+					ContentControl antennaControl = areaCanvas.Children[j] as ContentControl;
+					if (antennaControl == null)
 					{
 						continue;
 					}
-					AntennaModel antennaModel2 = contentControl2.Tag as AntennaModel;
+					AntennaModel otherAntenna = antennaControl.Tag as AntennaModel;
 					// Antennas in the same area numbered above the deleted one shift down by one,
 					// which keeps numbering contiguous. Example: deleting antenna 2 of 4 renumbers
 					// 3 and 4 to 2 and 3.
-					if (antennaModel2.Number > antennaModel.Number)
+					if (otherAntenna.Number > antennaModel.Number)
 					{
-						antennaModel2.Number--;
+						otherAntenna.Number--;
 					}
 				}
 			}
@@ -1422,7 +1417,7 @@ public sealed class AntennaMenu : BaseMenu
 			// was just deleted.
 			MainMenu.IsEnabled = false;
 			MainMenu.Items.Clear();
-			if (num2 == 0)
+			if (antennaCount == 0)
 			{
 				BtnAnttenaOK.IsEnabled = false;
 				btnShowHideCoverArea.IsEnabled = false;

@@ -7,13 +7,13 @@ namespace EasyWxDesign
     public sealed partial class ErrorDlg : Window
     {
         /// <summary>
-        /// Read-only viewer whose parameter, despite its name, is shown as raw text in a TextBox,
-        /// so markup is not rendered.
+        /// Read-only viewer whose message is shown as raw text in a TextBox, so markup is not
+        /// rendered.
         /// </summary>
-        public ErrorDlg(string html)
+        public ErrorDlg(string message)
         {
             InitializeComponent();
-            this.ContentBox.Text = html;
+            this.ContentBox.Text = message;
         }
 
         private void TextViewerWindow_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

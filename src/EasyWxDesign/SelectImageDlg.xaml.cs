@@ -17,9 +17,9 @@ namespace EasyWxDesign
 			this.InitializeComponent();
 		}
 
-		public void SetItems(ObservableCollection<LVData> e)
+		public void SetItems(ObservableCollection<LVData> value)
 		{
-			this.items = e;
+			this.items = value;
 		}
 
 		public ObservableCollection<LVData> GetItems()
@@ -27,9 +27,9 @@ namespace EasyWxDesign
 			return this.items;
 		}
 
-		public void SetSelectedIndex(int e)
+		public void SetSelectedIndex(int value)
 		{
-			this.selectedIndex = e;
+			this.selectedIndex = value;
 		}
 
 		public int GetSelectedIndex()
@@ -41,7 +41,7 @@ namespace EasyWxDesign
 
 		public int SelectIndex => this.GetSelectedIndex();
 
-		private void OnLoaded(object e, RoutedEventArgs by)
+		private void OnLoaded(object sender, RoutedEventArgs e)
 		{
 			try
 			{
@@ -56,22 +56,22 @@ namespace EasyWxDesign
 		/// <summary>
 		/// SelectedIndex is -1 when nothing is picked, so callers must check for it even after OK.
 		/// </summary>
-		private void OnOkClicked(object e, RoutedEventArgs by)
+		private void OnOkClicked(object sender, RoutedEventArgs e)
 		{
 			this.SetSelectedIndex(this.ItemList.SelectedIndex);
-			base.DialogResult = new Boolean?(true);
+			base.DialogResult = true;
 		}
 
-		private void OnCancelClicked(object e, RoutedEventArgs by)
+		private void OnCancelClicked(object sender, RoutedEventArgs e)
 		{
-			base.DialogResult = new Boolean?(false);
+			base.DialogResult = false;
 		}
 
 		/// <summary>
 		/// Pressing the left button anywhere on the window drags it, since DragMove runs for every
 		/// left-button press.
 		/// </summary>
-		private void OnDragWindow(object e, MouseButtonEventArgs by)
+		private void OnDragWindow(object sender, MouseButtonEventArgs e)
 		{
 			base.DragMove();
 		}
