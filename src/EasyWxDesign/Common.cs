@@ -608,16 +608,15 @@ namespace EasyWxDesign
             // reference so the calculation can also choose the outline colour, with Black as the
             // fallback.
             double wid = arithmetic.GetRSSIValidRadius(ant, basewid, ref stroke);
-            bool isnew = false;
+            bool exists = false;
 
             System.Windows.Shapes.Ellipse ele = null;
             // The grid's last child is treated as the range circle when it is an Ellipse, so it
-            // gets reused instead of duplicated. Here "isnew" is true when an existing ellipse was
-            // found.
+            // gets reused instead of duplicated.
             if (grd.Children[grd.Children.Count - 1] is System.Windows.Shapes.Ellipse)
             {
                 ele = grd.Children[grd.Children.Count - 1] as System.Windows.Shapes.Ellipse;
-                isnew = true;
+                exists = true;
             }
             else
             {
@@ -643,7 +642,7 @@ namespace EasyWxDesign
             // The ellipse is appended only when it was just created. Because it is appended last,
             // it stays the last child, which the reuse check above and
             // Remove_Antenna_RSSI_Valid_Range rely on.
-            if (!isnew)
+            if (!exists)
             {
                 grd.Children.Add(ele);
 

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Xceed.Wpf.Toolkit;
 using WF = System.Windows.Forms;
-using WPFTK = Xceed.Wpf.Toolkit;
 using System.Windows.Markup;
 
 namespace EasyWxDesign
@@ -90,45 +89,45 @@ namespace EasyWxDesign
                         microPhoneGrid.ColumnDefinitions.Add(new ColumnDefinition());
                         microPhoneGrid.ColumnDefinitions.Add(new ColumnDefinition());
 
-                        TextBlock okMsgTextBlock = new TextBlock() { Text = Common.GetWord("wID_1122"), FontSize = 12, VerticalAlignment = VerticalAlignment.Center };
-                        TextBlock okMsgTextBlock1 = new TextBlock() { Text = Common.GetWord("wID_1123"), FontSize = 12, Foreground = Brushes.Red, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(10, 0, 0, 0) };
-                        TextBlock okMsgTextBlock11 = new TextBlock() { FontSize = 12, VerticalAlignment = VerticalAlignment.Center };
-                        TextBlock okMsgTextBlock2 = new TextBlock() { FontSize = 12, Foreground = Brushes.Red, TextWrapping = TextWrapping.Wrap, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
+                        TextBlock resultTitleTextBlock = new TextBlock() { Text = Common.GetWord("wID_1122"), FontSize = 12, VerticalAlignment = VerticalAlignment.Center };
+                        TextBlock resultNgTextBlock = new TextBlock() { Text = Common.GetWord("wID_1123"), FontSize = 12, Foreground = Brushes.Red, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(10, 0, 0, 0) };
+                        TextBlock interactTextBlock = new TextBlock() { FontSize = 12, VerticalAlignment = VerticalAlignment.Center };
+                        TextBlock adviceTextBlock = new TextBlock() { FontSize = 12, Foreground = Brushes.Red, TextWrapping = TextWrapping.Wrap, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
 
                         // isAlarm takes precedence. When it is set, the isInteract message is not
                         // shown even if isInteract has a value.
                         if (isAlarm)
                         {
-                            okMsgTextBlock2.Text = Common.GetWord("wID_1185");
+                            adviceTextBlock.Text = Common.GetWord("wID_1185");
                         }
                         else if (isInteract.HasValue)
                         {
                             if (isInteract == true)
                             {
-                                okMsgTextBlock11.Text = Common.GetWord("wID_1197");
-                                okMsgTextBlock11.Foreground = Brushes.Red;
+                                interactTextBlock.Text = Common.GetWord("wID_1197");
+                                interactTextBlock.Foreground = Brushes.Red;
                             }
                             else
                             {
-                                okMsgTextBlock11.Text = Common.GetWord("wID_1196");
-                                okMsgTextBlock11.Foreground = Brushes.Blue;
+                                interactTextBlock.Text = Common.GetWord("wID_1196");
+                                interactTextBlock.Foreground = Brushes.Blue;
                             }
-                            okMsgTextBlock2.Text = Common.GetWord("wID_1128");
+                            adviceTextBlock.Text = Common.GetWord("wID_1128");
                         }
 
                         StackPanel microPhoneStackPanel = new StackPanel() { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center };
                         // The first row spans both columns so the three message parts stay centred
                         // as one line.
                         Grid.SetColumnSpan(microPhoneStackPanel, 2);
-                        microPhoneStackPanel.Children.Add(okMsgTextBlock);
-                        microPhoneStackPanel.Children.Add(okMsgTextBlock1);
-                        microPhoneStackPanel.Children.Add(okMsgTextBlock11);
+                        microPhoneStackPanel.Children.Add(resultTitleTextBlock);
+                        microPhoneStackPanel.Children.Add(resultNgTextBlock);
+                        microPhoneStackPanel.Children.Add(interactTextBlock);
                         microPhoneGrid.Children.Add(microPhoneStackPanel);
 
-                        Grid.SetRow(okMsgTextBlock2, 1);
-                        Grid.SetColumn(okMsgTextBlock2, 0);
-                        Grid.SetColumnSpan(okMsgTextBlock2, 2);
-                        microPhoneGrid.Children.Add(okMsgTextBlock2);
+                        Grid.SetRow(adviceTextBlock, 1);
+                        Grid.SetColumn(adviceTextBlock, 0);
+                        Grid.SetColumnSpan(adviceTextBlock, 2);
+                        microPhoneGrid.Children.Add(adviceTextBlock);
 
                         panelMicAnalysis.Children.Insert(0, microPhoneGrid);
 
@@ -158,33 +157,32 @@ namespace EasyWxDesign
                     }
                     else//麦克风个数与布局对比有误
                     {
-                        // The failing case uses a single row, with one message in each of the two
+                        // The passing case uses a single row, with one message in each of the two
                         // columns.
                         Grid microPhoneGrid = new Grid();
                         microPhoneGrid.ColumnDefinitions.Add(new ColumnDefinition());
                         microPhoneGrid.ColumnDefinitions.Add(new ColumnDefinition());
 
-                        TextBlock errMsgTextBlock = new TextBlock() { Text = Common.GetWord("wID_1122"), FontSize = 12, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
-                        TextBlock errMsgTextBlock1 = new TextBlock() { Text = Common.GetWord("wID_1127"), FontSize = 12, Foreground = Brushes.Blue, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
+                        TextBlock resultTitleTextBlock = new TextBlock() { Text = Common.GetWord("wID_1122"), FontSize = 12, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
+                        TextBlock resultOkTextBlock = new TextBlock() { Text = Common.GetWord("wID_1127"), FontSize = 12, Foreground = Brushes.Blue, VerticalAlignment = VerticalAlignment.Center, HorizontalAlignment = HorizontalAlignment.Center };
 
-                        Grid.SetRow(errMsgTextBlock, 0);
-                        Grid.SetColumn(errMsgTextBlock, 0);
-                        microPhoneGrid.Children.Add(errMsgTextBlock);//第1列显示 发现布局分析中麦克风个数不正确.
+                        Grid.SetRow(resultTitleTextBlock, 0);
+                        Grid.SetColumn(resultTitleTextBlock, 0);
+                        microPhoneGrid.Children.Add(resultTitleTextBlock);//第1列显示 发现布局分析中麦克风个数不正确.
 
-                        Grid.SetRow(errMsgTextBlock1, 0);
-                        Grid.SetColumn(errMsgTextBlock1, 1);
-                        microPhoneGrid.Children.Add(errMsgTextBlock1);//第2列显示 请按照建议配置麦克风.
+                        Grid.SetRow(resultOkTextBlock, 0);
+                        Grid.SetColumn(resultOkTextBlock, 1);
+                        microPhoneGrid.Children.Add(resultOkTextBlock);//第2列显示 请按照建议配置麦克风.
 
                         panelMicAnalysis.Children.Insert(0, microPhoneGrid);
 
-                        // Colours left by an earlier successful analysis are reset, because no
-                        // per-area error result is shown here.
+                        // Colours left by an earlier failed analysis are reset, because no area
+                        // failed here.
                         foreach (IntegerUpDown mic in _listInputMic)
                         //还原原先麦克风编辑框颜色.
                         {
-                            Control control = (Control)mic;
-                            control.Background = Brushes.White;
-                            control.Foreground = Brushes.Blue;
+                            mic.Background = Brushes.White;
+                            mic.Foreground = Brushes.Blue;
                         }
                     }
                 }
@@ -285,7 +283,7 @@ namespace EasyWxDesign
                 tbRight.Text = null;
             }
 
-            TextBlock tbF4 = new TextBlock()
+            TextBlock tbPower = new TextBlock()
             {
                 Foreground = Brushes.Red,
                 Height = 16,
@@ -384,7 +382,7 @@ namespace EasyWxDesign
             }
             sp.Children.Add(tbLeft);
             sp.Children.Add(tbRight);
-            sp.Children.Add(tbF4);
+            sp.Children.Add(tbPower);
             Grid g = new Grid();
             g.Children.Add(sp);
             g.Height = 16;
@@ -502,13 +500,13 @@ namespace EasyWxDesign
             // Only upper bounds are clamped. The 10 plus 2 margin keeps the antenna inside the
             // right edge. For example, a canvas width of 500 limits x to 488. The 10 plus 5 margin
             // does the same at the bottom edge.
-            if (x > canvas.ActualWidth - 10 - 2)
+            if (x > canvas.ActualWidth - ANTENNA_ICON_WIDTH - 2)
             {
-                x = canvas.ActualWidth - 10 - 2;
+                x = canvas.ActualWidth - ANTENNA_ICON_WIDTH - 2;
             }
-            if (y > canvas.ActualHeight - 10 - 5)
+            if (y > canvas.ActualHeight - ANTENNA_ICON_WIDTH - 5)
             {
-                y = canvas.ActualHeight - 10 - 5;
+                y = canvas.ActualHeight - ANTENNA_ICON_WIDTH - 5;
             }
         }
 
@@ -546,7 +544,7 @@ namespace EasyWxDesign
                                 double left = Canvas.GetLeft(cc) + 1;
                                 // This uses the same right limit as CreateAntennaLocation, width -
                                 // 12. On a canvas 300 wide, x stops at 288.
-                                Canvas.SetLeft(cc, left > parentCanvas.ActualWidth - 10 - 2 ? parentCanvas.ActualWidth - 10 - 2 : left);
+                                Canvas.SetLeft(cc, left > parentCanvas.ActualWidth - ANTENNA_ICON_WIDTH - 2 ? parentCanvas.ActualWidth - ANTENNA_ICON_WIDTH - 2 : left);
                             }
                             else if (e.Key == Key.Up)
                             {
@@ -625,16 +623,16 @@ namespace EasyWxDesign
             {
                 AreaModel model = cc.Tag as AreaModel;
                 // Child 0 of every area canvas must be the label TextBlock.
-                TextBlock tbAync = (cc.Content as Canvas).Children[0] as TextBlock;
+                TextBlock txbTitle = (cc.Content as Canvas).Children[0] as TextBlock;
                 model.Async = null;
                 // Only the first line of the label is kept, removing anything appended after a
                 // newline. The label is then measured again so it can be placed.
-                tbAync.Text = tbAync.Text.Split('\n')[0];
-                tbAync.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
-                System.Windows.Size size = tbAync.DesiredSize;
+                txbTitle.Text = txbTitle.Text.Split('\n')[0];
+                txbTitle.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+                System.Windows.Size size = txbTitle.DesiredSize;
                 // The label is centred horizontally and aligned to the bottom edge of the area.
-                Canvas.SetLeft(tbAync, (cc.Width - size.Width) / 2);
-                Canvas.SetTop(tbAync, cc.Height - size.Height);
+                Canvas.SetLeft(txbTitle, (cc.Width - size.Width) / 2);
+                Canvas.SetTop(txbTitle, cc.Height - size.Height);
             }
         }
 

@@ -186,10 +186,9 @@ namespace EasyWxDesign
             // ID comes from a counter that only ever goes up. Number is the current list position,
             // so two areas can share a Number over time but never an ID.
             _maxAreaID++;
-            int id = _maxAreaID;
             AreaModel areaModel = new AreaModel()
             {
-                ID = id,
+                ID = _maxAreaID,
                 Number = _areaList.Count,
                 MicLocation = Common.MicLocation.All,
                 LossTop = Properties.Settings.Default.DefaultTransitLoss,
@@ -575,17 +574,17 @@ namespace EasyWxDesign
         /// </summary> 
         private Xceed.Wpf.Toolkit.IntegerUpDown AddMicToPanel(string areaName, AreaModel areaModel)
         {
-            Grid grdWait = new Grid()
+            Grid grid = new Grid()
             {
                 Height = 60
             };
-            grdWait.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(5) });
-            grdWait.RowDefinitions.Add(new RowDefinition());
-            grdWait.RowDefinitions.Add(new RowDefinition());
-            grdWait.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(5) });
-            grdWait.ColumnDefinitions.Add(new ColumnDefinition());
-            grdWait.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(45) });
-            grdWait.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(38) });
+            grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(5) });
+            grid.RowDefinitions.Add(new RowDefinition());
+            grid.RowDefinitions.Add(new RowDefinition());
+            grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(5) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(45) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(38) });
 
             TextBlock txbArea = new TextBlock()
             {
@@ -594,7 +593,7 @@ namespace EasyWxDesign
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center
             };
-            grdWait.Children.Add(txbArea);
+            grid.Children.Add(txbArea);
             Grid.SetRow(txbArea, 1);
             Grid.SetColumn(txbArea, 0);
 
@@ -605,7 +604,7 @@ namespace EasyWxDesign
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center
             };
-            grdWait.Children.Add(txbContent);
+            grid.Children.Add(txbContent);
             Grid.SetRow(txbContent, 2);
             Grid.SetColumn(txbContent, 0);
 
@@ -625,7 +624,7 @@ namespace EasyWxDesign
                 btnInputComplete.IsEnabled = btnAnalysis.IsEnabled;
             }
             txt.ValueChanged += new RoutedPropertyChangedEventHandler<object>(Txt_ValueChanged);
-            grdWait.Children.Add(txt);
+            grid.Children.Add(txt);
             Grid.SetRow(txt, 2);
             Grid.SetColumn(txt, 1);
 
@@ -636,11 +635,11 @@ namespace EasyWxDesign
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center
             };
-            grdWait.Children.Add(txbMic);
+            grid.Children.Add(txbMic);
             Grid.SetRow(txbMic, 2);
             Grid.SetColumn(txbMic, 2);
 
-            panelMicAnalysis.Children.Add(grdWait);
+            panelMicAnalysis.Children.Add(grid);
             return txt;
         }
         public void Txt_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)

@@ -107,16 +107,16 @@ namespace EasyWxDesign
         /// </summary>
         private string GetRandomDirectory(string path)
         {
-            string Directory = path + @"temp\" + new Random().Next().ToString();
+            string directory = path + @"temp\" + new Random().Next().ToString();
 
-            if (System.IO.Directory.Exists(Directory))
+            if (System.IO.Directory.Exists(directory))
             {
                 return GetRandomDirectory(path);
             }
 
-            System.IO.Directory.CreateDirectory(Directory);
-            System.IO.File.SetAttributes(Directory, FileAttributes.Hidden);
-            return Directory;
+            System.IO.Directory.CreateDirectory(directory);
+            System.IO.File.SetAttributes(directory, FileAttributes.Hidden);
+            return directory;
         }
 
         #endregion
@@ -130,7 +130,7 @@ namespace EasyWxDesign
 
         private double SetImageBackground(Canvas canvas, BitmapImage bi, bool isNone)
         {
-            bool flag = false;
+            bool isOtherSource = false;
             Image imageControl = canvas.Children.OfType<Image>().First();
             if (imageControl == null) return 1.0;
 
@@ -141,7 +141,7 @@ namespace EasyWxDesign
                 bi = imageControl.Source as BitmapImage;
                 // Flag marks a source that exists but is not a BitmapImage. That case is sized
                 // from the source itself further down.
-                flag = bi == null && imageControl.Source != null;
+                isOtherSource = bi == null && imageControl.Source != null;
             }
             else
                 imageControl.Source = bi;
@@ -181,7 +181,7 @@ namespace EasyWxDesign
                     maxHeight = bi.Height * scale;
             }
 
-            if (flag)
+            if (isOtherSource)
             {
                 double scaleX = maxWidth / imageControl.Source.Width;
                 double scaleY = maxHeight / imageControl.Source.Height;
@@ -239,14 +239,12 @@ namespace EasyWxDesign
         private void SetScaleLocation(Canvas canvas, double scale)
         {
             // Only the first scale control found is repositioned.
-            var ctrlQuery = from ContentControl ctrl in canvas.Children.OfType<ContentControl>()
+            var ctrlQuery = from ctrl in canvas.Children.OfType<ContentControl>()
                             where ctrl.Tag != null && ctrl.Tag is ScaleModel
                             select ctrl;
-            ContentControl ctrlScale = null;
             foreach (var item in ctrlQuery)
             {
-                ctrlScale = item;
-                SetScaleLocation(canvas, ctrlScale, scale, false);
+                SetScaleLocation(canvas, item, scale, false);
                 break;
             }
         }
@@ -447,7 +445,7 @@ namespace EasyWxDesign
         /// </summary>
         private void InitAreaControls(Canvas canvas)
         {
-            var query = from ContentControl ctrl in canvas.Children.OfType<ContentControl>()
+            var query = from ctrl in canvas.Children.OfType<ContentControl>()
                         where ctrl.Tag != null && ctrl.Tag is AreaModel
                         select ctrl;
             foreach (var item in query)
@@ -496,7 +494,7 @@ namespace EasyWxDesign
                         {
                             if (revModel.IsMove)
                             {
-                                var query = from ContentControl areaCtrl in _areaList
+                                var query = from areaCtrl in _areaList
                                             where (areaCtrl.Tag as AreaModel).ID == revModel.AreaID
                                             select areaCtrl;
                                 double left = Canvas.GetLeft(query.First());
@@ -628,18 +626,18 @@ namespace EasyWxDesign
         /// area step when Tag is an AreaModel, otherwise as an antenna step taken from the
         /// AntennaModel.
         /// </summary>
-        private void RevokeStackPush(ContentControl removedCtrl)
+        private void RevokeStackPush(ContentControl movedCtrl)
         {
             RevokeModel revModel = new RevokeModel()
             {
                 IsArea = true,
                 IsMove = true,
-                RemovedControl = removedCtrl,
-                Left = Canvas.GetLeft(removedCtrl),
-                Top = double.IsNaN(Canvas.GetTop(removedCtrl)) ? VisualTreeHelper.GetOffset(removedCtrl).Y : Canvas.GetTop(removedCtrl),
+                RemovedControl = movedCtrl,
+                Left = Canvas.GetLeft(movedCtrl),
+                Top = double.IsNaN(Canvas.GetTop(movedCtrl)) ? VisualTreeHelper.GetOffset(movedCtrl).Y : Canvas.GetTop(movedCtrl),
             };
 
-            AreaModel area = removedCtrl.Tag as AreaModel;
+            AreaModel area = movedCtrl.Tag as AreaModel;
             if (area != null)
             {
                 revModel.AreaNumber = area.Number;
@@ -648,8 +646,8 @@ namespace EasyWxDesign
             else
             {
                 revModel.IsArea = false;
-                revModel.AreaNumber = (removedCtrl.Tag as AntennaModel).AreaNumber;
-                revModel.AreaID = (removedCtrl.Tag as AntennaModel).AreaID;
+                revModel.AreaNumber = (movedCtrl.Tag as AntennaModel).AreaNumber;
+                revModel.AreaID = (movedCtrl.Tag as AntennaModel).AreaID;
             }
             Common.REVOKE_CONTROLS_STACK.Push(revModel);
         }

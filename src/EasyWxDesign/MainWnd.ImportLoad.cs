@@ -494,7 +494,7 @@ namespace EasyWxDesign
         private void InitForAntenna()
         {
 
-            bool bHasScale = false;
+            bool bHasAntenna = false;
             // エリア
             foreach (ContentControl areaControl in _areaList)
             {
@@ -504,7 +504,7 @@ namespace EasyWxDesign
                 int count = wxAntennaList.Count();
                 if (count > 0)
                 {
-                    bHasScale = true;
+                    bHasAntenna = true;
                 }
                 for (int i = 0; i < count; i++)
                 {
@@ -566,7 +566,7 @@ namespace EasyWxDesign
                 }
             }
 
-            if (bHasScale)
+            if (bHasAntenna)
             {
                 btnAntennaOK.IsEnabled = true;
             }

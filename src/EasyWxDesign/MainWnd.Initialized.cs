@@ -27,7 +27,7 @@ namespace EasyWxDesign
             KeyDown += Window_KeyDown;
             Closing += Window_Closing;
             Loaded += Window_Loaded;
-            SizeChanged += Page_SizeChanged;
+            SizeChanged += Window_SizeChanged;
 
             tabControl.SelectionChanged += tabControl_SelectionChanged;
 

@@ -469,7 +469,7 @@ namespace EasyWxDesign
 
         #region 區域及話筒設定及天線配置
         #region Page畫面大小變動
-        private void Page_SizeChanged(object sender, SizeChangedEventArgs e)
+        private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             try
             {
@@ -648,14 +648,14 @@ namespace EasyWxDesign
                     var _area = (sender as Canvas).DataContext as ContentControl;
                     if (e.ChangedButton == MouseButton.Left && e.ClickCount == 2)
                     {
-                        // Get working area in WPF.
-                        System.Drawing.Rectangle workingAreaWPF = System.Windows.Forms.Screen.FromPoint(System.Windows.Forms.Control.MousePosition).WorkingArea;
+                        // Get the working area of the screen under the mouse.
+                        System.Drawing.Rectangle workingArea = System.Windows.Forms.Screen.FromPoint(System.Windows.Forms.Control.MousePosition).WorkingArea;
                         var areaInfo = new AreaInfoDlg() { SenderControl = _area, Owner = this };
                         // The dialog is centred in the working area of the screen under the mouse.
                         // Only width and height are used, so on a secondary monitor with a
                         // non-zero origin it opens relative to the top left of the primary screen.
-                        areaInfo.Left = (workingAreaWPF.Width / 2) - (areaInfo.Width / 2);
-                        areaInfo.Top = (workingAreaWPF.Height / 2) - (areaInfo.Height / 2);
+                        areaInfo.Left = (workingArea.Width / 2) - (areaInfo.Width / 2);
+                        areaInfo.Top = (workingArea.Height / 2) - (areaInfo.Height / 2);
                         areaInfo.ShowDialog();
                         return;
                     }

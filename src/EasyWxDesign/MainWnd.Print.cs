@@ -55,10 +55,10 @@ namespace EasyWxDesign
 			_dicSysAmount["ST300"] = Convert.ToInt64(txtST300.Value);
 			_dicSysAmount["SZ100"] = Convert.ToInt64(txtSZ100.Value);
 			#endregion
-			Arithmetic arithMetic = new Arithmetic(canvasArea);
-			arithMetic.IsImportPrj = _isImportPrj;
+			Arithmetic arithmetic = new Arithmetic(canvasArea);
+			arithmetic.IsImportPrj = _isImportPrj;
 			// 估算数量
-			if (arithMetic.CalculationEstimateAmount(_dicSysAmount, Convert.ToInt32(lblSum.Text)))
+			if (arithmetic.CalculationEstimateAmount(_dicSysAmount, Convert.ToInt32(lblSum.Text)))
 			{
 				if (Common.ToolLanguage== Common.Language.EN)
 				{

@@ -103,25 +103,25 @@ namespace EasyWxDesign
                         // previous one.
                         ImportSetting(appDir);
 
-                        Dictionary<string, Dictionary<string, bool>> params1 = null;
-                        bool? check31 = null;
-                        double? lr1 = null;
-                        double? lr2 = null;
-                        Dictionary<string, object> params2 = null;
-                        Dictionary<string, bool> checkSaveZ = null;
-                        Dictionary<string, string> fileFull = null;
+                        Dictionary<string, Dictionary<string, bool>> dicTab = null;
+                        bool? btnMappingEnabled = null;
+                        double? windowWidth = null;
+                        double? windowHeight = null;
+                        Dictionary<string, object> dicAnalysis = null;
+                        Dictionary<string, bool> dicAntenna = null;
+                        Dictionary<string, string> dicReport = null;
                         // These locals start as null and are filled by ImportData through ref.
                         // ImportMapping and the tab setup below receive whatever ImportData leaves
                         // in them.
-                        ImportData(appDir, ref params1, ref check31, ref lr1, ref lr2, ref params2, ref checkSaveZ, ref fileFull);
+                        ImportData(appDir, ref dicTab, ref btnMappingEnabled, ref windowWidth, ref windowHeight, ref dicAnalysis, ref dicAntenna, ref dicReport);
 
-                        ImportMapping(appDir, check31, lr1, lr2, params2, checkSaveZ, fileFull);
+                        ImportMapping(appDir, btnMappingEnabled, windowWidth, windowHeight, dicAnalysis, dicAntenna, dicReport);
 
                         // The file name, tab headers and title are updated only after every import
                         // step has finished. If any step throws, the catch below runs and these
                         // are not updated.
                         _prjFileName = openFileDialog.FileName;
-                        SetTabItemHeaderAndNavigation(params1);
+                        SetTabItemHeaderAndNavigation(dicTab);
 
                         Title = Common.GetWord("wID_0006") + TITLE_SPACE + openFileDialog.SafeFileName;
                         // Loading counts as an unchanged state, so the changed flag is cleared

@@ -187,13 +187,13 @@ namespace EasyWxDesign
                 bool IsArea2OutOfMixer = false;
                 bool IsArea2RangeNotEqual = false;
 
-                Arithmetic aa = new Arithmetic(canvasArea);
-                aa.IsImportPrj = _isImportPrj;
+                Arithmetic arithmetic = new Arithmetic(canvasArea);
+                arithmetic.IsImportPrj = _isImportPrj;
 
                 // MicAnalysis fills the three flags through ref. Only the first flag that is set
                 // gets a dialog, in the order area1, area2, range. The general error label appears
                 // even when no flag is set.
-                if (aa.MicAnalysis(ref IsArea1OutOfMixer, ref IsArea2OutOfMixer, ref IsArea2RangeNotEqual))
+                if (arithmetic.MicAnalysis(ref IsArea1OutOfMixer, ref IsArea2OutOfMixer, ref IsArea2RangeNotEqual))
                 {
                     //切換至analysis表單
                     SetTabItemHeaderAndNavigation(1);
@@ -304,16 +304,16 @@ namespace EasyWxDesign
                 gridMic.Children.Add(areaname);
                 Grid.SetRow(areaname, 1);
                 Grid.SetColumn(areaname, 0);
-                TextBlock area = new TextBlock()
+                TextBlock micLabel = new TextBlock()
                 {
                     Text = Common.GetWord("wID_1125"),
                     FontSize = fontSize,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     VerticalAlignment = VerticalAlignment.Center
                 };
-                gridMic.Children.Add(area);
-                Grid.SetRow(area, 2);
-                Grid.SetColumn(area, 0);
+                gridMic.Children.Add(micLabel);
+                Grid.SetRow(micLabel, 2);
+                Grid.SetColumn(micLabel, 0);
 
                 IntegerUpDown numericMic = gridMicArea.Children[2] as IntegerUpDown;
 
@@ -383,12 +383,12 @@ namespace EasyWxDesign
         /// </summary>
         private void InitDisplayPanel()
         {
-            Arithmetic aa = new Arithmetic(canvasArea);
-            aa.IsImportPrj = _isImportPrj;
+            Arithmetic arithmetic = new Arithmetic(canvasArea);
+            arithmetic.IsImportPrj = _isImportPrj;
             // CalculationOutputDisplay must return every key read directly below (SR202, SE200,
             // TTL, and the rest). A missing key throws KeyNotFoundException, which is caught by
             // the caller's handler.
-            _dicSysAmount = aa.CalculationOutputDisplay();
+            _dicSysAmount = arithmetic.CalculationOutputDisplay();
 
             lblSR202.Text = _dicSysAmount["SR202"].ToString();
             lblSR204.Text = _dicSysAmount["SR204"].ToString();
