@@ -12,7 +12,7 @@ namespace EasyWxDesign
     public partial class SetPriceDlg : Window
     {
         /// <summary>
-        /// 是否导入tsz工程
+        /// 是否导入工程
         /// </summary>
         public bool IsImportPrj { get; set; }
         #region 产品报价 人民币
