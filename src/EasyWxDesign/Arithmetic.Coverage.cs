@@ -14,43 +14,43 @@ public partial class Arithmetic
     public double GetRSSIValidRadius(AntennaModel antennaModel, double threshold, ref SolidColorBrush color)
     {
         var coefficient = _ex;
-        // Dividing Scale by 3.28084 (feet per metre) makes the coefficient per metre in the
-        // English build, so Scale 100 gives about 30.48.
+        // Dividing _ex by SCALE_FT (feet per metre) makes the coefficient per metre in the
+        // English build, so _ex 100 gives about 30.48.
         if (Common.ToolLanguage == Common.Language.EN)//英文版转换为米
-            coefficient = _ex / 3.28084;
-        var d = GetPtx1(antennaModel);
-        var dBm = ComputePathLoss(d, -62, antennaModel);
+            coefficient = _ex / SCALE_FT;
+        var ptx = GetPtx1(antennaModel);
+        var radius = GetDistanceForRssi(ptx, -62, antennaModel);
 
         color = Brushes.Black;
-        if (dBm > threshold * coefficient)
+        if (radius > threshold * coefficient)
         {
             color = Brushes.Green;
-            dBm = ComputePathLoss(d, -59, antennaModel);
+            radius = GetDistanceForRssi(ptx, -59, antennaModel);
         }
-        return dBm / coefficient;
+        return radius / coefficient;
     }
 
     /// <summary> 
     /// 根据当前距离,衰减值。获取目标衰减值的距离
     /// </summary>
     /// <returns></returns>
-    private double ComputePathLoss(double currentDis, double threshold, AntennaModel antennaModel)
+    private double GetDistanceForRssi(double ptx, double rssi, AntennaModel antennaModel)
     {
         // Divisor defaults to 20; 200 or 152 series antennas use 23 at Low, Middle or High power
         // and 26 at Max.
-        var value = 20;
+        var divisor = 20;
         if (IsSR200(antennaModel) || IsSR152(antennaModel))
         {
             if (antennaModel.PowerSR200 == Common.PowerSR200.Low ||
             antennaModel.PowerSR200 == Common.PowerSR200.Middle ||
             antennaModel.PowerSR200 == Common.PowerSR200.High)
-                value = 23;
+                divisor = 23;
             else if (antennaModel.PowerSR200 == Common.PowerSR200.Max)
-                value = 26;
+                divisor = 26;
         }
 
-        // Solves the log-distance formula for distance: with currentDis 20, threshold -62 and
+        // Solves the log-distance formula for distance: with ptx 20, rssi -62 and
         // divisor 20, the exponent is (20+62-37.58)/20 = 2.221, about 166.3.
-        return Math.Pow(10, (currentDis - threshold - 37.58) / value);
+        return Math.Pow(10, (ptx - rssi - 37.58) / divisor);
     }
 }

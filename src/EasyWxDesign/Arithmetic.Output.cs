@@ -122,10 +122,10 @@ public partial class Arithmetic
     /// DNP (alternate) price flag read by the price sums below; nothing in MainWnd sets it, so it
     /// stays false.
     /// </summary>
-    private bool useAltSettings;
-    public bool GetUseAltSettings()
+    private bool _isDnpMode;
+    public bool IsDnpMode()
     {
-        return this.useAltSettings;
+        return this._isDnpMode;
     }
 
     /// <summary>
@@ -344,7 +344,7 @@ public partial class Arithmetic
             totalValue = (double)cntSR202 * Settings.Default.PrjSR202 + (double)cntSR204 * Settings.Default.PrjSR204 + (double)cntDE200 * Settings.Default.PrjSE200 + (double)cntSA250 * Settings.Default.PrjSA250 + (double)cntST200 * Settings.Default.PrjST200 + (double)cntSZ200 * Settings.Default.PrjSZ200 + (double)cntDA001 * Settings.Default.PrjSA001 + (double)cntSA250DNP * Settings.Default.PrjSA250 + (double)cntST200DNP * Settings.Default.PrjST200 + (double)cntSZ200DNP * Settings.Default.PrjSZ200 + (double)cntSZ600 * Settings.Default.PrjSZ600 + (double)cntDP104 * Settings.Default.PrjSP104 + (double)cntSR102A * Settings.Default.PrjSR102A + (double)cntSP104 * Settings.Default.PrjSP104 + (double)cntSR152 * (Settings.Default.PrjSR152 != 0 ? Settings.Default.PrjSR152 : Settings.Default.AppSR152) + (double)cntST200SR152 * Settings.Default.PrjST200 + (double)cntST400 * Settings.Default.PrjST400 + (double)cntSZ200SR152 * Settings.Default.PrjSZ200;
 
             // Mode DNP
-            if (GetUseAltSettings())
+            if (IsDnpMode())
             {
                 // In DNP mode, the DR202, DR204 and DE200DNP counts use their DNP prices.
                 // Otherwise they are priced like SR202, SR204 and SE200.
@@ -368,7 +368,7 @@ public partial class Arithmetic
                 totalValue = (double)cntSR202 * Settings.Default.AppSR202EN + (double)cntSR204 * Settings.Default.AppSR204EN + (double)cntDE200 * Settings.Default.AppSE200EN + (double)cntSA250 * Settings.Default.AppSA250EN + (double)cntST200 * Settings.Default.AppST200EN + (double)cntSZ200 * Settings.Default.AppSZ200EN + (double)cntDA001 * Settings.Default.AppSA001EN + (double)cntSA250DNP * Settings.Default.AppSA250EN + (double)cntST200DNP * Settings.Default.AppST200EN + (double)cntSZ200DNP * Settings.Default.AppSZ200EN + (double)cntSZ600 * Settings.Default.AppSZ600EN + (double)cntDP104 * Settings.Default.AppSP104EN + (double)cntSR102A * Settings.Default.AppSR102AEN + (double)cntST200SR152 * Settings.Default.AppST200EN + (double)cntST400 * Settings.Default.AppST400EN + (double)cntSZ200SR152 * Settings.Default.AppSZ200EN;
 
                 // Mode DNP
-                if (GetUseAltSettings())
+                if (IsDnpMode())
                 {
                     totalValue += (double)cntDR202 * Settings.Default.AppSR202DNPEN;
                     totalValue += (double)cntDR204 * Settings.Default.AppSR204DNPEN;
@@ -386,7 +386,7 @@ public partial class Arithmetic
                 totalValue = (double)cntSR202 * Settings.Default.AppSR202 + (double)cntSR204 * Settings.Default.AppSR204 + (double)cntDE200 * Settings.Default.AppSE200 + (double)cntSA250 * Settings.Default.AppSA250 + (double)cntST200 * Settings.Default.AppST200 + (double)cntSZ200 * Settings.Default.AppSZ200 + (double)cntDA001 * Settings.Default.AppSA001 + (double)cntSA250DNP * Settings.Default.AppSA250 + (double)cntST200DNP * Settings.Default.AppST200 + (double)cntSZ200DNP * Settings.Default.AppSZ200 + (double)cntSZ600 * Settings.Default.AppSZ600 + (double)cntDP104 * Settings.Default.AppSP104 + (double)cntSR102A * Settings.Default.AppSR102A + (double)cntSP104 * Settings.Default.AppSP104 + (double)cntSR152 * Settings.Default.AppSR152 + (double)cntST200SR152 * Settings.Default.AppST200 + (double)cntST400 * Settings.Default.AppST400 + (double)cntSZ200SR152 * Settings.Default.AppSZ200;
 
                 // Mode DNP
-                if (GetUseAltSettings())
+                if (IsDnpMode())
                 {
                     totalValue += (double)cntDR202 * Settings.Default.AppSR202DNP;
                     totalValue += (double)cntDR204 * Settings.Default.AppSR204DNP;
@@ -401,7 +401,7 @@ public partial class Arithmetic
             }
         }
 
-        // The keys come from StringResolver, and TryApplyTotalPrice reads the same keys. Changing
+        // The keys come from StringResolver, and CalculationEstimateAmount reads the same keys. Changing
         // a key here requires the same change there. The last entry holds the total price, not a
         // quantity.
         return new Dictionary<string, double>
@@ -438,9 +438,9 @@ public partial class Arithmetic
 CalculationEstimateAmount(Dictionary<string, double> dico, int cnt)
     {
         // Precondition: dico must hold every key read in this method, including the total key that
-        // ComputeQuantities fills last. A missing key makes the indexer throw
+        // CalculationOutputDisplay fills last. A missing key makes the indexer throw
         // KeyNotFoundException. The summed entries include the three per-microphone counts that
-        // ComputeQuantities builds from MicCount. When their sum differs from cnt, the method
+        // CalculationOutputDisplay builds from MicCount. When their sum differs from cnt, the method
         // returns false and leaves the stored total untouched. The comparison is exact, so the
         // entries are expected to be whole numbers; for example, 6 + 4 matches a cnt of 10.
         if (dico[StringResolver.Resolve(1491299859)] + dico[StringResolver.Resolve(1491300232)] + dico[StringResolver.Resolve(1491300287)] + dico[StringResolver.Resolve(1491300274)] + dico[StringResolver.Resolve(1491300257)] + dico[StringResolver.Resolve(1491300011)] + dico[StringResolver.Resolve(1491300308)] + dico[StringResolver.Resolve(1491299962)] + dico[StringResolver.Resolve(1491299950)] + dico[StringResolver.Resolve(1491300296)] + dico[StringResolver.Resolve(1491300348)] + dico[StringResolver.Resolve(1491300336)] + dico[StringResolver.Resolve(1491300324)] + dico[StringResolver.Resolve(1491300119)] + dico[StringResolver.Resolve(1491300102)] + dico[StringResolver.Resolve(1491300145)] + dico[StringResolver.Resolve(1491300133)] != cnt)
@@ -455,7 +455,7 @@ CalculationEstimateAmount(Dictionary<string, double> dico, int cnt)
             // yields the same price. The three DNP-capable entries are added separately just
             // below.
             dico[StringResolver.Resolve(1491300246)] = dico[StringResolver.Resolve(1491299995)] * Settings.Default.PrjSR202 + dico[StringResolver.Resolve(1491299983)] * Settings.Default.PrjSR204 + dico[StringResolver.Resolve(1491299971)] * Settings.Default.PrjSE200 + dico[StringResolver.Resolve(1491300023)] * Settings.Default.PrjSA250 + dico[StringResolver.Resolve(1491300011)] * Settings.Default.PrjST200 + dico[StringResolver.Resolve(1491300308)] * Settings.Default.PrjST400 + dico[StringResolver.Resolve(1491300296)] * Settings.Default.PrjST210 + dico[StringResolver.Resolve(1491300348)] * Settings.Default.PrjST250 + dico[StringResolver.Resolve(1491300336)] * Settings.Default.PrjST510 + dico[StringResolver.Resolve(1491300185)] * Settings.Default.PrjSM405 + dico[StringResolver.Resolve(1491300063)] * Settings.Default.PrjSZ200 + dico[StringResolver.Resolve(1491300051)] * Settings.Default.PrjSA001 + dico[StringResolver.Resolve(1491299868)] * Settings.Default.PrjSA250 + dico[StringResolver.Resolve(1491299859)] * Settings.Default.PrjST200 + dico[StringResolver.Resolve(1491300232)] * Settings.Default.PrjST400 + dico[StringResolver.Resolve(1491300287)] * Settings.Default.PrjST210 + dico[StringResolver.Resolve(1491300274)] * Settings.Default.PrjST250 + dico[StringResolver.Resolve(1491300257)] * Settings.Default.PrjST510 + dico[StringResolver.Resolve(1491300173)] * Settings.Default.PrjSM405 + dico[StringResolver.Resolve(1491300145)] * Settings.Default.PrjST600 + dico[StringResolver.Resolve(1491300133)] * Settings.Default.PrjST700 + dico[StringResolver.Resolve(1491299893)] * Settings.Default.PrjSZ600 + dico[StringResolver.Resolve(1491299846)] * Settings.Default.PrjSZ200 + dico[StringResolver.Resolve(1491299881)] * Settings.Default.PrjSP104 + dico[StringResolver.Resolve(1491299933)] * Settings.Default.PrjSR102A + dico[StringResolver.Resolve(1491299920)] * Settings.Default.PrjSP104 + dico[StringResolver.Resolve(1491299910)] * Settings.Default.PrjSR102A + dico[StringResolver.Resolve(1491300324)] * Settings.Default.PrjST210 + dico[StringResolver.Resolve(1491300119)] * Settings.Default.PrjST250 + dico[StringResolver.Resolve(1491300102)] * Settings.Default.PrjST510 + dico[StringResolver.Resolve(1491299962)] * Settings.Default.PrjST200 + dico[StringResolver.Resolve(1491299950)] * Settings.Default.PrjST400 + dico[StringResolver.Resolve(1491299938)] * Settings.Default.PrjSZ200;
-            if (GetUseAltSettings())
+            if (IsDnpMode())
             {
                 // A project DNP price of zero is treated as unset and falls back to the default
                 // DNP price for the current language. A project with no DNP prices still prices
@@ -478,7 +478,7 @@ CalculationEstimateAmount(Dictionary<string, double> dico, int cnt)
             // With no project prices, English uses the EN defaults; every other language uses the
             // base defaults in the next branch.
             dico[StringResolver.Resolve(1491300246)] = dico[StringResolver.Resolve(1491299995)] * Settings.Default.AppSR202EN + dico[StringResolver.Resolve(1491299983)] * Settings.Default.AppSR204EN + dico[StringResolver.Resolve(1491299971)] * Settings.Default.AppSE200EN + dico[StringResolver.Resolve(1491300023)] * Settings.Default.AppSA250EN + dico[StringResolver.Resolve(1491300011)] * Settings.Default.AppST200EN + dico[StringResolver.Resolve(1491300308)] * Settings.Default.AppST400EN + dico[StringResolver.Resolve(1491300296)] * Settings.Default.AppST210EN + dico[StringResolver.Resolve(1491300348)] * Settings.Default.AppST250EN + dico[StringResolver.Resolve(1491300336)] * Settings.Default.AppST510EN + dico[StringResolver.Resolve(1491300185)] * Settings.Default.AppSM405EN + dico[StringResolver.Resolve(1491300063)] * Settings.Default.AppSZ200EN + dico[StringResolver.Resolve(1491300051)] * Settings.Default.AppSA001EN + dico[StringResolver.Resolve(1491299868)] * Settings.Default.AppSA250EN + dico[StringResolver.Resolve(1491299859)] * Settings.Default.AppST200EN + dico[StringResolver.Resolve(1491300232)] * Settings.Default.AppST400EN + dico[StringResolver.Resolve(1491300287)] * Settings.Default.AppST210EN + dico[StringResolver.Resolve(1491300274)] * Settings.Default.AppST250EN + dico[StringResolver.Resolve(1491300257)] * Settings.Default.AppST510EN + dico[StringResolver.Resolve(1491300173)] * Settings.Default.AppSM405EN + dico[StringResolver.Resolve(1491300145)] * Settings.Default.AppST600EN + dico[StringResolver.Resolve(1491300133)] * Settings.Default.AppST700EN + dico[StringResolver.Resolve(1491299893)] * Settings.Default.AppSZ600EN + dico[StringResolver.Resolve(1491299846)] * Settings.Default.AppSZ200EN + dico[StringResolver.Resolve(1491299881)] * Settings.Default.AppSP104EN + dico[StringResolver.Resolve(1491299933)] * Settings.Default.AppSR102AEN + dico[StringResolver.Resolve(1491299962)] * Settings.Default.AppST200EN + dico[StringResolver.Resolve(1491299950)] * Settings.Default.AppST400EN + dico[StringResolver.Resolve(1491299938)] * Settings.Default.AppSZ200EN;
-            if (GetUseAltSettings())
+            if (IsDnpMode())
             {
                 dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300039)] * Settings.Default.AppSR202DNPEN;
                 dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300090)] * Settings.Default.AppSR204DNPEN;
@@ -494,7 +494,7 @@ CalculationEstimateAmount(Dictionary<string, double> dico, int cnt)
         else
         {
             dico[StringResolver.Resolve(1491300246)] = dico[StringResolver.Resolve(1491299995)] * Settings.Default.AppSR202 + dico[StringResolver.Resolve(1491299983)] * Settings.Default.AppSR204 + dico[StringResolver.Resolve(1491299971)] * Settings.Default.AppSE200 + dico[StringResolver.Resolve(1491300023)] * Settings.Default.AppSA250 + dico[StringResolver.Resolve(1491300011)] * Settings.Default.AppST200 + dico[StringResolver.Resolve(1491300308)] * Settings.Default.AppST400 + dico[StringResolver.Resolve(1491300296)] * Settings.Default.AppST210 + dico[StringResolver.Resolve(1491300348)] * Settings.Default.AppST250 + dico[StringResolver.Resolve(1491300336)] * Settings.Default.AppST510 + dico[StringResolver.Resolve(1491300185)] * Settings.Default.AppSM405 + dico[StringResolver.Resolve(1491300063)] * Settings.Default.AppSZ200 + dico[StringResolver.Resolve(1491300051)] * Settings.Default.AppSA001 + dico[StringResolver.Resolve(1491299868)] * Settings.Default.AppSA250 + dico[StringResolver.Resolve(1491299859)] * Settings.Default.AppST200 + dico[StringResolver.Resolve(1491300232)] * Settings.Default.AppST400 + dico[StringResolver.Resolve(1491300287)] * Settings.Default.AppST210 + dico[StringResolver.Resolve(1491300274)] * Settings.Default.AppST250 + dico[StringResolver.Resolve(1491300257)] * Settings.Default.AppST510 + dico[StringResolver.Resolve(1491300173)] * Settings.Default.AppSM405 + dico[StringResolver.Resolve(1491300145)] * Settings.Default.AppST600 + dico[StringResolver.Resolve(1491300133)] * Settings.Default.AppST700 + dico[StringResolver.Resolve(1491299893)] * Settings.Default.AppSZ600 + dico[StringResolver.Resolve(1491299846)] * Settings.Default.AppSZ200 + dico[StringResolver.Resolve(1491299881)] * Settings.Default.AppSP104 + dico[StringResolver.Resolve(1491299933)] * Settings.Default.AppSR102A + dico[StringResolver.Resolve(1491299920)] * Settings.Default.AppSP104 + dico[StringResolver.Resolve(1491299910)] * Settings.Default.AppSR102A + dico[StringResolver.Resolve(1491300324)] * Settings.Default.AppST210 + dico[StringResolver.Resolve(1491300119)] * Settings.Default.AppST250 + dico[StringResolver.Resolve(1491300102)] * Settings.Default.AppST510 + dico[StringResolver.Resolve(1491299962)] * Settings.Default.AppST200 + dico[StringResolver.Resolve(1491299950)] * Settings.Default.AppST400 + dico[StringResolver.Resolve(1491299938)] * Settings.Default.AppSZ200;
-            if (GetUseAltSettings())
+            if (IsDnpMode())
             {
                 dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300039)] * Settings.Default.AppSR202DNP;
                 dico[StringResolver.Resolve(1491300246)] += dico[StringResolver.Resolve(1491300090)] * Settings.Default.AppSR204DNP;

@@ -234,7 +234,7 @@ namespace EasyWxDesign
                                 LocationX = 0.0,
                                 LocationY = control.Height - ((control.Height / 2.0) / segments) * ((2 * i) + 1),
                                 LocationXRec = 0.0,
-                                LocationYRec = (control.Height - 13.0) - (((control.Height - 13.0) / 2.0) / segments) * ((2 * i) + 1),
+                                LocationYRec = (control.Height - _CorrectionHeight) - (((control.Height - _CorrectionHeight) / 2.0) / segments) * ((2 * i) + 1),
                                 AreaNumber = tag.Number,
                                 AreaID = tag.ID,
                                 AntennaType = (tag.AreaType == Common.AreaType.SR100) ? Common.AntennaType.Sub100 : Common.AntennaType.Antenna200
@@ -253,7 +253,7 @@ namespace EasyWxDesign
                             LocationX = control.Width,
                             LocationY = control.Height - ((control.Height / 2.0) / segments) * ((2 * i) - 1),
                             LocationXRec = control.Width,
-                            LocationYRec = (control.Height - 13.0) - (((control.Height - 13.0) / 2.0) / segments) * ((2 * i) - 1),
+                            LocationYRec = (control.Height - _CorrectionHeight) - (((control.Height - _CorrectionHeight) / 2.0) / segments) * ((2 * i) - 1),
                             AreaNumber = tag.Number,
                             AreaID = tag.ID,
                             AntennaType = (tag.AreaType == Common.AreaType.SR100) ? Common.AntennaType.Sub100 : Common.AntennaType.Antenna200
@@ -338,7 +338,7 @@ namespace EasyWxDesign
                             antenna = new AntennaModel {
                                 LocationX = (control.Width / 2.0) / segments * ((2 * i) + 1),
                                 LocationY = control.Height,
-                                LocationXRec = ((control.Width - 10.0) / 2.0) / segments * ((2 * i) + 1),
+                                LocationXRec = ((control.Width - _CorrectionWidth) / 2.0) / segments * ((2 * i) + 1),
                                 LocationYRec = control.Height,
                                 AreaNumber = tag.Number,
                                 AreaID = tag.ID
@@ -368,7 +368,7 @@ namespace EasyWxDesign
                         antenna = new AntennaModel {
                             LocationX = (control.Width / 2.0) / segments * ((2 * i) - 1),
                             LocationY = 0.0,
-                            LocationXRec = ((control.Width - 10.0) / 2.0) / segments * ((2 * i) - 1),
+                            LocationXRec = ((control.Width - _CorrectionWidth) / 2.0) / segments * ((2 * i) - 1),
                             LocationYRec = 0.0,
                             AreaNumber = tag.Number,
                             AreaID = tag.ID

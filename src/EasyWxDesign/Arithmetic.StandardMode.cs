@@ -30,16 +30,16 @@ public partial class Arithmetic
         double dbl_Y1 = 0; //天线的Y最小值
         double dbl_Y2 = _canvas.Height; //天线的Y最大值
 
-        int int_SR100_SR200 = 0; //SR200区域数量
-        int int_SR200_152 = 0; //SR152天线数量
+        int int_AreaCountSR200 = 0; //SR200区域数量
+        int int_CountSR152 = 0; //SR152天线数量
 
         double int_Xcount; //列数
         double int_Ycount; //行数
         double dblDlim;
 
-        double dbl_5;
+        double dbl_Rows;
 
-        double dbl_Sub152;
+        double dbl_Columns;
 
         AntennaModel antennaModel1;
         AntennaModel antennaModel2;
@@ -50,9 +50,9 @@ public partial class Arithmetic
 
         int x;
 
-        double ff;
+        double dbl_Radius;
 
-        bool isSupport43 = false;
+        bool hasMultiMic152 = false;
 
         #region 天线单数据做处理
 
@@ -80,15 +80,15 @@ public partial class Arithmetic
             {
                 if (areaInfo.AreaType != AreaType.SR100 && areaInfo.AreaType != AreaType.SR152)
                 {
-                    int_SR100_SR200++;
+                    int_AreaCountSR200++;
                     dblDlim = _parameter5;
-                    dbl_Sub152 = 0;
-                    dbl_5 = 0;
+                    dbl_Columns = 0;
+                    dbl_Rows = 0;
 
                     // SetSR200Antenna receives the spacing by ref and may change it. It also returns
-                    // the column count in dbl_Sub152 and the row count in dbl_5. On failure, the
+                    // the column count in dbl_Columns and the row count in dbl_Rows. On failure, the
                     // spacing it reached is kept in DlimSR200 so the result can report it.
-                    if (!SetSR200Antenna(item, ref dblDlim, ref dbl_Sub152, ref dbl_5, true))
+                    if (!SetSR200Antenna(item, ref dblDlim, ref dbl_Columns, ref dbl_Rows, true))
                     {
                         recAreaModel.RecErr = RecommendationErr.AntennaNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -98,9 +98,9 @@ public partial class Arithmetic
                         continue;
                     }
 
-                    for (int_Xcount = 1; int_Xcount <= dbl_Sub152; int_Xcount++)
+                    for (int_Xcount = 1; int_Xcount <= dbl_Columns; int_Xcount++)
                     {
-                        for (int_Ycount = 1; int_Ycount <= dbl_5; int_Ycount++)
+                        for (int_Ycount = 1; int_Ycount <= dbl_Rows; int_Ycount++)
                         {
                             int_Count++;
 
@@ -111,11 +111,11 @@ public partial class Arithmetic
                             // on a size reduced by 10 and 13.
                             antennaModel = new AntennaModel
                             {
-                                LocationX = item.Width / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
-                                LocationY = item.Height - item.Height / 2 / dbl_5 * (2 * int_Ycount - 1),
+                                LocationX = item.Width / 2 / dbl_Columns * (2 * int_Xcount - 1),
+                                LocationY = item.Height - item.Height / 2 / dbl_Rows * (2 * int_Ycount - 1),
 
-                                LocationXRec = (item.Width - 10) / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
-                                LocationYRec = item.Height - 13 - ((item.Height - 13) / 2 / dbl_5 * (2 * int_Ycount - 1)),
+                                LocationXRec = (item.Width - _CorrectionWidth) / 2 / dbl_Columns * (2 * int_Xcount - 1),
+                                LocationYRec = item.Height - _CorrectionHeight - ((item.Height - _CorrectionHeight) / 2 / dbl_Rows * (2 * int_Ycount - 1)),
 
                                 AreaNumber = areaInfo.Number,
                                 AreaID = areaInfo.ID,
@@ -163,10 +163,10 @@ public partial class Arithmetic
                 {
                     // More than two microphones in any SR152 area turns on main/sub selection when
                     // only SR152 areas exist. Otherwise those antennas all become StandAlone152.
-                    if (areaInfo.MicCount > 2) isSupport43 = true;
+                    if (areaInfo.MicCount > 2) hasMultiMic152 = true;
 
                     int_Count++;
-                    int_SR200_152++;
+                    int_CountSR152++;
 
                     //天线
                     antennaModel = new AntennaModel
@@ -174,8 +174,8 @@ public partial class Arithmetic
                         LocationX = item.Width / 2,
                         LocationY = item.Height / 2,
 
-                        LocationXRec = (item.Width - 10) / 2,
-                        LocationYRec = (item.Height - 13) / 2,
+                        LocationXRec = (item.Width - _CorrectionWidth) / 2,
+                        LocationYRec = (item.Height - _CorrectionHeight) / 2,
 
                         AreaNumber = areaInfo.Number,
                         AreaID = areaInfo.ID,
@@ -185,21 +185,21 @@ public partial class Arithmetic
                     // This is half the area's diagonal in scaled units. For a 200 by 200 area it
                     // is about 141.4 times _ex. It is compared with each SR200 limit divided by
                     // √2.
-                    ff = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
+                    dbl_Radius = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
 
-                    if (ff <= _parameter5 / Math.Sqrt(2))
+                    if (dbl_Radius <= _parameter5 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Low;
                     }
-                    else if (ff > _parameter5 / Math.Sqrt(2) && ff <= _parameter6 / Math.Sqrt(2))
+                    else if (dbl_Radius > _parameter5 / Math.Sqrt(2) && dbl_Radius <= _parameter6 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Middle;
                     }
-                    else if (ff > _parameter6 / Math.Sqrt(2) && ff <= _parameter7 / Math.Sqrt(2))
+                    else if (dbl_Radius > _parameter6 / Math.Sqrt(2) && dbl_Radius <= _parameter7 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.High;
                     }
-                    else if (ff > _parameter7 / Math.Sqrt(2) && ff <= _parameter7_2 / Math.Sqrt(2))
+                    else if (dbl_Radius > _parameter7 / Math.Sqrt(2) && dbl_Radius <= _parameter7_2 / Math.Sqrt(2))
                     {
                         antennaModel.PowerSR200 = PowerSR200.Max;
                     }
@@ -227,8 +227,8 @@ public partial class Arithmetic
                         LocationX = item.Width / 2,
                         LocationY = item.Height / 2,
 
-                        LocationXRec = (item.Width - 10) / 2,
-                        LocationYRec = (item.Height - 13) / 2,
+                        LocationXRec = (item.Width - _CorrectionWidth) / 2,
+                        LocationYRec = (item.Height - _CorrectionHeight) / 2,
 
                         AreaNumber = areaInfo.Number,
                         AreaID = areaInfo.ID,
@@ -237,25 +237,25 @@ public partial class Arithmetic
 
                     // The same half-diagonal is used, but SR100 limits are compared directly with
                     // no √2 division.
-                    double dd = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
+                    double dbl_Radius100 = Math.Sqrt(Math.Pow(item.Width / 2, 2) + Math.Pow(item.Height / 2, 2)) * _ex;
 
-                    if (dd <= _parameter18)
+                    if (dbl_Radius100 <= _parameter18)
                     {
                         antennaModel.PowerSR100 = PowerSR100.MinusTwo;
                     }
-                    else if (dd > _parameter18 && dd <= _parameter19)
+                    else if (dbl_Radius100 > _parameter18 && dbl_Radius100 <= _parameter19)
                     {
                         antennaModel.PowerSR100 = PowerSR100.MinusOne;
                     }
-                    else if (dd > _parameter19 && dd <= _parameter20)
+                    else if (dbl_Radius100 > _parameter19 && dbl_Radius100 <= _parameter20)
                     {
                         antennaModel.PowerSR100 = PowerSR100.Zero;
                     }
-                    else if (dd > _parameter20 && dd <= _parameter21)
+                    else if (dbl_Radius100 > _parameter20 && dbl_Radius100 <= _parameter21)
                     {
                         antennaModel.PowerSR100 = PowerSR100.One;
                     }
-                    else if (dd > _parameter21 && dd <= _parameter22)
+                    else if (dbl_Radius100 > _parameter21 && dbl_Radius100 <= _parameter22)
                     {
                         antennaModel.PowerSR100 = PowerSR100.Two;
                     }
@@ -274,30 +274,30 @@ public partial class Arithmetic
             }
             else if (areaInfo.AreaType == AreaType.SR152)
             {
-                if (areaInfo.MicCount > 2) isSupport43 = true;
+                if (areaInfo.MicCount > 2) hasMultiMic152 = true;
 
                 // A border SR152 area measures from the middle of its long side across the full
                 // short side. So the distance is √((long / 2)² + short²) times _ex.
                 double dbl_Long = item.Width > item.Height ? item.Width : item.Height;
                 double dbl_Short = item.Width > item.Height ? item.Height : item.Width;
 
-                ff = Math.Sqrt(Math.Pow(dbl_Long / 2, 2) + Math.Pow(dbl_Short, 2)) * _ex;
+                dbl_Radius = Math.Sqrt(Math.Pow(dbl_Long / 2, 2) + Math.Pow(dbl_Short, 2)) * _ex;
 
                 PowerSR200? powerSR200;
 
-                if (ff <= _parameter5 / Math.Sqrt(2))
+                if (dbl_Radius <= _parameter5 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Low;
                 }
-                else if (ff > _parameter5 / Math.Sqrt(2) && ff <= _parameter6 / Math.Sqrt(2))
+                else if (dbl_Radius > _parameter5 / Math.Sqrt(2) && dbl_Radius <= _parameter6 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Middle;
                 }
-                else if (ff > _parameter6 / Math.Sqrt(2) && ff <= _parameter7 / Math.Sqrt(2))
+                else if (dbl_Radius > _parameter6 / Math.Sqrt(2) && dbl_Radius <= _parameter7 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.High;
                 }
-                else if (ff > _parameter7 / Math.Sqrt(2) && ff <= _parameter7_2 / Math.Sqrt(2))
+                else if (dbl_Radius > _parameter7 / Math.Sqrt(2) && dbl_Radius <= _parameter7_2 / Math.Sqrt(2))
                 {
                     powerSR200 = PowerSR200.Max;
                 }
@@ -324,17 +324,17 @@ public partial class Arithmetic
 
                 if (areaInfo.AreaType != AreaType.SR100 && areaInfo.AreaType != AreaType.SR152)
                 {
-                    int_SR100_SR200++;
+                    int_AreaCountSR200++;
                 }
 
-                dbl_5 = 0;
+                dbl_Rows = 0;
 
                 // JP layouts let SetSR200AntennaForBorder give the row count. Other languages snap the
                 // spacing with GetDlim, then take rows = ceiling(height × _ex /
                 // spacing). For example, 25 / 10 gives 3 rows.
                 if (Common.ToolLanguage == Language.JP)
                 {
-                    if (!SetSR200AntennaForBorder(item, item.Height, ref dblDlim, ref dbl_5))
+                    if (!SetSR200AntennaForBorder(item, item.Height, ref dblDlim, ref dbl_Rows))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -344,23 +344,23 @@ public partial class Arithmetic
                 }
                 else
                 {
-                    if (!GetDlim(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
+                    if (!GetDlim(ref dblDlim, Common.GetDlim.Default, areaInfo.AreaType != AreaType.SR100))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         listRec.Add(recAreaModel);
                         continue;
                     }
 
-                    dbl_5 = Math.Ceiling((item.Height * _ex) / dblDlim);
+                    dbl_Rows = Math.Ceiling((item.Height * _ex) / dblDlim);
 
                     // An SR200A area with 9 or more microphones is held to at most 2 rows.
-                    if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_5 > 2)
+                    if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_Rows > 2)
                     {
-                        dbl_5 = 2;
+                        dbl_Rows = 2;
                     }
                 }
 
-                for (int_Ycount = 1; int_Ycount <= dbl_5; int_Ycount++)
+                for (int_Ycount = 1; int_Ycount <= dbl_Rows; int_Ycount++)
                 {
                     // Each row adds two antennas, so the totals rise by 2 per row.
                     int_Count = int_Count + 2;
@@ -371,16 +371,16 @@ public partial class Arithmetic
                     }
                     else if (areaInfo.AreaType == AreaType.SR152)
                     {
-                        int_SR200_152 = int_SR200_152 + 2;
+                        int_CountSR152 = int_CountSR152 + 2;
                     }
 
                     antennaModel1 = new AntennaModel
                     {
                         LocationX = 0,
-                        LocationY = item.Height - item.Height / 2 / dbl_5 * (2 * int_Ycount - 1),
+                        LocationY = item.Height - item.Height / 2 / dbl_Rows * (2 * int_Ycount - 1),
 
                         LocationXRec = 0,
-                        LocationYRec = item.Height - 13 - ((item.Height - 13) / 2 / dbl_5 * (2 * int_Ycount - 1)),
+                        LocationYRec = item.Height - _CorrectionHeight - ((item.Height - _CorrectionHeight) / 2 / dbl_Rows * (2 * int_Ycount - 1)),
 
                         AreaNumber = areaInfo.Number,
                         AreaID = areaInfo.ID,
@@ -402,10 +402,10 @@ public partial class Arithmetic
                     antennaModel2 = new AntennaModel
                     {
                         LocationX = item.Width,
-                        LocationY = item.Height - item.Height / 2 / dbl_5 * (2 * int_Ycount - 1),
+                        LocationY = item.Height - item.Height / 2 / dbl_Rows * (2 * int_Ycount - 1),
 
                         LocationXRec = item.Width,
-                        LocationYRec = item.Height - 13 - ((item.Height - 13) / 2 / dbl_5 * (2 * int_Ycount - 1)),
+                        LocationYRec = item.Height - _CorrectionHeight - ((item.Height - _CorrectionHeight) / 2 / dbl_Rows * (2 * int_Ycount - 1)),
 
                         AreaNumber = areaInfo.Number,
                         AreaID = areaInfo.ID,
@@ -442,14 +442,14 @@ public partial class Arithmetic
 
                 if (areaInfo.AreaType != AreaType.SR100)
                 {
-                    int_SR100_SR200++;
+                    int_AreaCountSR200++;
                 }
 
-                dbl_Sub152 = 0;
+                dbl_Columns = 0;
 
                 if (Common.ToolLanguage == Language.JP)
                 {
-                    if (!SetSR200AntennaForBorder(item, item.Width, ref dblDlim, ref dbl_Sub152))
+                    if (!SetSR200AntennaForBorder(item, item.Width, ref dblDlim, ref dbl_Columns))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         recAreaModel.DlimSR200 = dblDlim;
@@ -459,7 +459,7 @@ public partial class Arithmetic
                 }
                 else
                 {
-                    if (!GetDlim(ref dblDlim, default(GetDlim), areaInfo.AreaType != AreaType.SR100))
+                    if (!GetDlim(ref dblDlim, Common.GetDlim.Default, areaInfo.AreaType != AreaType.SR100))
                     {
                         recAreaModel.RecErr = RecommendationErr.BorderNG;
                         listRec.Add(recAreaModel);
@@ -468,15 +468,15 @@ public partial class Arithmetic
 
                     // Columns = ceiling(width × _ex / spacing). SR200A areas with 9 or more
                     // microphones are held to 2 columns.
-                    dbl_Sub152 = Math.Ceiling((item.Width * _ex) / dblDlim);
+                    dbl_Columns = Math.Ceiling((item.Width * _ex) / dblDlim);
 
-                    if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_Sub152 > 2)
+                    if (areaInfo.AreaType == AreaType.SR200A && areaInfo.MicCount >= 9 && dbl_Columns > 2)
                     {
-                        dbl_Sub152 = 2;
+                        dbl_Columns = 2;
                     }
                 }
 
-                for (int_Xcount = 1; int_Xcount <= dbl_Sub152; int_Xcount++)
+                for (int_Xcount = 1; int_Xcount <= dbl_Columns; int_Xcount++)
                 {
                     int_Count = int_Count + 2;
 
@@ -486,15 +486,15 @@ public partial class Arithmetic
                     }
                     else if (areaInfo.AreaType == AreaType.SR152)
                     {
-                        int_SR200_152 = int_SR200_152 + 2;
+                        int_CountSR152 = int_CountSR152 + 2;
                     }
 
                     antennaModel1 = new AntennaModel
                     {
-                        LocationX = item.Width / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
+                        LocationX = item.Width / 2 / dbl_Columns * (2 * int_Xcount - 1),
                         LocationY = item.Height,
 
-                        LocationXRec = (item.Width - 10) / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
+                        LocationXRec = (item.Width - _CorrectionWidth) / 2 / dbl_Columns * (2 * int_Xcount - 1),
                         LocationYRec = item.Height,
 
                         AreaNumber = areaInfo.Number,
@@ -514,10 +514,10 @@ public partial class Arithmetic
 
                     antennaModel2 = new AntennaModel
                     {
-                        LocationX = item.Width / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
+                        LocationX = item.Width / 2 / dbl_Columns * (2 * int_Xcount - 1),
                         LocationY = 0,
 
-                        LocationXRec = (item.Width - 10) / 2 / dbl_Sub152 * (2 * int_Xcount - 1),
+                        LocationXRec = (item.Width - _CorrectionWidth) / 2 / dbl_Columns * (2 * int_Xcount - 1),
                         LocationYRec = 0,
 
                         AreaNumber = areaInfo.Number,
@@ -552,7 +552,7 @@ public partial class Arithmetic
         #region 天线推荐结果
 
         //推荐结果
-        Point point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
+        Point center = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
 
         // In each area, the Antenna200 nearest the overall centre becomes Sub200. Whenever a
         // nearer one is found, every antenna in the area is first reset to Antenna200, so each
@@ -567,7 +567,7 @@ public partial class Arithmetic
             {
                 if (antennaInfo.AntennaType == AntennaType.Antenna200)
                 {
-                    double dbl_distance = Math.Sqrt(Math.Pow(antennaInfo.LocationByMainCanvasX - point2.X, 2) + Math.Pow(antennaInfo.LocationByMainCanvasY - point2.Y, 2));
+                    double dbl_distance = Math.Sqrt(Math.Pow(antennaInfo.LocationByMainCanvasX - center.X, 2) + Math.Pow(antennaInfo.LocationByMainCanvasY - center.Y, 2));
                     if (dbl_distance < dbl_distanceMin)
                     {
                         foreach (AntennaModel antennaArea in recArea.ListAntenna)
@@ -587,7 +587,7 @@ public partial class Arithmetic
         {
             // A single SR100 antenna with no SR200 or SR152 areas works on its own, so everything
             // becomes StandAlone100.
-            if (int_CountSR100 == 1 && int_SR100_SR200 == 0 && int_SR200_152 == 0)
+            if (int_CountSR100 == 1 && int_AreaCountSR200 == 0 && int_CountSR152 == 0)
             {
                 foreach (AntennaModel antennaInfo in listAntenna)
                 {
@@ -610,7 +610,7 @@ public partial class Arithmetic
                         GetMaxAndMinLocation(item1, ref dbl_X1, ref dbl_X2, ref dbl_Y1, ref dbl_Y2);
                     }
                 }
-                point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
+                center = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
 
                 // The Sub100 nearest this centre becomes the main antenna. If there is no Sub100,
                 // int_main stays -1 and no main antenna is chosen.
@@ -622,7 +622,7 @@ public partial class Arithmetic
                     if (listAntenna[i].AntennaType == AntennaType.Sub100)
                     {
                         //天線の座標と中心点の距離
-                        double dbl_distance = Math.Sqrt(Math.Pow(point2.X - listAntenna[i].LocationByMainCanvasX, 2) + Math.Pow(point2.Y - listAntenna[i].LocationByMainCanvasY, 2));
+                        double dbl_distance = Math.Sqrt(Math.Pow(center.X - listAntenna[i].LocationByMainCanvasX, 2) + Math.Pow(center.Y - listAntenna[i].LocationByMainCanvasY, 2));
 
                         if (dbl_distance < dbl_distanceMain)
                         {
@@ -743,7 +743,7 @@ public partial class Arithmetic
         if (int_CountSR100 == 0)
         {
             //1つのSR200エリアしか存在しない場合
-            if (int_SR100_SR200 == 1 && int_SR200_152 == 0)
+            if (int_AreaCountSR200 == 1 && int_CountSR152 == 0)
             {
                 // One grid or border SR200 area, with no SR152, needs no main/sub split.
                 foreach (AntennaModel antennaInfo in listAntenna)
@@ -766,7 +766,7 @@ public partial class Arithmetic
                     }
                 }
 
-                point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
+                center = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
 
                 double dbl_distanceMain = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
                 int int_main = -1;
@@ -776,8 +776,8 @@ public partial class Arithmetic
                     if (listAntenna[i].AntennaType == AntennaType.Sub200)
                     {
                         //天線の座標と中心点の距離
-                        double dbl_distance = Math.Sqrt(Math.Pow(point2.X - listAntenna[i].LocationByMainCanvasX, 2) +
-                            Math.Pow(point2.Y - listAntenna[i].LocationByMainCanvasY, 2));
+                        double dbl_distance = Math.Sqrt(Math.Pow(center.X - listAntenna[i].LocationByMainCanvasX, 2) +
+                            Math.Pow(center.Y - listAntenna[i].LocationByMainCanvasY, 2));
                         // The previous candidate is demoted back to Sub200 as each nearer one is
                         // found, so at most one Main200 remains.
                         if (dbl_distance < dbl_distanceMain)
@@ -809,7 +809,7 @@ public partial class Arithmetic
                     }
                 }
 
-                point2 = new Point(dbl_X1, dbl_Y1);
+                center = new Point(dbl_X1, dbl_Y1);
 
                 // Every area other than the main antenna's area re-picks its Sub200 as its antenna
                 // nearest the main antenna. This replaces the earlier choice, which was based on
@@ -827,7 +827,7 @@ public partial class Arithmetic
                             if (antennaInfo.AreaNumber == areaModel.Number
                                 && (antennaInfo.AntennaType == AntennaType.Sub200 || antennaInfo.AntennaType == AntennaType.Antenna200))
                             {
-                                double dbl_distance = Math.Sqrt(Math.Pow(antennaInfo.LocationByMainCanvasX - point2.X, 2) + Math.Pow(antennaInfo.LocationByMainCanvasY - point2.Y, 2));
+                                double dbl_distance = Math.Sqrt(Math.Pow(antennaInfo.LocationByMainCanvasX - center.X, 2) + Math.Pow(antennaInfo.LocationByMainCanvasY - center.Y, 2));
                                 if (dbl_distance < dbl_distanceArea)
                                 {
                                     foreach (AntennaModel antennaArea in listAntenna)
@@ -915,9 +915,9 @@ public partial class Arithmetic
         }
 
         //SR152が含まれる場合のみ
-        if (int_CountSR100 == 0 && int_SR100_SR200 == 0 && int_SR200_152 > 0)
+        if (int_CountSR100 == 0 && int_AreaCountSR200 == 0 && int_CountSR152 > 0)
         {
-            if (!isSupport43)
+            if (!hasMultiMic152)
             {
                 foreach (AntennaModel antennaInfo in listAntenna)
                 {
@@ -938,7 +938,7 @@ public partial class Arithmetic
                     }
                 }
 
-                point2 = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
+                center = new Point((dbl_X1 + dbl_X2) / 2, (dbl_Y1 + dbl_Y2) / 2);
                 // x is the index of the Main152, or -1 if there is no Sub152.
                 x = -1;
                 double dbl_distanceMain = Math.Sqrt(Math.Pow(_canvas.Width, 2) + Math.Pow(_canvas.Height, 2));
@@ -946,7 +946,7 @@ public partial class Arithmetic
                 {
                     if (listAntenna[k].AntennaType == AntennaType.Sub152)
                     {
-                        double dbl_distance = Math.Sqrt(Math.Pow(point2.X - listAntenna[k].LocationByMainCanvasX, 2) + Math.Pow(point2.Y - listAntenna[k].LocationByMainCanvasY, 2));
+                        double dbl_distance = Math.Sqrt(Math.Pow(center.X - listAntenna[k].LocationByMainCanvasX, 2) + Math.Pow(center.Y - listAntenna[k].LocationByMainCanvasY, 2));
                         if (dbl_distance < dbl_distanceMain)
                         {
                             x = k;
@@ -963,15 +963,15 @@ public partial class Arithmetic
                     {
                         if (antennaInfo.AntennaType == AntennaType.Sub152)
                         {
-                            // dbl_Sub152 is reused here to hold the distance from the main antenna
-                            // to a sub antenna in scaled units. Within 8 units the main antenna's
-                            // power is left unchanged.
-                            dbl_Sub152 = Math.Sqrt(Math.Pow(listAntenna[x].LocationByMainCanvasX - antennaInfo.LocationByMainCanvasX, 2)
+                            // dbl_distanceSub holds the distance from the main antenna to a sub
+                            // antenna in scaled units. Within 8 units the main antenna's power is
+                            // left unchanged.
+                            double dbl_distanceSub = Math.Sqrt(Math.Pow(listAntenna[x].LocationByMainCanvasX - antennaInfo.LocationByMainCanvasX, 2)
                                                  + Math.Pow(listAntenna[x].LocationByMainCanvasY - antennaInfo.LocationByMainCanvasY, 2)) * _ex;
 
-                            if (dbl_Sub152 > dbl_maxDistance)
+                            if (dbl_distanceSub > dbl_maxDistance)
                             {
-                                dbl_maxDistance = dbl_Sub152;
+                                dbl_maxDistance = dbl_distanceSub;
                                 // Only JP layouts revise the Main152 power. In other languages it
                                 // keeps the power given at placement.
                                 if (Common.ToolLanguage == Language.JP)
@@ -979,21 +979,21 @@ public partial class Arithmetic
                                     // Here the main antenna is raised to the band's level only
                                     // when the sub antenna is below that level. A sub antenna
                                     // without SR200 power never triggers a change.
-                                    if (dbl_Sub152 > 8 && dbl_Sub152 <= 15)
+                                    if (dbl_distanceSub > 8 && dbl_distanceSub <= 15)
                                     {
                                         if (antennaInfo.PowerSR200 < PowerSR200.Middle)
                                         {
                                             listAntenna[x].PowerSR200 = PowerSR200.Middle;
                                         }
                                     }
-                                    else if (dbl_Sub152 > 15 && dbl_Sub152 <= 30)
+                                    else if (dbl_distanceSub > 15 && dbl_distanceSub <= 30)
                                     {
                                         if (antennaInfo.PowerSR200 < PowerSR200.High)
                                         {
                                             listAntenna[x].PowerSR200 = PowerSR200.High;
                                         }
                                     }
-                                    else if (dbl_Sub152 > 30)
+                                    else if (dbl_distanceSub > 30)
                                     {
                                         if (antennaInfo.PowerSR200 < PowerSR200.Max)
                                         {
