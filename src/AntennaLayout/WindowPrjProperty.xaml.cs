@@ -386,11 +386,7 @@ namespace AntennaLayout
                 _e = _mExcludes.Element("RiseR102A");
                 // Each group gets a fresh dictionary holding both mRise and mEMTo.
                 _values = new Dictionary<string, bool>();
-                if (Convert.ToBoolean(_e.Element("mRise").Value))
-                {
-                    _values["mRise"] = true;
-                }
-                _values["mRise"] = Convert.ToBoolean(_e.Element("mRise").Value);
+                _values.Add("mRise", Convert.ToBoolean(_e.Element("mRise").Value));
                 _values.Add("mEMTo", Convert.ToBoolean(_e.Element("mEMTo").Value));
                 mExcludes.Add("RiseR102A", _values);
                 _e = _mExcludes.Element("SupplyRTwo");
