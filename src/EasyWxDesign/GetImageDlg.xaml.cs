@@ -147,8 +147,6 @@ namespace EasyWxDesign
         private void ExportConversion(string pdfPath, string imageDirectoryFullPath)
         {
             // PDF 画像変換
-            bool convertFlg = false;
-
             // Import mode is what allows pages to be added to another PdfSharp document.
             using (PdfSharp.Pdf.PdfDocument inputDocument = PdfReader.Open(GetInputPath(), PdfDocumentOpenMode.Import))
             {
@@ -204,19 +202,11 @@ namespace EasyWxDesign
                                     image.Save(fs, ImageFormat.Png);
                                 }
                             }
-                            convertFlg = true;
                         }
 
                     }
                 }
             }
-
-            // Nothing more is done when pages exist but none had a nonzero width and height.
-            if (convertFlg == false)
-            {
-                return;
-            }
-
         }
 
         private string DirectoryCreateForExport(string exportSrcDirectoryFullPath)
