@@ -48,7 +48,7 @@ namespace AntennaLayout
 
                 try
                 {
-                    Canvas loadedCanvas = XamlReader.Load(stream) as Canvas;
+                    Canvas loadedCanvas = EasyWxDesign.Common.LoadCanvas(stream);
                     ResetDocument();
                     DesignCanvas = loadedCanvas;
                     EditMenuItem.IsEnabled = true;

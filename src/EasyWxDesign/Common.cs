@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
+using System.Xaml;
+using System.Xml;
 
 namespace EasyWxDesign
 {
@@ -514,6 +518,34 @@ namespace EasyWxDesign
         public static string GetWord(string key)
         {
             return Application.Current.FindResource(key).ToString();
+        }
+
+        /// <summary>
+        /// Reads a saved canvas. A project folder may come from someone else, so its XAML is read
+        /// only when every object in it is of a type from WPF or this tool, and nothing in it calls
+        /// a method (ObjectDataProvider, x:FactoryMethod, x:Arguments) or loads further markup
+        /// (ResourceDictionary.Source, Frame, WebBrowser). Any other XAML throws.
+        /// </summary>
+        public static System.Windows.Controls.Canvas LoadCanvas(Stream stream)
+        {
+            var xaml = new MemoryStream();
+            stream.CopyTo(xaml);
+            Assembly[] allowed = { typeof(System.Windows.Controls.Canvas).Assembly, typeof(UIElement).Assembly, typeof(DependencyObject).Assembly, typeof(XamlType).Assembly, typeof(Common).Assembly };
+            using (var reader = new XamlXmlReader(XmlReader.Create(new MemoryStream(xaml.ToArray())), System.Windows.Markup.XamlReader.GetWpfSchemaContext()))
+            {
+                while (reader.Read())
+                {
+                    Type type = reader.NodeType == XamlNodeType.StartObject ? reader.Type.UnderlyingType : null;
+                    if (reader.NodeType == XamlNodeType.StartObject && (type == null || !(allowed.Contains(type.Assembly) || type.IsPrimitive || type == typeof(string))
+                        || type == typeof(System.Windows.Data.ObjectDataProvider) || type == typeof(System.Windows.Controls.Frame) || type == typeof(System.Windows.Controls.WebBrowser)))
+                        throw new InvalidDataException();
+                    if (reader.NodeType == XamlNodeType.StartMember && (reader.Member.IsDirective && (reader.Member.Name == "FactoryMethod" || reader.Member.Name == "Arguments")
+                        || reader.Member.DeclaringType?.UnderlyingType == typeof(ResourceDictionary) && reader.Member.Name == "Source"))
+                        throw new InvalidDataException();
+                }
+            }
+            xaml.Position = 0;
+            return System.Windows.Markup.XamlReader.Load(xaml) as System.Windows.Controls.Canvas;
         }
 
         public static bool IsSR200A(AntennaType antType)

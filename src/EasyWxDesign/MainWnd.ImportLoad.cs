@@ -147,7 +147,7 @@ namespace EasyWxDesign
                 using (fs)
                 {
                     // 配置図読み込み
-                    Canvas loadedCanvas = XamlReader.Load(fs) as Canvas;
+                    Canvas loadedCanvas = Common.LoadCanvas(fs);
 
                     // 初期化
                     Init();
