@@ -61,7 +61,7 @@ namespace AntennaLayout
                         Settings.Default.PrjDlimMax = Convert.ToDouble(root.Element("DP_H_MAX").Value);
                     }
                     // These English overrides run after every DP_* read so they win.
-                    // SFC_FLOW_H_SET_MIN goes to PrjDlimMax and replaces either the file value or
+                    // SFC_FLOW_H_SET_MAX goes to PrjDlimMax and replaces either the file value or
                     // the default of 40.
                     if (HasLocalizedElement(root, "SFC_FLOW_L_SET_MIN"))
                     {
@@ -73,11 +73,11 @@ namespace AntennaLayout
                     }
                     if (HasLocalizedElement(root, "SFC_FLOW_H_SET_MAX"))
                     {
-                        Settings.Default.PrjDlimHigh = Convert.ToDouble(root.Element("SFC_FLOW_H_SET_MAX").Value);
+                        Settings.Default.PrjDlimMax = Convert.ToDouble(root.Element("SFC_FLOW_H_SET_MAX").Value);
                     }
                     if (HasLocalizedElement(root, "SFC_FLOW_H_SET_MIN"))
                     {
-                        Settings.Default.PrjDlimMax = Convert.ToDouble(root.Element("SFC_FLOW_H_SET_MIN").Value);
+                        Settings.Default.PrjDlimHigh = Convert.ToDouble(root.Element("SFC_FLOW_H_SET_MIN").Value);
                     }
                     Settings.Default.PrjDlimMinusTwo = Convert.ToDouble(root.Element("SFC_FLOW_V").Value);
                     Settings.Default.PrjDlimMinusOne = Convert.ToDouble(root.Element("SFC_FLOW_VI").Value);
