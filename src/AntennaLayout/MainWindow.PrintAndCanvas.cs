@@ -634,8 +634,8 @@ namespace AntennaLayout
             {
                 if (suit)//按编辑图片适应空间情况修改
                 {
-                    double rateW = tc.Width / tc.Width;
-                    double rateH = tc.Height / tc.Height;
+                    double rateW = tc.Width / tc.ActualWidth;
+                    double rateH = tc.Height / tc.ActualHeight;
                     Canvas.SetLeft(cc, Canvas.GetLeft(cc) * rateW);
                     Canvas.SetTop(cc, Canvas.GetTop(cc) * rateH);
                 }

@@ -288,8 +288,8 @@ namespace EasyWxDesign
             {
                 if (isImport)
                 {
-                    double scaleX = canvas.Width / canvas.Width;
-                    double scaleY = canvas.Height / canvas.Height;
+                    double scaleX = canvas.Width / canvas.ActualWidth;
+                    double scaleY = canvas.Height / canvas.ActualHeight;
 
                     double left = Canvas.GetLeft(ctrlScale) * scaleX;
                     double top = Canvas.GetTop(ctrlScale) * scaleY;
