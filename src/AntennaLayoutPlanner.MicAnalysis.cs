@@ -291,13 +291,12 @@ public sealed partial class AntennaLayoutPlanner
                                 if (UpperLimit > 0)
                                     UpperMic += NbMic / UpperLimit;
                             }
-                            // AsDown and AsUp add their load once for every j, not once per
-                            // antenna.
-                            if (an.AsDown)
-                                UpperMic += AreaModel.AreaType != DesignState.AreaType.SR100 ? 2 : 1;
-                            if (an.AsUp)
-                                UpperMic += AreaModel.AreaType != DesignState.AreaType.SR100 ? 2 : 1;
                         }
+                        // AsDown and AsUp add their load once per antenna.
+                        if (an.AsDown)
+                            UpperMic += AreaModel.AreaType != DesignState.AreaType.SR100 ? 2 : 1;
+                        if (an.AsUp)
+                            UpperMic += AreaModel.AreaType != DesignState.AreaType.SR100 ? 2 : 1;
                     }
                     UpperMic += AreaModel.MicCount;
                     if (UpperMic > Slim)

@@ -380,7 +380,7 @@ public sealed partial class AntennaLayoutPlanner
             }
             else
             {
-                salim = Math.Ceiling(rectCanvas.Width * this.Scale / antenna200DlimH);
+                salim = Math.Ceiling(rectCanvas.Height * this.Scale / antenna200DlimH);
             }
             // Each step adds two antennas, one per edge. A border layout therefore always holds 2
             // x salim antennas.
@@ -441,7 +441,7 @@ public sealed partial class AntennaLayoutPlanner
             }
             else
             {
-                salim = Math.Ceiling(rectCanvas.Height * this.Scale / antenna200DlimH);
+                salim = Math.Ceiling(rectCanvas.Width * this.Scale / antenna200DlimH);
             }
             for (int i = 1; i <= salim; i++)
             {
@@ -668,16 +668,15 @@ public sealed partial class AntennaLayoutPlanner
                                 channel += number / countSameMicGain;
                             }
                         }
-                        // AsDown and AsUp add channels for every j in the loop, not once per
-                        // antenna.
-                        if (fromAntenna.AsDown)
-                        {
-                            channel = channel + (area.AreaType == AreaType.SR100 || area.AreaType == AreaType.SR152 ? 1 : 2);
-                        }
-                        if (fromAntenna.AsUp)
-                        {
-                            channel = channel + (area.AreaType == AreaType.SR100 || area.AreaType == AreaType.SR152 ? 1 : 2);
-                        }
+                    }
+                    // AsDown and AsUp add channels once per antenna.
+                    if (fromAntenna.AsDown)
+                    {
+                        channel = channel + (area.AreaType == AreaType.SR100 || area.AreaType == AreaType.SR152 ? 1 : 2);
+                    }
+                    if (fromAntenna.AsUp)
+                    {
+                        channel = channel + (area.AreaType == AreaType.SR100 || area.AreaType == AreaType.SR152 ? 1 : 2);
                     }
                 }
                 // The area's own mics are added once per antenna.
@@ -909,6 +908,7 @@ public sealed partial class AntennaLayoutPlanner
         // When the area's long side, scaled, falls in the language-specific range, the spacing is
         // reduced by a fixed offset. On recursion after UpOne the check runs again on the raised
         // value.
+        double step = antenna200DlimH;
         if (switchL1Tisl2S)
         {
             double antenna200DlimHTemp = 0.0;
@@ -940,10 +940,11 @@ public sealed partial class AntennaLayoutPlanner
                 antennaMax = 4.0;
             }
         }
-        // Too many cells raise the spacing by one step and retry, until the grid fits or the
-        // spacing reaches the Max step.
+        // Too many cells raise the step before the offset by one and retry, until the grid fits
+        // or the spacing reaches the Max step.
         if (c * r > antennaMax)
         {
+            antenna200DlimH = step;
             if (antenna200DlimH >= this.Sr200MaxLimit)
             {
                 return false;

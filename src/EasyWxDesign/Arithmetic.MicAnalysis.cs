@@ -343,36 +343,34 @@ namespace EasyWxDesign
                                 }
                                 #endregion
 
-                                #region 选中进行麦配置
-                                // AsDown and AsUp are added once for every m in the inner loop, so
-                                // these extras scale with the number of antennas.
-                                if (antM.AsDown)
-                                {
-                                    if (area.AreaType == AreaType.SR100)
-                                    {
-                                        countAnt += 1;
-                                    }
-                                    else
-                                    {
-                                        countAnt += 2;
-                                    }
-                                }
-
-                                if (antM.AsUp)
-                                {
-
-                                    if (area.AreaType == AreaType.SR100)
-                                    {
-                                        countAnt += 1;
-                                    }
-                                    else
-                                    {
-                                        countAnt += 2;
-                                    }
-                                }
-                                #endregion
-
                             }
+                            #region 选中进行麦配置
+                            // AsDown and AsUp are added once per antenna, after its neighbours.
+                            if (antM.AsDown)
+                            {
+                                if (area.AreaType == AreaType.SR100)
+                                {
+                                    countAnt += 1;
+                                }
+                                else
+                                {
+                                    countAnt += 2;
+                                }
+                            }
+
+                            if (antM.AsUp)
+                            {
+
+                                if (area.AreaType == AreaType.SR100)
+                                {
+                                    countAnt += 1;
+                                }
+                                else
+                                {
+                                    countAnt += 2;
+                                }
+                            }
+                            #endregion
                         }
                         // The area's own mics are added once per checked antenna, after all
                         // neighbour contributions.

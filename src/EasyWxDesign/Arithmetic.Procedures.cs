@@ -430,7 +430,7 @@ namespace EasyWxDesign
                 }
                 else
                 {
-                    i = Math.Ceiling(area.Width * _ex / fieldIntensity);
+                    i = Math.Ceiling(area.Height * _ex / fieldIntensity);
                 }
 
                 // Antenna m sits at the centre of slot m of i along the edge. For H=200 and i=2
@@ -497,7 +497,7 @@ namespace EasyWxDesign
                 }
                 else
                 {
-                    i = Math.Ceiling(area.Height * _ex / fieldIntensity);
+                    i = Math.Ceiling(area.Width * _ex / fieldIntensity);
                 }
 
                 for (int j = 1; j <= i; j++)
@@ -734,18 +734,17 @@ namespace EasyWxDesign
                                     a += c / d;
                                 }
                             }
+                        }
 
-                            // AsDown and AsUp are added inside the neighbour loop, so they count
-                            // once for each antenna in the list, not once overall.
-                            if (aN.AsDown)
-                            {
-                                a = areaModel.AreaType == AreaType.SR100 || areaModel.AreaType == AreaType.SR152 ? a + 1 : a + 2;
-                            }
+                        // AsDown and AsUp are added once per antenna, after its neighbours.
+                        if (aN.AsDown)
+                        {
+                            a = areaModel.AreaType == AreaType.SR100 || areaModel.AreaType == AreaType.SR152 ? a + 1 : a + 2;
+                        }
 
-                            if (aN.AsUp)
-                            {
-                                a = areaModel.AreaType == AreaType.SR100 || areaModel.AreaType == AreaType.SR152 ? a + 1 : a + 2;
-                            }
+                        if (aN.AsUp)
+                        {
+                            a = areaModel.AreaType == AreaType.SR100 || areaModel.AreaType == AreaType.SR152 ? a + 1 : a + 2;
                         }
                     }
 
@@ -997,6 +996,7 @@ namespace EasyWxDesign
         {
             // The longer side sets the distance. If it falls in the band, dlim drops by 8 in JP or
             // by 26.24672 in EN. The EN figures are the JP ones times 3.28084.
+            double level = dlim;
             if (isCreateAnttena)
             {
                 double distance;
@@ -1032,11 +1032,14 @@ namespace EasyWxDesign
             // microphones.
             if (Common.ToolLanguage == Language.JP && areaModel.AreaType == AreaType.SR200A && areaModel.MicCount > 8) MAX = 4;
 
-            // When over the limit, dlim rises one level and the count is redone, until it fits or
-            // the top level is reached. With isCreateAnttena set, each retry runs the distance
-            // adjustment again on the raised value.
+            // When over the limit, the level before the adjustment rises one step and the count is
+            // redone, until it fits or the top level is reached. With isCreateAnttena set, each
+            // retry runs the distance adjustment again on the raised level.
             if (i * j > MAX)
+            {
+                dlim = level;
                 return dlim < _parameter7_2 && GetDlim(ref dlim, Common.GetDlim.UpOne, true) && SetSR200Antenna(area, ref dlim, ref i, ref j, isCreateAnttena);
+            }
             return true;
         }
         #endregion
