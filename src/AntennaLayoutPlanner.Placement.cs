@@ -716,7 +716,7 @@ public sealed partial class AntennaLayoutPlanner
                 foreach (ContentControl rectCanvas in listArea)
                 {
                     AreaModel areaModel = rectCanvas.Tag as AreaModel;
-                    IEnumerable<RecAreaModel> recArea = listRecArea.Where(p => p.AreaID == areaModel.ID);
+                    IEnumerable<RecAreaModel> recArea = listRecArea.Where(p => p.Number == areaModel.Number);
                     if (recArea == null || recArea.Count() == 0)
                     {
                         // A missing recommendation or a failed re-plan stops the whole pass. Areas
