@@ -819,7 +819,7 @@ public sealed partial class AntennaLayoutPlanner
                 }
                 break;
             // DownOne matches exact step values only. Lowest returns false. A value that matches
-            // no step stays unchanged, yet the method still returns true.
+            // no step stays unchanged, and the method returns false.
             case GetDlim.DownOne:
                 if (antenna200DlimH == this.MinimumSpacing)
                 {
@@ -836,6 +836,10 @@ public sealed partial class AntennaLayoutPlanner
                 else if (antenna200DlimH == this.Sr200MaxLimit)
                 {
                     antenna200DlimH = this.Sr200HighLimit;
+                }
+                else
+                {
+                    return false;
                 }
                 break;
         }

@@ -892,8 +892,8 @@ namespace EasyWxDesign
                         return false;
                     }
                     break;
-                // DownOne acts only on exact level values. Any other value is left unchanged and
-                // still returns true.
+                // DownOne acts only on exact level values. Any other value, such as one lowered by
+                // the distance adjustment, is left unchanged and returns false.
                 case Common.GetDlim.DownOne:
                     if (dlim == _parameter5)
                     {
@@ -911,6 +911,10 @@ namespace EasyWxDesign
                     else if (dlim == _parameter7_2)
                     {
                         dlim = _parameter7;
+                    }
+                    else
+                    {
+                        return false;
                     }
                     break;
                 default:
