@@ -530,8 +530,9 @@ namespace EasyWxDesign
         {
             var xaml = new MemoryStream();
             stream.CopyTo(xaml);
+            xaml.Position = 0;
             Assembly[] allowed = { typeof(System.Windows.Controls.Canvas).Assembly, typeof(UIElement).Assembly, typeof(DependencyObject).Assembly, typeof(XamlType).Assembly, typeof(Common).Assembly };
-            using (var reader = new XamlXmlReader(XmlReader.Create(new MemoryStream(xaml.ToArray())), System.Windows.Markup.XamlReader.GetWpfSchemaContext()))
+            using (var reader = new XamlXmlReader(XmlReader.Create(xaml), System.Windows.Markup.XamlReader.GetWpfSchemaContext()))
             {
                 while (reader.Read())
                 {
